@@ -1,0 +1,21 @@
+namespace dalvilio.Extern.Objects
+{
+    public class Status
+    {
+        /// <summary>
+        /// Whether the console window is in front or in the background.
+        /// </summary>
+        public enum FrontState
+        {
+            IsInFront,
+            IsInBackground
+        }
+
+        public enum ConnectionState
+        {
+            IsConnected,
+            NoConnection,
+            Unknown
+        }
+    }
+}

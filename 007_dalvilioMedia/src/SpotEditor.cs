@@ -1,0 +1,9 @@
+namespace dalvilio.Media
+{
+    /// <summary>
+    /// Marker type for content made in the spot editor.
+    /// </summary>
+    public class SpotEditor : File
+    {
+    }
+}

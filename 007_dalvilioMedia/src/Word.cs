@@ -1,0 +1,9 @@
+namespace dalvilio.Media
+{
+    /// <summary>
+    /// Marker type for Word documents.
+    /// </summary>
+    public class Word : File
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace dalvilio.Media
+{
+    /// <summary>
+    /// Marker type for XPS documents.
+    /// </summary>
+    public class Xps : File
+    {
+    }
+}
