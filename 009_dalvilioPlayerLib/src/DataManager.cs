@@ -296,14 +296,14 @@ namespace dalvilio.PlayerLib
         public void ForceNextUpdate()
         {
             if (isDisposed) return;
-            _client?.PushMessage(new ServerMessage {Command = ServerMessage.Commands.CheckForUpdateForce, CheckForUpdate = true});
+            _client?.PushMessage(new ServerMessage {Command = ServerMessage.Commands.ForceNext, CheckForUpdate = true});
         }
 
         public void CheckForUpdate(bool force)
         {
             if (isDisposed) return;
             ClassLogger.Debug($"CheckForUpdate - {force}");
-            _client?.PushMessage(new ServerMessage {Command = ServerMessage.Commands.CheckForUpdate, CheckForUpdate = force});
+            _client?.PushMessage(new ServerMessage {Command = ServerMessage.Commands.CheckUpdate, CheckForUpdate = force});
         }
 
         public void StopUpdate()
@@ -339,36 +339,36 @@ namespace dalvilio.PlayerLib
         public void ProxyChanged()
         {
             if (isDisposed) return;
-            _client?.PushMessage(new ServerMessage {Command = ServerMessage.Commands.Proxy});
+            _client?.PushMessage(new ServerMessage {Command = ServerMessage.Commands.ProxyChanged});
         }
 
         private void OnServerMessage(NamedPipeConnection<ClientMessage, ServerMessage> connection, ClientMessage message)
         {
             switch (message.MyCommand)
             {
-                case ClientMessage.Command.Sperren:
+                case ClientMessage.Command.SetTimes:
                     BildschirmzeitenManager.Instance.SetTimes(message.Shutdown, message.Startup);
                     break;
 
-                case ClientMessage.Command.Update:
+                case ClientMessage.Command.UpdateConsole:
                     UpdateConsole(message.ConsoleSettings);
                     break;
 
-                case ClientMessage.Command.UpdateCompleted:
+                case ClientMessage.Command.UpdateComplete:
                     // Stamped before processing, so the console's last-update time moves even when
                     // the response is null or processing fails.
                     LastUpdateComplete = DateTime.Now;
                     UpdateCompleted(message.GotError, message.Force, message.Response);
                     break;
 
-                case ClientMessage.Command.UpdateToken:
+                case ClientMessage.Command.UpdateStarted:
                     // An update token counts as activity: it resets the mouse/keyboard tracker and
                     // records the request time.
                     MouseKeyboardActivityManager.Instance.Reset();
                     LastUpdateRequest = DateTime.Now;
                     break;
 
-                case ClientMessage.Command.UpdateException:
+                case ClientMessage.Command.UpdateError:
                     LastUpdateException = message.UpdateException;
                     LastUpdateExceptionTime = DateTime.Now;
                     break;

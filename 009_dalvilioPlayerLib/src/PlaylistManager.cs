@@ -10,7 +10,6 @@ using dalvilio.Extern.Playlist.Model;
 using dalvilio.IOEx.Files;
 using dalvilio.IOEx.Serializing;
 using dalvilio.Media;
-using dalvilio.Player.Datamanagement.Models;
 using dalvilio.PlayerLib.Display;
 using dalvilio.Settings.Configuration;
 using NLog;

@@ -7,7 +7,6 @@ using System.IO;
 using System.Net;
 using System.Xml;
 using dalvilio.Extern.Objects;
-using dalvilio.Player.DataManagement.Models.Settings;
 
 namespace dalvilio.PlayerLib.Bildschirmzeiten {
 	/// <summary>
