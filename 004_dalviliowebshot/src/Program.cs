@@ -57,10 +57,10 @@ namespace dalvilio.webshot {
         {
 	        try
 	        {
-		        WebCoreManager.InitCore();
 		        // Settings are loaded from the "dalvilio" folder under the user's local
-		        // application data.
+		        // application data, before the web core reads WebUpdateTime and WebCSS from them.
 		        Config<PlayerConfig>.Settings.Load(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "dalvilio"));
+		        WebCoreManager.InitCore();
 		        ProxyManager.Instance.Load();
 		        NlogUtil.SetNlog();
 		        // WPF dispatcher objects need a synchronization context on this thread.

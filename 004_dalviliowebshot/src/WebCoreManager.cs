@@ -139,7 +139,24 @@ namespace dalvilio.webshot
             }
         }
 
-       
+        /// <summary>Releases a view: a live view is stopped, then closed.</summary>
+        /// <param name="view">The view; null afterwards.</param>
+        public static void ReleaseView(ref WebView view)
+        {
+            try
+            {
+                if (view == null)
+                    return;
+                if (view.IsLive)
+                    view.Stop();
+                view.Close();
+                view = null;
+            }
+            catch (Exception e)
+            {
+                Logger.Error(e);
+            }
+        }
 
         #endregion Methods
 

@@ -227,9 +227,9 @@ namespace dalvilio.webshot
                                
                                 PngBitmapEncoder generator = new PngBitmapEncoder();
                                 generator.Frames.Add(BitmapFrame.Create(img));
-                                // OpenWrite does not truncate, so a shorter new preview.png can
-                                // leave trailing bytes from an older, longer file.
-                                using (FileStream stream = File.OpenWrite(fName))
+                                // Create truncates, so a shorter new preview.png leaves no bytes
+                                // of an older, longer file.
+                                using (FileStream stream = File.Create(fName))
                                 {
                                     generator.Save(stream);
                                     stream.Close();
