@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Threading;
+using dalvilio.Extern.Communication;
+using dalvilio.IOEx.IP;
+using dalvilio.Settings.Configuration;
+using NLog;
+
+namespace dalvilio.Player.Datamanagement
+{
+    /// <summary>
+    /// Start of the hidden data manager process the Starter runs. It lives until the player sends
+    /// Close over the pipe.
+    /// </summary>
+    public class Program
+    {
+        private static readonly Logger ClassLogger = LogManager.GetCurrentClassLogger();
+
+        /// <summary>
+        /// DataManager is created on the main thread, whose dispatcher loop drives the download
+        /// watchdog; the loop ends when DataManager raises Close.
+        /// </summary>
+        [STAThread]
+        static void Main(string[] args)
+        {
+            var healthCheck = new HealthCheck("dalvilio.DataManager", 30);
+            try
+            {
+                Config<PlayerConfig>.Settings.Load(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "dalvilio"));
+                ProxyManager.Instance.Load();
+                NlogUtil.SetNlog();
+                var dispatcher = Dispatcher.CurrentDispatcher;
+                SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext(dispatcher));
+                ThreadManager.Init(TaskScheduler.FromCurrentSynchronizationContext());
+                Thread.CurrentThread.Name = "DSB2.Datamanager.Main";
+                healthCheck.StartService();
+                DataManager.Instance.Close += (sender, closed) => dispatcher.BeginInvokeShutdown(DispatcherPriority.Normal);
+                ClassLogger.Info("Datamanager gestartet");
+                Dispatcher.Run();
+            }
+            catch (Exception ex)
+            {
+                ClassLogger.Error(ex);
+            }
+            finally
+            {
+                healthCheck.StopService();
+                ClassLogger.Info("Datamanager beendet");
+            }
+        }
+    }
+}
