@@ -1,10 +1,10 @@
 namespace dalvilio.Extern
 {
     /// <summary>
-    /// Holds the layout enums for the player. The nested types are referenced as Enums.Direction,
-    /// Enums.Side and so on, so moving them out changes every reference.
+    /// Holds the layout enums for the player. The types are referenced as Enums.Direction,
+    /// Enums.Side and so on.
     /// </summary>
-    public class Enums
+    namespace Enums
     {
         #region Direction
 
@@ -27,7 +27,13 @@ namespace dalvilio.Extern
             Horizontal,
             Axis,
             All,
-            None
+            None,
+            Auto,
+            Default,
+            Backwards,
+            Forwards,
+            Both,
+            Undefined
         }
 
         /// <summary>
@@ -48,6 +54,8 @@ namespace dalvilio.Extern
             /// rückwärtz endlos
             /// </summary>
             Reverse,
+            ScrollThereAndBack,
+            LoopScroll,
         }
         /// <summary>
         /// NonStop scrolls continuously, while StopPerContainerSize pauses after each
@@ -57,6 +65,8 @@ namespace dalvilio.Extern
         {
             NonStop,
             StopPerContainerSize,
+            Scroll,
+            Yes,
         }
 
         /// <summary>
@@ -103,6 +113,25 @@ namespace dalvilio.Extern
             UniformToFill,
             ParentWidth,
             ParentHeight,
+            Maximum,
+            Uniform,
+            Proportional,
+            StretchToFill,
+            SIZE,
+            STRETCH,
+            UniformFill,
+            UniformHorizontal,
+            UniformVertikal,
+            Ignore,
+        }
+
+        /// <summary>
+        /// Typ eines Sektors (HeadSwitchLayoutRegion.SektorTyp)
+        /// </summary>
+        public enum SektorTyp
+        {
+            Text,
+            Navigation = 8
         }
         #endregion
     }

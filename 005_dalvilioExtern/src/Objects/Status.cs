@@ -8,14 +8,19 @@ namespace dalvilio.Extern.Objects
         public enum FrontState
         {
             IsInFront,
-            IsInBackground
+            IsInBackground,
+            Show,
+            Hide,
+            Normal,
+            Dekativ
         }
 
         public enum ConnectionState
         {
             IsConnected,
             NoConnection,
-            Unknown
+            Unknown,
+            Undefined
         }
     }
 }

@@ -60,7 +60,8 @@ namespace dalvilio.Extern.Playlist.Model {
             None,
             Idle,
             Default,
-            AdHoc
+            AdHoc,
+            Schaltung
         }
 
 
@@ -113,6 +114,7 @@ namespace dalvilio.Extern.Playlist.Model {
                     case PlaylistType.None:
                         return string.Empty;
                     case PlaylistType.Manual:
+                    case PlaylistType.Schaltung:
                         if (string.IsNullOrEmpty(EinteilungName)) {
                             return string.Format("Manual_{0}.xml", Guid.NewGuid());
                         }
