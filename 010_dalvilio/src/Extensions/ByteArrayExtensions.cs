@@ -6,6 +6,14 @@ namespace dalvilio.Extensions
     public static class ByteArrayExtensions
     {
         /// <summary>
+        /// UTF-8 text of the bytes; StringExtensions.ToByte is the other end.
+        /// </summary>
+        public static string ToByteString(this byte[] b)
+        {
+            return b == null ? null : Encoding.UTF8.GetString(b);
+        }
+
+        /// <summary>
         /// Liefert das Encoding des bytearrays.
         /// </summary>
         /// <code>

@@ -158,24 +158,11 @@ namespace dalvilio.Extensions
                 // The id lives in the reserved xml namespace, so this reads the xml:id attribute
                 // rather than a plain id.
                 region.Id = item.GetItemValue(MObjNameSpace, "id");
-                string left = item.GetItemValue("left");
-                string width = item.GetItemValue("width");
-                string height = item.GetItemValue("height");
-                string top = item.GetItemValue("top");
-                string zIndex = item.GetItemValue("z-index");
                 string src = item.GetItemValue("src");
-                string sektorTyp = item.GetItemValue("sektortyp");
-                string rotation = item.GetItemValue("rotation");
                 string background = item.GetItemValue("background");
-                string marginTop = item.GetItemValue("margintop");
-                string marginBottom = item.GetItemValue("marginbottom");
-                string marginLeft = item.GetItemValue("marginleft");
-                string marginRight = item.GetItemValue("marginright");
                 string strAllowScale = item.GetItemValue("allowscale");
                 string strAllowRotate = item.GetItemValue("allowrotate");
                 string strAllowTranslate = item.GetItemValue("allowtranslate");
-                string minScaleSize = item.GetItemValue("minscalesize");
-                string maxScaleSize = item.GetItemValue("maxscalesize");
 
                 region.ScaleMode = (int)item.GetItemValueInt("scalemode");
                 region.SpotType = item.GetItemValue("spottype");
@@ -210,22 +197,23 @@ namespace dalvilio.Extensions
                 region.AllowScale = strAllowScale.ToBool();
                 region.AllowRotate = strAllowRotate.ToBool();
                 region.AllowTranslate = strAllowTranslate.ToBool();
-                region.MinScaleSize = double.Parse(minScaleSize, new CultureInfo("de-DE"));
-                region.MaxScaleSize = double.Parse(maxScaleSize, new CultureInfo("de-DE"));
-                region.Left = double.Parse(left, new CultureInfo("de-DE"));
-                region.Top = double.Parse(top, new CultureInfo("de-DE"));
-                region.Width = double.Parse(width, new CultureInfo("de-DE"));
-                region.Height = double.Parse(height, new CultureInfo("de-DE"));
-                // Integer fields are parsed with the current culture. Any parse failure in this
-                // method returns an empty region instead of a partly filled one.
-                region.ZIndex = int.Parse(zIndex);
+                // Sizes use the de-DE culture on both ends; a missing attribute keeps the model's
+                // default instead of failing the whole region.
+                region.MinScaleSize = item.GetItemValueDouble("minscalesize", region.MinScaleSize);
+                region.MaxScaleSize = item.GetItemValueDouble("maxscalesize", region.MaxScaleSize);
+                region.Left = item.GetItemValueDouble("left", region.Left);
+                region.Top = item.GetItemValueDouble("top", region.Top);
+                region.Width = item.GetItemValueDouble("width", region.Width);
+                region.Height = item.GetItemValueDouble("height", region.Height);
+                region.ZIndex = item.GetItemValueInt("z-index");
                 region.Src = src;
-                region.SektorTyp = int.Parse(sektorTyp);
-                region.Rotation = double.Parse(rotation, new CultureInfo("de-DE"));
+                region.SektorTyp = item.GetItemValueInt("sektortyp");
+                region.Rotation = item.GetItemValueDouble("rotation", region.Rotation);
                 region.Background = background;
-                region.Margin = new Extern.Playlist.Model.Thickness(double.Parse(marginLeft), double.Parse(marginTop), double.Parse(marginRight), double.Parse(marginBottom));
+                region.Margin = new Extern.Playlist.Model.Thickness(item.GetItemValueDouble("marginleft", 0.0), item.GetItemValueDouble("margintop", 0.0), item.GetItemValueDouble("marginright", 0.0), item.GetItemValueDouble("marginbottom", 0.0));
                 region.Transition = item.GetItemValue("transition");
                 region.Autoplay = item.GetItemValueBool("autoplay");
+                region.AutoplayTime = item.GetItemValueInt("autoplaytime");
                 string textDirection = item.GetItemValue("translatedirection");
                 // A separate try block means an unknown direction name leaves the default
                 // direction in place without discarding the rest of the region.
@@ -619,7 +607,7 @@ namespace dalvilio.Extensions
                 // Transitions are always written as fadein1s and fadeout1s, whatever TransIn and
                 // TransOut hold on the spot.
                 return new XElement("xap", new XAttribute("src", item.Source), new XAttribute("filesrc", item.FileSource), new XAttribute("dur", string.Format("{0}{1}", item.Duration.TotalSeconds, "s")), new XAttribute("region", item.Region), new XAttribute("transin", "fadein1s"), new XAttribute("transout", "fadeout1s"), new XAttribute("spottype", item.SpotType), new XAttribute("imagevorschau", item.ImageVorschau)
-                        , new XAttribute("islogenabled", item.IsLogEnabled), new XAttribute("spotstart", item.SpotStart), new XAttribute("spotend", item.SpotEnd)
+                        , new XAttribute("islogenabled", item.IsLogEnabled), new XAttribute("spotstart", item.SpotStart), new XAttribute("spotend", item.SpotEnd), new XAttribute("playtoend", item.PlaytoEnd)
                     );
             }
             catch (Exception ex)
@@ -716,7 +704,7 @@ namespace dalvilio.Extensions
                 XNamespace c = "http://www.w3.org/XML/1998/namespace";
                 // Each value is written as its own attribute. Doubles that the reader parses with
                 // de-DE are formatted with the same culture.
-                XElement regionElement = new XElement("region", new XAttribute(c + "id", item.Id), new XAttribute("width", item.Width.ToString(new CultureInfo("de-DE"))), new XAttribute("height", item.Height.ToString(new CultureInfo("de-DE"))), new XAttribute("column", item.Column), new XAttribute("row", item.Row), new XAttribute("columnspan", item.Columnspan), new XAttribute("rowspan", item.Rowspan), new XAttribute("z-index", item.ZIndex), new XAttribute("marginleft", item.Margin.left), new XAttribute("marginright", item.Margin.right), new XAttribute("margintop", item.Margin.top), new XAttribute("marginbottom", item.Margin.bottom), new XAttribute("sound", item.Sound.GetBoolValue()), new XAttribute("keyboard", item.Keyboard.GetBoolValue()), new XAttribute("background", item.Background), new XAttribute("rotation", item.Rotation.ToString(new CultureInfo("de-DE"))), new XAttribute("skewX", item.SkewX.ToString(new CultureInfo("de-DE"))), new XAttribute("skewY", item.SkewY.ToString(new CultureInfo("de-DE"))), new XAttribute("projectionX", item.ProjectionX.ToString(new CultureInfo("de-DE"))), new XAttribute("projectionY", item.ProjectionY.ToString(new CultureInfo("de-DE"))), new XAttribute("projectionZ", item.ProjectionZ.ToString(new CultureInfo("de-DE"))), new XAttribute("clipping", item.Clipping), new XAttribute("left", item.Left.ToString(new CultureInfo("de-DE"))), new XAttribute("top", item.Top.ToString(new CultureInfo("de-DE"))), new XAttribute("visibility", item.Visibility.ToString(new CultureInfo("de-DE"))), new XAttribute("reflectionside", item.Reflectionside), new XAttribute("reflectionvisibility", item.Reflectionvisibility), new XAttribute("sektorlayout", item.SektorLayout), new XAttribute("sektortyp", item.SektorTyp), new XAttribute("allowscale", item.AllowScale), new XAttribute("allowrotate", item.AllowRotate), new XAttribute("allowtranslate", item.AllowTranslate), new XAttribute("minscalesize", item.MinScaleSize.ToString(new CultureInfo("de-DE"))), new XAttribute("maxscalesize", item.MaxScaleSize.ToString(new CultureInfo("de-DE"))), new XAttribute("src", item.Src), new XAttribute("spottype", item.SpotType), new XAttribute("filesrc", item.FileSource), new XAttribute("sektorname", item.SektorName), new XAttribute("hintergrundfarbe", item.HintergrundFarbe), new XAttribute("hintergrundimage", item.HintergrundImage), new XAttribute("animationsnummer", item.Animationsnummer), new XAttribute("animationsdauer", item.Animationsdauer), new XAttribute("animationsstart", item.Animationsstart), new XAttribute("opacity", item.Opacity.ToString(new CultureInfo("de-DE"))), new XAttribute("touchbuttons", item.Touchbuttons), new XAttribute("scalemode", item.ScaleMode), new XAttribute("nummerierung", item.Nummerierung), new XAttribute("usekinect", item.UseKinect), new XAttribute("flybacktimetouch", item.FlyBackTimeTouch), new XAttribute("flybacktimefullscreen", item.FlyBackTimeFullScreen), new XAttribute("checkbounds", item.CheckBounds), new XAttribute("checkboundspercent", item.CheckBoundsPercent.ToString(new CultureInfo("de-DE"))), new XAttribute("bringtofront", item.BringToFront), new XAttribute("transition", item.Transition), new XAttribute("autoplay", item.Autoplay), new XAttribute("translatedirection", item.TranslateDirection));
+                XElement regionElement = new XElement("region", new XAttribute(c + "id", item.Id), new XAttribute("width", item.Width.ToString(new CultureInfo("de-DE"))), new XAttribute("height", item.Height.ToString(new CultureInfo("de-DE"))), new XAttribute("column", item.Column), new XAttribute("row", item.Row), new XAttribute("columnspan", item.Columnspan), new XAttribute("rowspan", item.Rowspan), new XAttribute("z-index", item.ZIndex), new XAttribute("marginleft", item.Margin.left.ToString(new CultureInfo("de-DE"))), new XAttribute("marginright", item.Margin.right.ToString(new CultureInfo("de-DE"))), new XAttribute("margintop", item.Margin.top.ToString(new CultureInfo("de-DE"))), new XAttribute("marginbottom", item.Margin.bottom.ToString(new CultureInfo("de-DE"))), new XAttribute("sound", item.Sound.GetBoolValue()), new XAttribute("keyboard", item.Keyboard.GetBoolValue()), new XAttribute("background", item.Background), new XAttribute("rotation", item.Rotation.ToString(new CultureInfo("de-DE"))), new XAttribute("skewX", item.SkewX.ToString(new CultureInfo("de-DE"))), new XAttribute("skewY", item.SkewY.ToString(new CultureInfo("de-DE"))), new XAttribute("projectionX", item.ProjectionX.ToString(new CultureInfo("de-DE"))), new XAttribute("projectionY", item.ProjectionY.ToString(new CultureInfo("de-DE"))), new XAttribute("projectionZ", item.ProjectionZ.ToString(new CultureInfo("de-DE"))), new XAttribute("clipping", item.Clipping), new XAttribute("left", item.Left.ToString(new CultureInfo("de-DE"))), new XAttribute("top", item.Top.ToString(new CultureInfo("de-DE"))), new XAttribute("visibility", item.Visibility.ToString(new CultureInfo("de-DE"))), new XAttribute("reflectionside", item.Reflectionside), new XAttribute("reflectionvisibility", item.Reflectionvisibility.ToString(new CultureInfo("de-DE"))), new XAttribute("sektorlayout", item.SektorLayout), new XAttribute("sektortyp", item.SektorTyp), new XAttribute("allowscale", item.AllowScale), new XAttribute("allowrotate", item.AllowRotate), new XAttribute("allowtranslate", item.AllowTranslate), new XAttribute("minscalesize", item.MinScaleSize.ToString(new CultureInfo("de-DE"))), new XAttribute("maxscalesize", item.MaxScaleSize.ToString(new CultureInfo("de-DE"))), new XAttribute("src", item.Src), new XAttribute("spottype", item.SpotType), new XAttribute("filesrc", item.FileSource), new XAttribute("sektorname", item.SektorName), new XAttribute("hintergrundfarbe", item.HintergrundFarbe), new XAttribute("hintergrundimage", item.HintergrundImage), new XAttribute("animationsnummer", item.Animationsnummer), new XAttribute("animationsdauer", item.Animationsdauer), new XAttribute("animationsstart", item.Animationsstart), new XAttribute("opacity", item.Opacity.ToString(new CultureInfo("de-DE"))), new XAttribute("touchbuttons", item.Touchbuttons), new XAttribute("scalemode", item.ScaleMode), new XAttribute("nummerierung", item.Nummerierung), new XAttribute("usekinect", item.UseKinect), new XAttribute("flybacktimetouch", item.FlyBackTimeTouch), new XAttribute("flybacktimefullscreen", item.FlyBackTimeFullScreen), new XAttribute("checkbounds", item.CheckBounds), new XAttribute("checkboundspercent", item.CheckBoundsPercent.ToString(new CultureInfo("de-DE"))), new XAttribute("bringtofront", item.BringToFront), new XAttribute("transition", item.Transition), new XAttribute("autoplay", item.Autoplay), new XAttribute("autoplaytime", item.AutoplayTime), new XAttribute("translatedirection", item.TranslateDirection));
                 
                 return regionElement;
             }

@@ -8,15 +8,12 @@ namespace dalvilio.Extensions
 
         private static ILogger logger = LogManager.GetCurrentClassLogger();
 
-        /// <summary>
-        /// The parameter order is y first, then x.
-        /// </summary>
-        public static Point Scale(this Point point, double scaley, double scalex)
+        public static Point Scale(this Point point, double scalex, double scaley)
         {
             return new Point(point.X * scalex, point.Y * scaley);
         }
 
-        public static Point ScaleInverse(this Point point, double scaley, double scalex)
+        public static Point ScaleInverse(this Point point, double scalex, double scaley)
         {
             // A scale of zero gives infinity or NaN.
             return new Point(point.X / scalex, point.Y / scaley);
@@ -24,11 +21,11 @@ namespace dalvilio.Extensions
         public static Point Scale(this Point point, Size scale)
         {
             // Width scales X and Height scales Y.
-            return Scale(point, scale.Height, scale.Width);
+            return Scale(point, scale.Width, scale.Height);
         }
         public static Point ScaleInverse(this Point point, Size scale)
         {
-            return ScaleInverse(point, scale.Height, scale.Width);
+            return ScaleInverse(point, scale.Width, scale.Height);
         }
         public static Point Scale(this Point point, double scale)
         {

@@ -6,7 +6,7 @@ namespace dalvilio.Extensions
     {
         public static string BaseUrl(this Uri url)
         {
-            return url.AbsoluteUri.Replace(url.Query, "");
+            return string.IsNullOrEmpty(url.Query) ? url.AbsoluteUri : url.AbsoluteUri.Replace(url.Query, "");
         }
     }
 }

@@ -306,12 +306,19 @@ namespace dalvilio.SystemEx
                 AppName = Config<PlayerConfig>.Settings.SystemInfoSettings.AppName;
                 
                 // Screen.PrimaryScreen gives the primary monitor only, and its bounds are in
-                // pixels.
-                ScreenHeight = Screen.PrimaryScreen.Bounds.Height;
-                logger.Debug("ScreenHeight = {0}", ScreenHeight);
+                // pixels. Without a display it throws; the sizes then stay and the rest is read.
+                try
+                {
+                    ScreenHeight = Screen.PrimaryScreen.Bounds.Height;
+                    logger.Debug("ScreenHeight = {0}", ScreenHeight);
 
-                ScreenWidth = Screen.PrimaryScreen.Bounds.Width;
-                logger.Debug("ScreenWidth = {0}", ScreenWidth);
+                    ScreenWidth = Screen.PrimaryScreen.Bounds.Width;
+                    logger.Debug("ScreenWidth = {0}", ScreenWidth);
+                }
+                catch (Exception e)
+                {
+                    logger.Warn(e, "Bildschirm nicht lesbar");
+                }
 
 
                 OsName = OsInformation.GetOsName();
@@ -335,18 +342,14 @@ namespace dalvilio.SystemEx
                 // These two are always set to empty here, and Refresh never fills them in.
                 CurrentCpuLoad = String.Empty;
                 CurrentAvailableRam = String.Empty;
-                // Environment.WorkingSet is the working set of this process in bytes, so
-                // CurrentRamLoad covers only this process. CurrentRamLoadMb, set further down,
-                // covers the whole machine, so the two values do not describe the same thing.
+                // Environment.WorkingSet is the working set of this process in bytes.
                 CurrentRamLoad = GetCurrentUsedRam();
                 WorkingDirectory = Environment.CurrentDirectory;
                 CommandLineArgs = Environment.CommandLine;
                 CpuCount = Environment.ProcessorCount;
                 // Divides by 1000 twice, not 1024, so the value is decimal megabytes. For example,
-                // 8,000,000,000 bytes in use gives "8000", not the 7629 a binary conversion would
-                // give. The value counts physical memory in use across the whole machine, not just
-                // this process.
-                CurrentRamLoadMb = (Convert.ToDouble(GetCurrentUsedRamlng()) / 1000 / 1000).ToString();
+                // 80,000,000 bytes gives "80". Like CurrentRamLoad it is this process's memory.
+                CurrentRamLoadMb = (Convert.ToDouble(GetCurrentUsedRam()) / 1000 / 1000).ToString();
                 logger.Debug("Systeminformationen wurden ausgelesen");
             }
             catch (Exception e)

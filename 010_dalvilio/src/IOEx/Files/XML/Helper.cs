@@ -8,7 +8,7 @@ namespace dalvilio.IOEx.Files.XML
     /// <summary>
     /// xml helper class
     /// </summary>
-    public class Helper
+    public static class Helper
     {
         /// <summary>
         /// Check exists
@@ -16,7 +16,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <param name="pXelement"></param>
         /// <param name="pStrElement"></param>
         /// <returns></returns>
-        public static bool ItemExists(XElement pXelement, string pStrElement)
+        public static bool ItemExists(this XElement pXelement, string pStrElement)
         {
             // Any exception from the lookup counts as "not found", so this method never throws.
             try
@@ -38,7 +38,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <param name="pxelement"></param>
         /// <param name="pstrElement"></param>
         /// <returns></returns>
-        public static XElement GetItem(XElement pXElement, string pStrElement)
+        public static XElement GetItem(this XElement pXElement, string pStrElement)
         {
             try
             {
@@ -56,7 +56,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <param name="pXelement"></param>
         /// <param name="pStrElement"></param>
         /// <returns></returns>
-        public static IEnumerable<XElement> GetItemList(XElement pXElement, string pStrElement)
+        public static IEnumerable<XElement> GetItemList(this XElement pXElement, string pStrElement)
         {
             try
             {
@@ -78,7 +78,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <param name="pStrToReplace"></param>
         /// <param name="pStrReplace"></param>
         /// <returns></returns>
-        public static int GetItemValueInt(XElement pXElement, string pStrAttribute, string pStrToReplace, string pStrReplace)
+        public static int GetItemValueInt(this XElement pXElement, string pStrAttribute, string pStrToReplace, string pStrReplace)
         {
             int out_number = 0;
             // Missing attributes and non-numeric text both give 0, so 0 cannot be told apart from
@@ -100,7 +100,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <param name="pXElement"></param>
         /// <param name="pStrAttribute"></param>
         /// <returns></returns>
-        public static int GetItemValueInt(XElement pXElement, string pStrAttribute)
+        public static int GetItemValueInt(this XElement pXElement, string pStrAttribute)
         {
             try
             {
@@ -118,7 +118,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <param name="pStrToReplace"></param>
         /// <param name="pStrReplace"></param>
         /// <returns></returns>
-        public static string GetItemValue(XElement pXElement,XNamespace pnamespace, string pStrAttribute, string pStrToReplace, string pStrReplace)
+        public static string GetItemValue(this XElement pXElement,XNamespace pnamespace, string pStrAttribute, string pStrToReplace, string pStrReplace)
         {
             try
             {
@@ -153,7 +153,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <param name="pnamespace"></param>
         /// <param name="pStrAttribute"></param>
         /// <returns></returns>
-        public static string GetItemValue(XElement pXElement, XNamespace pnamespace, string pStrAttribute)
+        public static string GetItemValue(this XElement pXElement, XNamespace pnamespace, string pStrAttribute)
         {
             try
             {
@@ -170,7 +170,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <param name="pStrToReplace"></param>
         /// <param name="pStrReplace"></param>
         /// <returns></returns>
-        public static string GetItemValue(XElement pXElement, string pStrAttribute, string pStrToReplace, string pStrReplace)
+        public static string GetItemValue(this XElement pXElement, string pStrAttribute, string pStrToReplace, string pStrReplace)
         {
             try
             {
@@ -199,7 +199,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <param name="pXElement"></param>
         /// <param name="pStrAttribute"></param>
         /// <returns></returns>
-        public static DateTime GetItemValueDateTime(XElement pXElement, string pStrAttribute)
+        public static DateTime GetItemValueDateTime(this XElement pXElement, string pStrAttribute)
         {
             return GetItemValueDateTime(pXElement, pStrAttribute, "", "");
         }
@@ -212,7 +212,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <param name="pStrToReplace"></param>
         /// <param name="pStrReplace"></param>
         /// <returns></returns>
-        public static DateTime GetItemValueDateTime(XElement pXElement, string pStrAttribute, string pStrToReplace, string pStrReplace)
+        public static DateTime GetItemValueDateTime(this XElement pXElement, string pStrAttribute, string pStrToReplace, string pStrReplace)
         {
             try
             {
@@ -240,7 +240,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <param name="pXElement"></param>
         /// <param name="pStrAttribute"></param>
         /// <returns></returns>
-        public static string GetItemValue(XElement pXElement, string pStrAttribute)
+        public static string GetItemValue(this XElement pXElement, string pStrAttribute)
         {
             try
             {
@@ -252,7 +252,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <summary>
         /// Writes a flag as "1" or "0", matching the "1" that GetItemValueBool reads back as true.
         /// </summary>
-        public static string GetBoolValue(bool val)
+        public static string GetBoolValue(this bool val)
         {
             try
             {
@@ -274,7 +274,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <param name="pXElement"></param>
         /// <param name="pStrAttribute"></param>
         /// <returns></returns>
-        public static bool GetItemValueBool(XElement pXElement, string pStrAttribute)
+        public static bool GetItemValueBool(this XElement pXElement, string pStrAttribute)
         {
             return GetItemValueBool(pXElement, pStrAttribute, "", "");
         }
@@ -287,7 +287,7 @@ namespace dalvilio.IOEx.Files.XML
         /// <param name="pStrToReplace"></param>
         /// <param name="pStrReplace"></param>
         /// <returns></returns>
-        public static bool GetItemValueBool(XElement pXElement, string pStrAttribute, string pStrToReplace, string pStrReplace)
+        public static bool GetItemValueBool(this XElement pXElement, string pStrAttribute, string pStrToReplace, string pStrReplace)
         {
             try
             {
@@ -311,7 +311,7 @@ namespace dalvilio.IOEx.Files.XML
         /// value. Text that does not parse gives 0.0 instead, so the two failure cases return
         /// different values.
         /// </summary>
-        public static double GetItemValueDouble(XElement pXElement, string pStrAttribute, double defaultval = 1.0)
+        public static double GetItemValueDouble(this XElement pXElement, string pStrAttribute, double defaultval = 1.0)
         {
             try
             {
