@@ -36,6 +36,7 @@ namespace dalvilio.PlayerserviceConnector
                 if (value != _useProxyfield)
                 {
                     _useProxyfield = value;
+                    _client = GetClient();
                 }
             }
         }
@@ -48,6 +49,7 @@ namespace dalvilio.PlayerserviceConnector
                 if (value != _ServiceUrlfield)
                 {
                     _ServiceUrlfield = value;
+                    _client = GetClient();
                 }
             }
         }
@@ -92,9 +94,6 @@ namespace dalvilio.PlayerserviceConnector
             {
                 ProxyManager.Instance.SetDefaultProxy();
             }
-
-
-            _client = GetClient();
         }
 
         /// <summary>
