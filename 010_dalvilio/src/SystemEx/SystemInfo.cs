@@ -342,7 +342,7 @@ namespace dalvilio.SystemEx
                 // These two are always set to empty here, and Refresh never fills them in.
                 CurrentCpuLoad = String.Empty;
                 CurrentAvailableRam = String.Empty;
-                // Environment.WorkingSet is the working set of this process in bytes.
+                // The working set of this process in bytes.
                 CurrentRamLoad = GetCurrentUsedRam();
                 WorkingDirectory = Environment.CurrentDirectory;
                 CommandLineArgs = Environment.CommandLine;
@@ -397,7 +397,9 @@ namespace dalvilio.SystemEx
 
         public static string GetCurrentUsedRam()
         {
-            return Environment.WorkingSet.ToString();
+            // Process.WorkingSet64 is the same figure as Environment.WorkingSet on Windows and is
+            // also filled under Mono, where Environment.WorkingSet gives 0.
+            return System.Diagnostics.Process.GetCurrentProcess().WorkingSet64.ToString();
         }
 
         public static long GetCurrentUsedRamlng()

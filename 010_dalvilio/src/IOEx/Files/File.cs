@@ -69,11 +69,14 @@ namespace dalvilio.IOEx.Files
         }
 
         /// <summary>
-        /// Unpacks the archive into ZipDir, overwriting what is there.
+        /// Unpacks the archive into ZipDir, overwriting what is there. When that fails the partly
+        /// unpacked folder is removed, so XapFile.Exists does not take it for unpacked.
         /// </summary>
         public bool DeCompress()
         {
-            return DeCompress(ZipDir, true);
+            if (DeCompress(ZipDir, true)) return true;
+            Directory.Delete(ZipDir, true);
+            return false;
         }
 
         /// <summary>
