@@ -11,7 +11,7 @@ using dalvilio.CefSharpHelper;
 using dalvilio.Extensions;
 using dalvilio.Extern.Communication;
 using dalvilio.Extern.Objects;
-using dalvilio.Extern.Objects.Status;
+using static dalvilio.Extern.Objects.Status;
 using dalvilio.Imaging;
 using dalvilio.IOEx.Controller.MouseKeyboardActivity;
 using dalvilio.IOEx.Files;
@@ -24,10 +24,11 @@ using dalvilio.PlayerLib.Display;
 using dalvilio.PlayerLib.Display.Console;
 using dalvilio.PlayerLib.Plugins;
 using dalvilio.PlayerLib.Tageswechsel;
-using dalvilio.Settings.AppKennung;
+using AppKennungManager = dalvilio.Settings.AppKennung.AppKennungManager;
 using dalvilio.Settings.Configuration;
 using dalvilio.Settings.Themes;
 using dalvilio.SystemEx;
+using SystemCommands = dalvilio.SystemEx.SystemCommands;
 using Application = System.Windows.Forms.Application;
 using Clipboard = System.Windows.Clipboard;
 using File = System.IO.File;
@@ -510,6 +511,7 @@ namespace dalvilio.Player.Starter
             ClassLogger.Warn("PlayerService: {0}", Config<PlayerConfig>.Settings.PlayerSettings.PlayerServiceUrl);
             // The data manager starts only after the proxy and identity are set, since its process
             // reads the saved configuration.
+            Config<PlayerConfig>.Settings.Save();
             StartDatamanager();
             DataManager.Instance.UpdateConsole(new ConsoleGuiSettings());
 
@@ -526,9 +528,6 @@ namespace dalvilio.Player.Starter
             ClassLogger.Info("Init abgeschlossen");
             PluginsManager.Instance.LoadPlugins(Config<PlayerConfig>.Settings.PlayerSettings.PluginRoot);
 
-            //------------------------------------------------
-            Config<PlayerConfig>.Settings.Save();
-
             DataManager.Instance.ShowConnection += (sender, args) => OnShowConnectionLamp(args.Show);
             ClassLogger.Warn("Check Update ...");
             // The application update check uses the identity that was just set.
@@ -541,7 +540,7 @@ namespace dalvilio.Player.Starter
             var reinstalstatus = Reinstaller.CheckForUpdates(false);
             ClassLogger.Info("Reinstall status: {0}", reinstalstatus);
             // After a finished reinstall the current instance shuts down.
-            if (reinstalstatus == InstallStatus.Done)
+            if (reinstalstatus == InstallStatus.Success)
             {
                 ClassLogger.Info("Reinstall done");
                 ExitApplication();
@@ -562,7 +561,9 @@ namespace dalvilio.Player.Starter
 
             // The key is handled on the UI thread because the handlers touch WPF windows; the Ctrl
             // and Alt state is read now, at hook time, not when the UI call runs.
-            ThreadManager.OnUi(() => KeyDown(key, MouseKeyboardActivityManager.Instance.IsControlDown, MouseKeyboardActivityManager.Instance.IsAltDown));
+            var ctrldown = MouseKeyboardActivityManager.Instance.IsControlDown;
+            var altdown = MouseKeyboardActivityManager.Instance.IsAltDown;
+            ThreadManager.OnUi(() => KeyDown(key, ctrldown, altdown));
             // With the hook disabled in the settings, the key is marked unhandled so it still
             // reaches other applications; otherwise Handled keeps whatever value the hook set.
             if (!Config<PlayerConfig>.Settings.PlayerSettings.HookEnabled)
@@ -719,7 +720,7 @@ namespace dalvilio.Player.Starter
                             ClassLogger.Warn("F5 - Force Content Update");
                             // Ctrl+F5 starts the external content cleaner and exits, so the
                             // cleaner can work on files this process no longer holds.
-                            if (MouseKeyboardActivityManager.Instance.IsControlDown)
+                            if (ctrldown)
                             {
                                 ClassLogger.Info("Control betätigt. Zurücksetzen von Content und Playlist");
                                 Process.Start("dalvilio.ClearContent.exe");
@@ -766,7 +767,7 @@ namespace dalvilio.Player.Starter
                         // The F8 variants first turn off every level each rule has and then turn
                         // on one: none for Ctrl, Info for Alt, Warn otherwise. Later on, Levels
                         // only lists the enabled level.
-                        if (MouseKeyboardActivityManager.Instance.IsControlDown)
+                        if (ctrldown)
                         {
                             //toggle off
                             foreach (var rule in LogManager.Configuration.LoggingRules)
@@ -778,7 +779,7 @@ namespace dalvilio.Player.Starter
                                 }
                             }
                         }
-                        else if (MouseKeyboardActivityManager.Instance.IsAltDown)
+                        else if (altdown)
                         {
                             //toggle info
                             foreach (var rule in LogManager.Configuration.LoggingRules)
@@ -834,7 +835,7 @@ namespace dalvilio.Player.Starter
                             DisplayManager.Instance.AppMainWindow.WindowState = WindowState.Minimized;
                             DisplayManager.Instance.AppMainWindow.Visibility = Visibility.Collapsed;
 
-                            if (ConsoleManager.Instance.Settings.Sichtstatus == FrontState.Show)
+                            if (ConsoleManager.Instance.Settings.Sichtstatus == FrontState.Normal)
                             {
                                 ConsoleManager.Instance.Toggle();
                             }
@@ -864,7 +865,7 @@ namespace dalvilio.Player.Starter
                         break;
 
                     case Keys.D:
-                        if (MouseKeyboardActivityManager.Instance.IsControlDown)
+                        if (ctrldown)
                         {
                             ClassLogger.Info("Ctrl + D  Screnshot ");
                             var window = DisplayManager.Instance.AppMainWindow;
@@ -889,7 +890,7 @@ namespace dalvilio.Player.Starter
                         break;
 
                     case Keys.T:
-                        if (MouseKeyboardActivityManager.Instance.IsControlDown)
+                        if (ctrldown)
                         {
                             _topmost = !_topmost;
                             DisplayManager.Instance.AppMainWindow.Topmost = _topmost;
@@ -898,12 +899,12 @@ namespace dalvilio.Player.Starter
 
                     case Keys.F12:
                         ClassLogger.Warn("F12 - Open Application Folders");
-                        if (MouseKeyboardActivityManager.Instance.IsControlDown)
+                        if (ctrldown)
                         {
                             ClassLogger.Warn("Open Execute Path");
                             Process.Start("explorer", PlayerPaths.Instance.ExecutePath);
                         }
-                        else if (MouseKeyboardActivityManager.Instance.IsAltDown)
+                        else if (altdown)
                         {
                             ClassLogger.Warn("Open Config Path");
                             Process.Start("explorer", PlayerPaths.Instance.ConfigPath);
