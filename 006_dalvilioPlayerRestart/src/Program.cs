@@ -104,7 +104,7 @@ namespace dalvilio.Player.Restart {
         private static void WaitUntilEnd(string processname, TimeSpan delay) {
             try {
                 ClassLogger.Info($"wait for process to end}}");
-                int count = 5;
+                int count = 1;
                 while (SystemCommands.CheckProcessRunning(processname) && count <= 5) {
                     ClassLogger.Warn($"process still running. wait for delay");
                     DateTime timestamp = DateTime.Now;

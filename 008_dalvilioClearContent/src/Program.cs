@@ -22,14 +22,14 @@ namespace dalvilio.ClearContent
 
         public Program()
         {
+            Console.WriteLine("Reading config..");
+            ReadConfig();
             Console.WriteLine("Gathering information..");
             FillList();
             Console.Write("Waiting for player");
             while (ProcessRunning())
                 WaitOneSecond();
             Console.WriteLine();
-            Console.WriteLine("Reading config..");
-            ReadConfig();
             Console.WriteLine("Delete paths..");
             DeletePaths();
             Console.Write("Restarting");
@@ -70,8 +70,7 @@ namespace dalvilio.ClearContent
         }
         private void FillList()
         {
-            // These paths are copied now, before ReadConfig loads the file, so they hold whatever
-            // the settings held at this point.
+            // The paths are copied from the settings ReadConfig has loaded.
             pathsToDelete.Add(Config<PlayerConfig>.Settings.PlayerSettings.CefRoot);
             pathsToDelete.Add(Config<PlayerConfig>.Settings.PlayerSettings.ContentRoot);
             pathsToDelete.Add(Config<PlayerConfig>.Settings.PlayerSettings.PlaylistRoot);
