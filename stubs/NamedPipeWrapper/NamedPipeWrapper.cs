@@ -25,7 +25,6 @@ namespace NamedPipeWrapper
         private static int _nextId;
         private readonly PipeStream _stream;
         private readonly object _writeLock = new object();
-        private readonly BinaryFormatter _formatter = new BinaryFormatter();
         private int _closed;
 
         public int Id { get; }
@@ -61,7 +60,7 @@ namespace NamedPipeWrapper
                     object message;
                     try
                     {
-                        using (var ms = new MemoryStream(body)) message = _formatter.Deserialize(ms);
+                        using (var ms = new MemoryStream(body)) message = new BinaryFormatter().Deserialize(ms);
                     }
                     catch (Exception ex)
                     {
@@ -100,7 +99,7 @@ namespace NamedPipeWrapper
             byte[] body;
             using (var ms = new MemoryStream())
             {
-                _formatter.Serialize(ms, message);
+                new BinaryFormatter().Serialize(ms, message);
                 body = ms.ToArray();
             }
             try

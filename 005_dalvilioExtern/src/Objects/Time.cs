@@ -139,12 +139,11 @@ namespace dalvilio.Extern.Objects
         }
 
         /// <summary>
-        /// Zeitspanne bis zu diesem Zeitpunkt (als Timer-Intervall); ist er schon vorbei, 1 Millisekunde.
+        /// Zeitspanne von jetzt bis zu diesem Zeitpunkt (als Timer-Intervall); negativ, wenn er schon vorbei ist.
         /// </summary>
         public TimeSpan GetRange()
         {
-            var range = ToDateTime() - DateTime.Now;
-            return range > TimeSpan.Zero ? range : TimeSpan.FromMilliseconds(1);
+            return ToDateTime() - DateTime.Now;
         }
 
         /// <summary>

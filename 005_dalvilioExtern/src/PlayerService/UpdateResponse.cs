@@ -218,10 +218,7 @@ namespace dalvilio.Extern.PlayerService
             }
         }
 
-        /// <summary>
-        /// Neither this field nor WebEngine carries DataMember, so it is dropped by data-contract
-        /// serialization and arrives empty.
-        /// </summary>
+        [DataMember]
         private string _WebEnginefield = "";
         public string WebEngine {
             get => _WebEnginefield;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Timers;
 using dalvilio.Extern.Objects;
 using NLog;
@@ -21,7 +22,7 @@ namespace dalvilio.Extern.Playlist.Model
         /// </summary>
         private static readonly Logger ClassLogger = LogManager.GetCurrentClassLogger();
         private static readonly Logger AdHocLogger = LogManager.GetLogger("AdhocLogger");
-        private readonly Timer _dp;
+        [NonSerialized] private Timer _dp;
         private Action<AdHocContainer> Callback;
 
         /// <summary>
@@ -32,6 +33,16 @@ namespace dalvilio.Extern.Playlist.Model
             // The timer is created once and reused across StartListen calls. It uses the default
             // AutoReset of true, so it keeps firing until StopListen stops it after the first
             // elapse.
+            _dp = new Timer();
+            _dp.Elapsed += DpOnElapsed;
+        }
+
+        /// <summary>
+        /// The timer is not serialized, so a container that came over the pipe or from the service gets a new one.
+        /// </summary>
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
             _dp = new Timer();
             _dp.Elapsed += DpOnElapsed;
         }
@@ -149,6 +160,7 @@ namespace dalvilio.Extern.Playlist.Model
         /// <summary>
         /// A group of commercials within an ad-hoc container.
         /// </summary>
+        [Serializable]
         public class CommercialBlock
         {
             /// <summary>
@@ -171,6 +183,7 @@ namespace dalvilio.Extern.Playlist.Model
         /// <summary>
         /// HasPlayed decides whether StartListen still arms the timer for this content.
         /// </summary>
+        [Serializable]
         public class Content
         {
             /// <summary>

@@ -77,12 +77,7 @@ namespace dalvilio.Extern.Playlist.Model
 
         /// <summary> Liste der Xaps einer BodyExclParSeq (Relevant um z.B. festzustellen ob ein Xap in einer Sequenz mehrfach existiert) </summary>
         [XmlArray("body")]
-        [XmlArrayItem("excl")]
-        [XmlArrayItem("par")]
-        [XmlArrayItem("seq")]
-        [XmlArrayItem("img")]
-        [XmlArrayItem("video")]
-        [XmlArrayItem("adhoc")]
+        [XmlArrayItem("xap")]
         public List<BodyExclParSeqXap> Content
         {
             get
@@ -386,7 +381,7 @@ namespace dalvilio.Extern.Playlist.Model
 
                     if(_mIntIndexXaps >= tmpXapCounter)
                     {
-                        _mIntIndexXaps = tmpXapCounter;
+                        _mIntIndexXaps = tmpXapCounter - 1;
                     }
 
                     try

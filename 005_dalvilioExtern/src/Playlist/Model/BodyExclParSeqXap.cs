@@ -44,8 +44,9 @@ namespace dalvilio.Extern.Playlist.Model
         [XmlIgnore]
         public int ActualIndex { get; set; }
 
-        /// <summary>Ad-hoc-Angaben für die Start-/Endereignisse des Spots.</summary>
+        /// <summary>Ad-hoc-Angaben für die Start-/Endereignisse des Spots (nur zur Laufzeit).</summary>
         [XmlIgnore]
+        [field: NonSerialized]
         public AdHocEventInfo EventInfo { get; set; }
 
         /// <summary>
