@@ -156,7 +156,10 @@ namespace dalvilio.PlayerLib
                     {
                         ClassLogger.Info("Update found - set registred");
                         KennungAppKennungManager.SetRegistred();
-                        DisplayManager.Instance.ProcessUpateResponse(updateResponse);
+                        // Missing files or a failed update: the next poll is forced, so they are
+                        // fetched again.
+                        if (DisplayManager.Instance.ProcessUpateResponse(updateResponse))
+                            ForceNextUpdate();
                         DisplayManager.Instance.OnClearContent();
                     });
                 }

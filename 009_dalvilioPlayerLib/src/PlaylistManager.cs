@@ -201,9 +201,7 @@ namespace dalvilio.PlayerLib {
 				var res = TakeActualPlaylist ( Playlists );
 				if ( res == null ) return;
 				
-				// Passes force false, so when another playlist wins while one is active, the
-				// active one is only stopped.
-				if ( PlaylistAct == null || res.DynamicName != PlaylistAct.DynamicName ) SetPlaylist ( res, false );
+				if ( PlaylistAct == null || res.DynamicName != PlaylistAct.DynamicName ) SetPlaylist ( res, true );
 			}
 			catch (Exception e) {
 				ClassLogger.Error(e);
@@ -216,8 +214,7 @@ namespace dalvilio.PlayerLib {
 				var res = TakeActualPlaylist(Playlists);
 				if (res == null) return;
 				ClassLogger.Info("New playlist to set : {0}", res.DynamicName);
-				// Unlike CheckForActPlaylist, this forces, so the winning playlist replaces the
-				// active one and starts.
+				// Forced, so the winning playlist replaces the active one and starts.
 				if (PlaylistAct == null || res.DynamicName != PlaylistAct.DynamicName) SetPlaylist(res, true);
 			}
 			catch (Exception e) {

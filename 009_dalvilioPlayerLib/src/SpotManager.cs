@@ -330,7 +330,7 @@ namespace dalvilio.PlayerLib
         if (xapObject != null) return xapObject;
         ClassLogger.Warn($"Xap wird erneut erstellt aus Datei: {sSpotPath}.xap");
         // The old directory is removed recursively before the archive is unpacked again.
-        dalvilio.IOEx.Files.Directory.Delete(slocalname, true);
+        dalvilio.IOEx.Files.Directory.Delete(sSpotPath, true);
         DeZipXap($"{sSpotPath}.xap");
       }
       catch (Exception ex)

@@ -1,5 +1,4 @@
 using System;
-using dalvilio.PlayerLib.Properties;
 using dalvilio.Settings.Configuration;
 using dalvilio.SystemEx;
 using NLog;

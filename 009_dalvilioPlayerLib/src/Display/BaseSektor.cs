@@ -8,15 +8,10 @@ namespace dalvilio.PlayerLib.Display {
     using System.Windows.Input;
     using System.Windows.Media;
     using System.Windows.Threading;
-    using API.Diagnostics;
     using API.Spots;
-    using Datamanager;
     using Extern.Playlist.Model;
     using Multitouch;
-    using SpotManagement;
     using TouchButtons;
-    using UpdateManagment;
-    using Services;
 
     #endregion
 

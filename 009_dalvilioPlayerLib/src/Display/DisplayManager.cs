@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using dalvilio.Extensions;
 using dalvilio.Extern.Enums;
-using dalvilio.Extern.LogHandling;
 using dalvilio.Extern.Playlist.Model;
 using dalvilio.Extern.PlayerService;
 using dalvilio.IOEx.Controller.MouseKeyboardActivity;
@@ -898,10 +897,10 @@ namespace dalvilio.PlayerLib.Display
                 }
 
                 // When a screen ends, the next layout is chosen afresh from the current exclusive
-                // and played off the calling thread.
+                // and played on the UI thread, since screens are WPF elements.
                 screen.Ended += (sender) =>
                 {
-                    ThreadManager.Execute(() => PlayScreen(GetScreen()));
+                    ThreadManager.OnUi(() => PlayScreen(GetScreen()));
                 };
 
                 return screen;
@@ -1394,7 +1393,7 @@ namespace dalvilio.PlayerLib.Display
             try
             {
                 if (!CheckAction(true)) return;
-                ChangeSpotbySpotIDAndSektor(GetSektorBy(sektor), spot);
+                ChangeSpotbySpotIDAndSektor(GetSektor(sektor.ToGuid()), spot);
 
             }
             catch (Exception ex)

@@ -18,6 +18,7 @@ using NLog;
 using dalvilio.Extern.PlayerService;
 using dalvilio.PlayerLib.Controls.Video;
 using dalvilio.UI;
+using Thickness = System.Windows.Thickness;
 
 
 namespace dalvilio.PlayerLib.Display
@@ -71,7 +72,7 @@ namespace dalvilio.PlayerLib.Display
             {
                 if (StaticContent) return;
                 ContentResize(false);
-                if (Mode != ETouchMode.Sektor) return;
+                if (Mode != ETouchMode.Element) return;
                 // In Sektor mode the whole sector is scaled, so the buttons get the inverse scale
                 // to keep their on-screen size. For example, a sector at scale 2 draws its buttons
                 // at 0.5.
@@ -799,7 +800,7 @@ namespace dalvilio.PlayerLib.Display
         {
             try
             {
-                Mode = Region.ScaleMode == 1 ? ETouchMode.Content : ETouchMode.Sektor;
+                Mode = Region.ScaleMode == 1 ? ETouchMode.Content : ETouchMode.Element;
 
                 // StaticContent must be set before SetMultitouchSettings and SetPositioner, which
                 // both read it.
@@ -1194,7 +1195,7 @@ namespace dalvilio.PlayerLib.Display
             var snd = sender as ISpot;
             // A video leaves fullscreen when it ends. The timer-driven exit in
             // OnFlyBackFullScreenEnded skips videos that have not played to the end.
-            if (snd.GetType().Equals(typeof (VideoControlWin)) && FullScreen) FullScreen = false;
+            if (snd != null && snd.GetType().Equals(typeof (VideoControlWin)) && FullScreen) FullScreen = false;
             // With PlayFullContent the end of the content drives the sector change. Without it the
             // sector timer decides.
             if (snd != null && snd.ConfigFile.PlayFullContent) SektorEnded(this);

@@ -182,6 +182,9 @@ namespace dalvilio.PlayerLib.Display
 
         public override void Start()
         {
+            // The layout's duration runs out into Ended, which shows the next layout; a layout
+            // without a duration stays.
+            if (Duration > TimeSpan.Zero) StartTimer(false);
             foreach (BaseSektor sektor in Sektoren.Where(sektor => sektor != null))
             {
                 sektor.Start();

@@ -1,5 +1,6 @@
 using dalvilio.Extensions;
 using dalvilio.PlayerLib.Controls.Animationen.PathAnimation;
+using PathAnimationSource = dalvilio.PlayerLib.Controls.Animationen.PathAnimation.PathAnimationSource;
 using System;
 using System.Windows;
 using System.Windows.Controls;

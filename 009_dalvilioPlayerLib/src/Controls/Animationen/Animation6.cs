@@ -3,6 +3,7 @@
 using System;
 using dalvilio.Extensions;
 using dalvilio.PlayerLib.Controls.Animationen.PathAnimation;
+using PathAnimationSource = dalvilio.PlayerLib.Controls.Animationen.PathAnimation.PathAnimationSource;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Animation;

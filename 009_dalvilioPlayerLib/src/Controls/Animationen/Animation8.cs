@@ -5,6 +5,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using dalvilio.Extensions;
 using dalvilio.PlayerLib.Controls.Animationen.PathAnimation;
+using PathAnimationSource = dalvilio.PlayerLib.Controls.Animationen.PathAnimation.PathAnimationSource;
 
 namespace dalvilio.PlayerLib.Controls.Animationen
 {

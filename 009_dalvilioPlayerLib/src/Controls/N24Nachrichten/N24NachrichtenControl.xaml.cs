@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using File = System.IO.File;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
@@ -713,19 +714,11 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
             ClassLogger.Debug("Backward start");
             try
             {
-                // A counter of 0 means the last item was just shown, or nothing has been shown
-                // since Start or Stop.
-                if (_currentNews == 0)
-                {
-                    ClassLogger.Info("Anfang der Nachrichten bereits erreicht. Beginne am Ende");
-                    _currentNews = _listOfNews.Count - 1;
-                }
-
-                ClassLogger.Info(
-                    "Es gibt noch min. ein führendes Element. Zähle daher den Counter für die aktuelle News herab");
-                // -1 weil hinter currentNews bereits Incrementiert wird.
-                if (_currentNews == 1) _currentNews--;
-                if (_currentNews > 0) _currentNews -= 2;
+                // The counter points at the next item, so the one shown is just before it and
+                // the one before that comes next; from the first item it wraps to the last.
+                ClassLogger.Info("Zähle den Counter für die aktuelle News herab");
+                var count = _listOfNews.Count;
+                _currentNews = ((_currentNews - 2) % count + count) % count;
 
                 
                 ClassLogger.Info("Führe Forward aus, um die nächste News abzuspielen");

@@ -80,10 +80,11 @@ namespace dalvilio.PlayerLib.Controls.News
 
 
                             // Removing a tag near the start can push the position below zero:
-                            // "<table>" at 0 gives -7. It is clamped to 0 before the step past it.
-                            if ((iIndex < 0))
+                            // "<table>" at 0 gives -7. It is clamped to -1, so the step below
+                            // comes back to 0 and a tag that moved there is read next.
+                            if ((iIndex < -1))
                             {
-                                iIndex = 0;
+                                iIndex = -1;
                             }
                         }
                         iIndex += 1;

@@ -7,6 +7,7 @@ using NLog;
 using System;
 using System.Globalization;
 using System.IO;
+using File = System.IO.File;
 using System.Linq;
 using System.Text;
 using System.Windows;

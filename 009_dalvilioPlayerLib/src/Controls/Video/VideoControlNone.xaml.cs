@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using File = System.IO.File;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using dalvilio.Extern.Media;
@@ -36,6 +37,7 @@ namespace dalvilio.PlayerLib.Controls.Video
         /// </summary>
         public VideoControlNone(dalvilio.Media.Video pobjVideoConfig, string pstrPath) : this()
         {
+            ConfigFile = pobjVideoConfig;
             ContentStretch = pobjVideoConfig.Fill;
             if (!string.IsNullOrEmpty(pobjVideoConfig.StartFrameImageFileName))
             {

@@ -18,6 +18,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
+using File = System.IO.File;
 using Path = System.IO.Path;
 using Size = System.Windows.Size;
 using Timer = System.Timers.Timer;

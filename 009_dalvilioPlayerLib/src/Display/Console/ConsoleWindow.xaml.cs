@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using dalvilio.Extern.Objects.Status;
+using static dalvilio.Extern.Objects.Status;
 using NLog;
 namespace dalvilio.PlayerLib.Display.Console {
     public partial class ConsoleWindow : Window {

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using dalvilio.Extern.Objects.Events;
 using NLog;
 
 namespace dalvilio.PlayerLib.Display.TouchButtons {
