@@ -45,6 +45,12 @@ namespace dalvilio.Tests
             Assert.Null(body.GetExclusive(now.AddHours(2)));
             Assert.True(body.IsLastExclusive(running));
 
+            // the screen shows the layouts holding the block's regions in turn
+            var head = new HeadSwitch();
+            head.Layouts.AddRange(new[] { "other", "main", "second" }.Select(n => new HeadSwitchLayout { Name = n,
+                Regionen = { new HeadSwitchLayoutRegion { Id = n == "other" ? "r9" : "r1" } } }));
+            Assert.Equal(new[] { "main", "second", "main" }, Enumerable.Range(0, 3).Select(i => head.GetNextLayout(running).Name));
+
             // the block 010 builds for a playlist without exclusives: begins now and never ends
             Assert.True(endless.End.IsAfterNow);
             Assert.Same(endless, new Body { Exclusives = { endless } }.GetActExclusive());
