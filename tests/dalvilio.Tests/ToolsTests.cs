@@ -26,6 +26,7 @@ namespace dalvilio.Tests
     [Collection("Tools")]
     public class ToolsTests : IDisposable
     {
+        private readonly System.Text.StringBuilder _output = new System.Text.StringBuilder();
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "dalvilio-tools-" + Guid.NewGuid().ToString("N"));
 
         public ToolsTests()
@@ -85,8 +86,8 @@ class P { static void Main() {
             psi.EnvironmentVariables["HOME"] = Path.Combine(_dir, "home");
             psi.EnvironmentVariables.Remove("XDG_DATA_HOME");
             var process = Process.Start(psi);
-            process.OutputDataReceived += (s, e) => { };
-            process.ErrorDataReceived += (s, e) => { };
+            process.OutputDataReceived += (s, e) => { lock (_output) _output.AppendLine(e.Data); };
+            process.ErrorDataReceived += (s, e) => { lock (_output) _output.AppendLine(e.Data); };
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
             return process;
@@ -115,7 +116,7 @@ class P { static void Main() {
             Process tool = StartTool("dalvilio.Player.Restart.exe", $"delay=1 processname=restartprobe \"processpath={exe}\"", _dir);
             try
             {
-                Assert.True(WaitFor(() => Runs(exe).Length >= 3, 20000), string.Join("|", Runs(exe)));
+                Assert.True(WaitFor(() => Runs(exe).Length >= 3, 20000), string.Join("|", Runs(exe)) + "\n" + _output);
                 string[] runs = Runs(exe);
                 Assert.StartsWith("start", runs[0]);
                 Assert.Equal("end", runs[1]);
