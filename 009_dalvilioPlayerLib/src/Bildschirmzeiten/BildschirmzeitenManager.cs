@@ -170,7 +170,7 @@ namespace dalvilio.PlayerLib.Bildschirmzeiten {
 					// Hour and minute are sent unpadded: 7 and 5 give param2=7&param3=5, and only
 					// the log line pads them to 07:05. An empty retval means the request failed,
 					// because CreateXmlHttpRequest catches its own errors.
-					var retval = CreateXmlHttpRequest(new Uri($"http://127.0.0.1:37001/rdc?cmd=set&id=ontime&param1=on&param2={hour}&param3={minute}", UriKind.Absolute));
+					var retval = CreateXmlHttpRequest(new Uri($"{Config<PlayerConfig>.Settings.PlayerSettings.RdcUrl}?cmd=set&id=ontime&param1=on&param2={hour}&param3={minute}", UriKind.Absolute));
 					ClassLogger.Info("Ergebniss Request: {0}", retval);
 					ClassLogger.Info(" Bildschirmzeit wurde an Samsunggerät übergeben. Gerät wird morgen um {0}:{1} hochgefahren",
 					hour.ToString("00"), minute.ToString("00"));

@@ -30,7 +30,7 @@ namespace dalvilio.PlayerLib.Display.Console
         public void Toggle()
         {
             //wenn ausgeblendet-->anzeigen
-            if (Settings.Sichtstatus == Status.FrontState.Hide)
+            if (Settings.Sichtstatus == Status.FrontState.Hide || _consoleWindow == null)
             {
                 Show();
                 Settings.Sichtstatus = Status.FrontState.Normal;
