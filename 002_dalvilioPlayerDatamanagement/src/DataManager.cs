@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Threading;
 using dalvilio.Extensions;
 using dalvilio.Extern.Objects;
-using dalvilio.Extern.Objects.Status;
+using static dalvilio.Extern.Objects.Status;
 using dalvilio.IOEx.Files;
 using dalvilio.IOEx.IP;
 using dalvilio.IOEx.Serializing;
@@ -346,14 +346,13 @@ namespace dalvilio.Player.Datamanagement
                 NoDownload = PlayerConfig.Settings.PlayerSettings.NoDownload;
                 Connector.Instance.PlayerStart(PlayerConfig.Settings.SystemInfoSettings.AppKennung.ToString(), PlayerConfig.Settings.PlayerSettings.ForceKennung.ToString(), Environment.MachineName);
                 _consoleGuiSettings.PlayerStartTime = DateTime.Now;
-                _rdcManager.ReadModelCode();
-                _rdcManager.ReadSerialCode();
-
-
                 // ModelData and SerialData stay empty until RdcManager raises these events. Until
                 // then OSVersion reports an empty model and serial.
                 _rdcManager.ModelReceived += (sender, args) => { ModelData = args.ModelData; };
                 _rdcManager.SerialReceived += (sender, args) => { SerialData = args.SerialData; };
+                _rdcManager.ReadModelCode();
+                _rdcManager.ReadSerialCode();
+
 
                 StartUpdateThread();
                 StartAutoUpdate();
@@ -677,7 +676,7 @@ namespace dalvilio.Player.Datamanagement
         }
 
         /// <summary>
-        /// A thread in Running or WaitSleepJoin is reused rather than a second one started. In
+        /// A thread that is still alive is reused rather than a second one started. In
         /// offline mode no thread is started and AutoRun is cleared.
         /// </summary>
         private void StartUpdateThread()
@@ -696,7 +695,7 @@ namespace dalvilio.Player.Datamanagement
                 _isShutDown = false;
                 if (_updateThread != null)
                 {
-                    if(_updateThread.ThreadState == System.Threading.ThreadState.Running || _updateThread.ThreadState == System.Threading.ThreadState.WaitSleepJoin)
+                    if(_updateThread.IsAlive)
                     {
                         return;
                     }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using dalvilio.Extern.PlayerService;
 using dalvilio.IOEx.Files;
@@ -16,11 +15,6 @@ namespace dalvilio.Player.Datamanagement
         private static readonly Logger ClassLogger = LogManager.GetCurrentClassLogger();
 
         /// <summary>
-        /// The expected MD5 (FileHashKey) of each job, by its final path.
-        /// </summary>
-        private static readonly ConcurrentDictionary<string, string> HashKeys = new ConcurrentDictionary<string, string>();
-
-        /// <summary>
         /// FilePath carries placeholders such as "#contentroot#" that ReplacePath resolves. The
         /// temp copy lies under "#temproot#" with the same name. The Mandant id is the zip password.
         /// </summary>
@@ -29,23 +23,23 @@ namespace dalvilio.Player.Datamanagement
             var jobs = new List<File>();
             if (files == null) return jobs;
             var temproot = Resolve("#temproot#", replacePath);
+            System.IO.Directory.CreateDirectory(temproot);
             foreach (var updateFile in files)
             {
                 try
                 {
                     var name = updateFile.FileName ?? string.Empty;
                     var path = Resolve(updateFile.FilePath ?? string.Empty, replacePath);
-                    var job = new File
+                    jobs.Add(new File
                     {
                         Path = path,
                         Name = System.IO.Path.GetFileNameWithoutExtension(name),
                         Extension = System.IO.Path.GetExtension(name),
                         Url = updateFile.FileUrl,
                         ZipPass = mandant,
+                        Hashkey = updateFile.FileHashKey,
                         TempPath = System.IO.Path.Combine(temproot, name)
-                    };
-                    HashKeys[job.FullPath] = updateFile.FileHashKey;
-                    jobs.Add(job);
+                    });
                 }
                 catch (Exception ex)
                 {
@@ -64,15 +58,14 @@ namespace dalvilio.Player.Datamanagement
         {
             try
             {
-                HashKeys.TryGetValue(file.FullPath, out var hashkey);
                 var isXap = string.Equals(file.Extension, ".xap", StringComparison.OrdinalIgnoreCase);
                 if (!afterDownload)
                 {
-                    if (!File.Exists(file.FullPath) || !IOEx.Files.Hashkey.Check(file.FullPath, hashkey)) return false;
+                    if (!File.Exists(file.FullPath) || !IOEx.Files.Hashkey.Check(file.FullPath, file.Hashkey)) return false;
                     if (isXap && !XapFile.Exists(file.FullPath)) file.DeCompress();
                     return true;
                 }
-                if (!File.Exists(file.TempPath) || !IOEx.Files.Hashkey.Check(file.TempPath, hashkey))
+                if (!File.Exists(file.TempPath) || !IOEx.Files.Hashkey.Check(file.TempPath, file.Hashkey))
                 {
                     ClassLogger.Warn("Hashkey von {0} stimmt nicht", file.Url);
                     return false;

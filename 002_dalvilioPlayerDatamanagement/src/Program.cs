@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Threading;
-using System.Threading.Tasks;
 using System.Windows.Threading;
 using dalvilio.Extern.Communication;
 using dalvilio.IOEx.IP;
@@ -20,7 +19,8 @@ namespace dalvilio.Player.Datamanagement
 
         /// <summary>
         /// DataManager is created on the main thread, whose dispatcher loop drives the download
-        /// watchdog; the loop ends when DataManager raises Close.
+        /// watchdog; the loop ends when DataManager raises Close. The data manager runs no UI work,
+        /// so ThreadManager needs no UI scheduler.
         /// </summary>
         [STAThread]
         static void Main(string[] args)
@@ -32,13 +32,12 @@ namespace dalvilio.Player.Datamanagement
                 ProxyManager.Instance.Load();
                 NlogUtil.SetNlog();
                 var dispatcher = Dispatcher.CurrentDispatcher;
-                SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext(dispatcher));
-                ThreadManager.Init(TaskScheduler.FromCurrentSynchronizationContext());
                 Thread.CurrentThread.Name = "DSB2.Datamanager.Main";
                 healthCheck.StartService();
-                DataManager.Instance.Close += (sender, closed) => dispatcher.BeginInvokeShutdown(DispatcherPriority.Normal);
+                var frame = new DispatcherFrame();
+                DataManager.Instance.Close += (sender, closed) => dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => frame.Continue = false));
                 ClassLogger.Info("Datamanager gestartet");
-                Dispatcher.Run();
+                Dispatcher.PushFrame(frame);
             }
             catch (Exception ex)
             {

@@ -288,6 +288,7 @@ namespace dalvilio.Player.Datamanagement.Downloader
                 if (!ActFile.Path.ToLower().EndsWith(@"navigation\"))
                     if (FileHandling.HandleDownload(ActFile, false))
                     {
+                        NoFileCompleted = false;
                         ClassLogger.Info("Start DownloadNext");
                         DownloadNext();
                         return;
@@ -311,6 +312,7 @@ namespace dalvilio.Player.Datamanagement.Downloader
                 }
 
                 _downloadStarted = DateTime.Now;
+                _lastProgressChanged = _downloadStarted;
                 _client.DownloadFileAsync(new Uri(ActFile.Url), ActFile.TempPath, ActFile);
 
             }
@@ -391,7 +393,9 @@ namespace dalvilio.Player.Datamanagement.Downloader
         {
             try
             {
-                NoFileCompleted = false;
+                // Cleared by the first file that is loaded or found valid; stays set when every
+                // file failed.
+                NoFileCompleted = files.Count > 0;
                 // A later call overwrites the token, so DownloadComplete carries the newest one,
                 // not the one that started the run.
                 _token = token;

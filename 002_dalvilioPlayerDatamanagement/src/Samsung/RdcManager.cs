@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Xml;
 using System.Xml.Linq;
 using dalvilio.Extensions;
+using dalvilio.Settings.Configuration;
 using NLog;
 
 namespace dalvilio.Player.Datamanagement.Samsung
@@ -86,7 +87,7 @@ namespace dalvilio.Player.Datamanagement.Samsung
         {
             ThreadManager.Execute(() =>
             {
-                var serial = CreateXmlHttpRequest(new Uri("http://127.0.0.1:37001/rdc?cmd=getd&id=0x0B"));
+                var serial = CreateXmlHttpRequest(new Uri(PlayerConfig.Settings.PlayerSettings.RdcUrl + "?cmd=getd&id=0x0B"));
                 RaiseSerialReceived(new SerialReceivedArgs { SerialData = ParseSerialData(serial) });
             });
         }
@@ -99,7 +100,7 @@ namespace dalvilio.Player.Datamanagement.Samsung
         {
             ThreadManager.Execute(() =>
             {
-                string model = CreateXmlHttpRequest(new Uri("http://127.0.0.1:37001/rdc?cmd=getd&id=0x8a"));
+                string model = CreateXmlHttpRequest(new Uri(PlayerConfig.Settings.PlayerSettings.RdcUrl + "?cmd=getd&id=0x8a"));
                 RaiseModelReceived(new ModelReceivedArgs { ModelData = ParseModelData(model) });
             });
         }

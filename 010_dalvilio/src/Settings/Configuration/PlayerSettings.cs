@@ -30,6 +30,8 @@ namespace dalvilio.Settings.Configuration
         public bool UsePlayerServiceUrl = false;
         public string TimeSyncUrl = string.Empty;
         public bool SyncTime = false;
+        /// <summary>The display's local control agent (RdcManager, BildschirmzeitenManager).</summary>
+        public string RdcUrl = "http://127.0.0.1:37001/rdc";
         public Guid ForceKennung = Guid.Empty;
         public bool UseForceKennung = false;
         public bool UseOffline = false;
