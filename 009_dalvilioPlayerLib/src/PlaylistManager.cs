@@ -24,7 +24,9 @@ namespace dalvilio.PlayerLib {
 		private static readonly object llock = new object ();
 
 	    private Playlist _playlistActfield;
-	    private readonly DispatcherTimer _playlistFallBackTimer = new DispatcherTimer();
+	    // Bound to the UI dispatcher: the manager may first be created on the update thread, whose
+	    // dispatcher never runs, and the fallback would then never fire.
+	    private readonly DispatcherTimer _playlistFallBackTimer = new DispatcherTimer(DispatcherPriority.Normal, System.Windows.Application.Current?.Dispatcher ?? Dispatcher.CurrentDispatcher);
 
 		private List<Playlist> _Playlistsfield = new List<Playlist>();
 		private Dictionary<string, dalvilio.Media.File> _Configsfield = new Dictionary<string, dalvilio.Media.File>();
