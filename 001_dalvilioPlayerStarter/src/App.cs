@@ -48,7 +48,15 @@ namespace dalvilio.Player.Starter
             ClsApplicationManager.Instance.InitApplication();
 
             window.SetContent(DisplayManager.Instance.Content);
-            window.Closed += (sender, args) => ClsApplicationManager.Instance.ExitApplication();
+            // A close that does not come from ExitApplication (Alt+F4, logoff) ends the player
+            // the same way.
+            window.Closed += (sender, args) =>
+            {
+                if (!ClsApplicationManager.Instance.IsExiting)
+                {
+                    ClsApplicationManager.Instance.ExitApplication();
+                }
+            };
             window.Show();
             ClassLogger.Info("Hauptfenster angezeigt");
         }

@@ -175,6 +175,12 @@ namespace dalvilio.Player.Starter
         }
 
         private bool DebugMode { get; set; }
+
+        /// <summary>
+        /// Set once ExitApplication runs, so closing the main window during its shutdown does not
+        /// run it again.
+        /// </summary>
+        public bool IsExiting { get; private set; }
         #endregion
 
         private void SetPlayerService()
@@ -998,6 +1004,7 @@ namespace dalvilio.Player.Starter
 
         public void ExitApplication()
         {
+            IsExiting = true;
             try
             {
                 ClassLogger.Info("Applikation soll beendet werden.");

@@ -8,8 +8,7 @@ using Xunit;
 namespace dalvilio.Tests
 {
     /// <summary>
-    /// The Starter's jobs that run without WPF: the player's identity (Kennung) across starts and the
-    /// clean-up of old content and log files.
+    /// The Starter's identity job, which runs without WPF: the player's Kennung across starts.
     /// </summary>
     public class StarterTests : IDisposable
     {
