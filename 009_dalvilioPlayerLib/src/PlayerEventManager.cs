@@ -41,11 +41,6 @@ namespace dalvilio.PlayerLib
             }
         }
 
-        public int PendingCount
-        {
-            get { lock (_events) return _events.Count; }
-        }
-
         public void AddEvent(PlayerEvent playerEvent)
         {
             if (playerEvent == null) return;

@@ -1,6 +1,6 @@
 // Stand-in for CefSharp's browser interfaces and input/event types (IBrowser, IBrowserHost, IFrame,
 // MouseEvent, the load/console/status EventArgs, the JavaScript object repository). No page is rendered:
-// scripts sent to a frame are kept in its ExecutedScripts list, input events are counted by the host.
+// scripts and input events sent to a browser go nowhere.
 using System;
 using System.Collections.Generic;
 
@@ -11,15 +11,12 @@ namespace CefSharp
     {
         None = 0,
         LeftMouseButton = 1 << 4,
-        MiddleMouseButton = 1 << 5,
-        RightMouseButton = 1 << 6
+        MiddleMouseButton = 1 << 5
     }
 
     public enum MouseButtonType
     {
-        Left,
-        Middle,
-        Right
+        Left
     }
 
     public enum CefErrorCode
@@ -34,14 +31,7 @@ namespace CefSharp
     {
         public MouseEvent(int x, int y, CefEventFlags modifiers)
         {
-            X = x;
-            Y = y;
-            Modifiers = modifiers;
         }
-
-        public int X { get; }
-        public int Y { get; }
-        public CefEventFlags Modifiers { get; }
     }
 
     public interface IFrame
@@ -68,7 +58,6 @@ namespace CefSharp
 
     public class BindingOptions
     {
-        public static BindingOptions DefaultBinder => new BindingOptions();
     }
 
     public interface ILifeSpanHandler
@@ -177,34 +166,22 @@ namespace CefSharp
         }
 
         public bool IsBound(string name) => _objects.ContainsKey(name);
-
-        /// <summary>The page asked for the object (CefSharp.BindObjectAsync).</summary>
-        public void Bind(string name)
-        {
-            if (IsBound(name))
-                ObjectBoundInJavascript?.Invoke(this, new Event.JavascriptBindingCompleteEventArgs(name));
-        }
     }
 
-    /// <summary>A frame of the stand-in browser: keeps the scripts sent to it.</summary>
     public class Frame : IFrame
     {
-        public List<string> ExecutedScripts { get; } = new List<string>();
         public bool IsValid { get; set; } = true;
         public bool IsMain { get; set; } = true;
-        public void ExecuteJavaScriptAsync(string code, string scriptUrl = "about:blank", int startLine = 1) => ExecutedScripts.Add(code);
+        public void ExecuteJavaScriptAsync(string code, string scriptUrl = "about:blank", int startLine = 1) { }
     }
 
     public class BrowserHost : IBrowserHost
     {
         public bool IsDisposed { get; set; }
-        public int MouseClicks { get; private set; }
-        public int MouseWheels { get; private set; }
 
-        public void SendMouseClickEvent(MouseEvent mouseEvent, MouseButtonType mouseButtonType, bool mouseUp, int clickCount)
-            => MouseClicks++;
+        public void SendMouseClickEvent(MouseEvent mouseEvent, MouseButtonType mouseButtonType, bool mouseUp, int clickCount) { }
 
-        public void SendMouseWheelEvent(int x, int y, int deltaX, int deltaY, CefEventFlags modifiers) => MouseWheels++;
+        public void SendMouseWheelEvent(int x, int y, int deltaX, int deltaY, CefEventFlags modifiers) { }
     }
 
     public class Browser : IBrowser

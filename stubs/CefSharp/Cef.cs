@@ -1,7 +1,6 @@
 // Stand-in for CefSharp (the Chromium browser engine for WPF, assembly CefSharp.Wpf): the settings, the
-// scheme registration and Cef.Initialize the player calls. No browser engine runs: Initialize only keeps
-// the settings.
-using System.Collections.Generic;
+// scheme registration and Cef.Initialize the player calls. No browser engine runs: Initialize only marks
+// the engine as started.
 
 namespace CefSharp
 {
@@ -16,19 +15,11 @@ namespace CefSharp
     {
     }
 
-    /// <summary>Serves the files of a folder under scheme://host/.</summary>
     public class FolderSchemeHandlerFactory : ISchemeHandlerFactory
     {
         public FolderSchemeHandlerFactory(string rootFolder, string schemeName = null, string hostName = null)
         {
-            RootFolder = rootFolder;
-            SchemeName = schemeName;
-            HostName = hostName;
         }
-
-        public string RootFolder { get; }
-        public string SchemeName { get; }
-        public string HostName { get; }
     }
 
     public class CefCustomScheme
@@ -42,20 +33,17 @@ namespace CefSharp
         public string CachePath { get; set; }
         public string LogFile { get; set; }
         public string Locale { get; set; }
-        public List<CefCustomScheme> Schemes { get; } = new List<CefCustomScheme>();
 
-        public void RegisterScheme(CefCustomScheme scheme) => Schemes.Add(scheme);
+        public void RegisterScheme(CefCustomScheme scheme) { }
     }
 
     public static class Cef
     {
         public static bool IsInitialized { get; private set; }
-        public static CefSettings Settings { get; private set; }
 
         public static bool Initialize(CefSettings settings)
         {
             if (IsInitialized) return false;
-            Settings = settings;
             IsInitialized = true;
             return true;
         }

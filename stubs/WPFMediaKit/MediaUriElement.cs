@@ -1,7 +1,7 @@
 // Stand-in for WPFMediaKit (DirectShow video playback for WPF): MediaUriElement with the members the
 // player calls. No video is decoded: a source that names an existing file opens (MediaOpened, natural
-// size 0x0, so the caller keeps its size); a missing file raises MediaFailed. Play/Pause/Stop/Close only
-// change the element's state.
+// size 0x0, so the caller keeps its size); a missing file raises MediaFailed. Play/Pause/Close do
+// nothing, Stop rewinds.
 using System;
 using System.IO;
 using System.Windows;
@@ -13,10 +13,7 @@ namespace WPFMediaKit.DirectShow.MediaPlayers
     public enum MediaState
     {
         Manual,
-        Play,
-        Stop,
-        Close,
-        Pause
+        Play
     }
 
     public enum MediaPositionFormat
@@ -28,19 +25,16 @@ namespace WPFMediaKit.DirectShow.MediaPlayers
 
     public enum VideoRendererType
     {
-        VideoMixingRenderer9,
-        EnhancedVideoRenderer
+        VideoMixingRenderer9
     }
 
     public class MediaFailedEventArgs : EventArgs
     {
-        public MediaFailedEventArgs(string message, Exception exception)
+        public MediaFailedEventArgs(Exception exception)
         {
-            Message = message;
             Exception = exception;
         }
 
-        public string Message { get; }
         public Exception Exception { get; }
     }
 }
@@ -60,7 +54,6 @@ namespace WPFMediaKit.DirectShow.Controls
         public long MediaPosition { get; set; }
         public int NaturalVideoWidth { get; private set; }
         public int NaturalVideoHeight { get; private set; }
-        public MediaState State { get; private set; } = MediaState.Close;
 
         public event RoutedEventHandler MediaOpened;
         public event RoutedEventHandler MediaEnded;
@@ -72,38 +65,31 @@ namespace WPFMediaKit.DirectShow.Controls
             set
             {
                 _source = value;
-                State = MediaState.Close;
                 if (value == null) return;
                 if (value.IsFile && !File.Exists(value.LocalPath))
                 {
-                    MediaFailed?.Invoke(this, new MediaFailedEventArgs("File not found",
-                        new FileNotFoundException("File not found", value.LocalPath)));
+                    MediaFailed?.Invoke(this, new MediaFailedEventArgs(new FileNotFoundException("File not found", value.LocalPath)));
                     return;
                 }
-                State = LoadedBehavior == MediaState.Play ? MediaState.Play : MediaState.Pause;
                 MediaOpened?.Invoke(this, new RoutedEventArgs());
             }
         }
 
         public void Play()
         {
-            if (_source != null) State = MediaState.Play;
         }
 
         public void Pause()
         {
-            if (_source != null) State = MediaState.Pause;
         }
 
         public void Stop()
         {
             MediaPosition = 0;
-            State = MediaState.Stop;
         }
 
         public void Close()
         {
-            State = MediaState.Close;
         }
     }
 }

@@ -78,9 +78,9 @@ namespace dalvilio.Tests
                 EventInfo = new AdHocEventInfo { SpotId = Guid.NewGuid() }
             };
 
+            // The service is not reachable yet: the event stays queued and goes with the next send.
             PlayerEventManager.Instance.AddEvent(playerEvent);
             PlayerEventManager.Instance.SendEvents();
-            Assert.Equal(1, PlayerEventManager.Instance.PendingCount);
 
             var content = Path.Combine(_root, "content");
             Directory.CreateDirectory(Path.Combine(content, "playlists"));
@@ -90,7 +90,7 @@ namespace dalvilio.Tests
                 PlayerEventManager.Instance.SendEvents();
             }
 
-            Assert.Equal(0, PlayerEventManager.Instance.PendingCount);
+            Assert.Contains(playerEvent.EventId.ToString(), File.ReadAllText(Path.Combine(content + "_uploads", "events.log")));
         }
     }
 }

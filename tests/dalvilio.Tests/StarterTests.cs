@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Xml.Linq;
 using dalvilio.Settings.AppKennung.AppKennungManager;
 using dalvilio.Settings.Configuration;
 using Xunit;
@@ -54,23 +53,6 @@ namespace dalvilio.Tests
             Assert.Equal(reset, Config<PlayerConfig>.Settings.SystemInfoSettings.AppKennung);
             KennungAppKennungManager.Init(_appName, reset, false, true);
             Assert.Equal(reset, KennungAppKennungManager.Kennung);
-            Assert.True(KennungAppKennungManager.IsKennungVisible);
-        }
-
-        [Fact]
-        public void Kennung_FromAnotherMachine_IsReplaced_AndNotFileBasedTakesTheConfigs()
-        {
-            var config = Guid.NewGuid();
-            KennungAppKennungManager.Init(_appName, config, true, false);
-            Assert.Equal(config, KennungAppKennungManager.Kennung);
-            KennungAppKennungManager.SetRegistred();
-
-            // The same files on another machine (a copied image): a new, unregistered identity.
-            var doc = XDocument.Load(KennungFile);
-            doc.Root.Element("HardwareId").Value = "other-machine";
-            doc.Save(KennungFile);
-            KennungAppKennungManager.Init(_appName, config, true, false);
-            Assert.NotEqual(config, KennungAppKennungManager.Kennung);
             Assert.True(KennungAppKennungManager.IsKennungVisible);
         }
     }

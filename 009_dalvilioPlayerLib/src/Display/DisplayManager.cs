@@ -1393,7 +1393,7 @@ namespace dalvilio.PlayerLib.Display
             try
             {
                 if (!CheckAction(true)) return;
-                ChangeSpotbySpotIDAndSektor(GetSektor(sektor.ToGuid()), spot);
+                ChangeSpotbySpotIDAndSektor(GetSektorById(sektor), spot);
 
             }
             catch (Exception ex)

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using dalvilio.Extensions;
 using dalvilio.Extern.Playlist.Model;
 using dalvilio.IOEx.Controller.MouseKeyboardActivity;
 using dalvilio.PlayerLib.API.Player;
@@ -226,13 +225,12 @@ namespace dalvilio.PlayerLib.Plugins
 
         public void TouchOccuredAsync()
         {
-            // A touch counts as user activity and restarts the fallback of a switched playlist.
+            // A touch counts as user activity (DisplayManager has restarted the playlist fallback).
             MouseKeyboardActivityManager.Instance.Reset();
-            Run(() => PlaylistManager.Instance.StartPlaylistFallbackTimer());
         }
 
         public void SetStdPositionAsync(string sektorid) =>
-            Run(() => DisplayManager.Instance.GetSektor(sektorid.ToGuid())?.SetStdPosition());
+            Run(() => DisplayManager.Instance.GetSektorById(sektorid)?.SetStdPosition());
 
         #endregion
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -36,8 +35,6 @@ namespace dalvilio.PlayerLib.Plugins
             }
         }
 
-        public List<IPlugin> Plugins { get; } = new List<IPlugin>();
-
         public void LoadPlugins(string folder)
         {
             try
@@ -58,7 +55,6 @@ namespace dalvilio.PlayerLib.Plugins
                             var plugin = (IPlugin) Activator.CreateInstance(type);
                             ClassLogger.Info("Plugin {0} {1}: {2}", plugin.Name, plugin.Version, plugin.Description);
                             plugin.InitPlugin(MainApi.Instance);
-                            Plugins.Add(plugin);
                         }
                     }
                     catch (Exception ex)

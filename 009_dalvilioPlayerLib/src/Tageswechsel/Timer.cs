@@ -43,11 +43,6 @@ namespace dalvilio.PlayerLib.Tageswechsel
             StartIn(range);
         }
 
-        public void Stop()
-        {
-            _timer.Stop();
-        }
-
         private void StartIn(TimeSpan range)
         {
             _timer.Stop();
