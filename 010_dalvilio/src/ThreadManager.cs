@@ -14,7 +14,7 @@ namespace dalvilio
         private static readonly Logger ClassLogger = LogManager.GetCurrentClassLogger();
         private static TaskScheduler _uiScheduler;
 
-        public static TaskScheduler UiScheduler
+        private static TaskScheduler UiScheduler
         {
             get { return _uiScheduler ?? TaskScheduler.Default; }
         }

@@ -28,23 +28,21 @@ namespace NamedPipeWrapper
         private int _closed;
 
         public int Id { get; }
-        public string Name { get; }
         public bool IsConnected => _closed == 0 && _stream.IsConnected;
 
         internal event ConnectionMessageEventHandler<TRead, TWrite> ReceiveMessage;
         internal event ConnectionEventHandler<TRead, TWrite> Disconnected;
         internal event PipeExceptionEventHandler Error;
 
-        internal NamedPipeConnection(PipeStream stream, string name)
+        internal NamedPipeConnection(PipeStream stream)
         {
             _stream = stream;
             Id = Interlocked.Increment(ref _nextId);
-            Name = name;
         }
 
         internal void Open()
         {
-            new Thread(ReadLoop) { IsBackground = true, Name = "pipe reader " + Name + " " + Id }.Start();
+            new Thread(ReadLoop) { IsBackground = true, Name = "pipe reader " + Id }.Start();
         }
 
         private void ReadLoop()
@@ -170,7 +168,7 @@ namespace NamedPipeWrapper
                         stream.Dispose();
                         break;
                     }
-                    var connection = new NamedPipeConnection<TRead, TWrite>(stream, _pipeName);
+                    var connection = new NamedPipeConnection<TRead, TWrite>(stream);
                     connection.ReceiveMessage += (c, m) => ClientMessage?.Invoke(c, m);
                     connection.Error += e => Error?.Invoke(e);
                     connection.Disconnected += c =>
@@ -283,7 +281,7 @@ namespace NamedPipeWrapper
                     break;
                 }
                 var closed = new ManualResetEvent(false);
-                var connection = new NamedPipeConnection<TRead, TWrite>(stream, _pipeName);
+                var connection = new NamedPipeConnection<TRead, TWrite>(stream);
                 connection.ReceiveMessage += (c, m) => ServerMessage?.Invoke(c, m);
                 connection.Error += e => Error?.Invoke(e);
                 connection.Disconnected += c =>

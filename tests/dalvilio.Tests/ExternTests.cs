@@ -13,8 +13,8 @@ namespace dalvilio.Tests
 {
     public class ExternTests
     {
-        private static Time At(DateTime dt) =>
-            new Time { Hours = dt.Hour, Minutes = dt.Minute, Seconds = dt.Second, Milliseconds = dt.Millisecond };
+        // the moment as an offset from today's midnight (yesterday negative, tomorrow past 24 h), so no test crosses midnight
+        private static Time At(DateTime dt) => Time.FromMilliseconds((dt - DateTime.Today).TotalMilliseconds);
 
         private static BodyExcl Excl(DateTime begin, TimeSpan duration, params BodyExclParSeqXap[] xaps)
         {
@@ -33,7 +33,6 @@ namespace dalvilio.Tests
         public void ActiveExclusiveIsChosenByTimeOfDay()
         {
             var now = DateTime.Now;
-            if (now.TimeOfDay < TimeSpan.FromHours(3)) return; // the blocks would begin yesterday
             var body = new Body();
             var over = Excl(now.AddHours(-2), TimeSpan.FromHours(1));
             var running = Excl(now.AddMinutes(-30), TimeSpan.FromHours(2));
@@ -88,7 +87,6 @@ namespace dalvilio.Tests
         public void PlaylistRaisesExclusiveStartAndEndAtTheirTimes()
         {
             var now = DateTime.Now;
-            if (now.TimeOfDay > TimeSpan.FromHours(23.9)) return; // the block would cross midnight
             var playlist = new Extern.Playlist.Model.Playlist();
             var excl = Excl(now.AddMilliseconds(500), TimeSpan.FromSeconds(3), Xap("a"));
             playlist.Body.Exclusives.Add(excl);
@@ -110,7 +108,6 @@ namespace dalvilio.Tests
         public void TimeRanges()
         {
             var now = DateTime.Now;
-            if (now.TimeOfDay < TimeSpan.FromHours(2) || now.TimeOfDay > TimeSpan.FromHours(22)) return;
             var later = At(now.AddHours(1));
             var earlier = At(now.AddHours(-1));
 
@@ -118,7 +115,7 @@ namespace dalvilio.Tests
             Assert.InRange(earlier.GetRange().TotalMinutes, -61, -59);
             Assert.InRange(later.GetRangeTotal().TotalMinutes, 59, 61);
             Assert.InRange(earlier.GetRangeTotal().TotalHours, 22.9, 23.1); // next occurrence is tomorrow
-            Assert.True(earlier.IsBefore(later) && later.IsAfter(earlier));
+            Assert.True(later.IsAfter(earlier));
             Assert.True(earlier.IsBeforeNow && later.IsAfterNow);
             Assert.Equal(new TimeSpan(2, 30, 0), new Time { Hours = 1, Minutes = 45 }.AddMinutes(45).ToTimeSpan());
             Assert.True(Time.Now.AddSeconds(TimeSpan.MaxValue.TotalSeconds).IsAfterNow);
@@ -128,7 +125,6 @@ namespace dalvilio.Tests
         public void WeekGivesTodaysAndTomorrowsTime()
         {
             var now = DateTime.Now;
-            if (now.TimeOfDay < TimeSpan.FromHours(2) || now.TimeOfDay > TimeSpan.FromHours(22)) return;
             var week = new Week();
             var times = new[] { week.Sonntag = At(now.AddHours(1)), week.Montag = At(now.AddHours(1)), week.Dienstag = At(now.AddHours(1)),
                 week.Mittwoch = At(now.AddHours(1)), week.Donnerstag = At(now.AddHours(1)), week.Freitag = At(now.AddHours(1)), week.Samstag = At(now.AddHours(1)) };
@@ -139,7 +135,7 @@ namespace dalvilio.Tests
             Assert.Same(today, week.Today());
             Assert.Same(tomorrow, week.Tomorrow());
             Assert.InRange(week.GetTimeSpan().TotalMinutes, 59, 61);
-            today.Hours = now.Hour - 1;
+            today.Hours -= 2;
             Assert.Equal(TimeSpan.Zero, week.GetTimeSpan());
         }
 

@@ -97,11 +97,6 @@ namespace dalvilio.Extern.Objects
 
         #region Compare
 
-        public bool IsBefore(Time time)
-        {
-            return TotalMilliseconds < time.TotalMilliseconds;
-        }
-
         public bool IsAfter(Time time)
         {
             return TotalMilliseconds > time.TotalMilliseconds;

@@ -23,7 +23,7 @@ namespace dalvilio.SystemEx
         /// <summary>
         /// The running processes of the program name, without the current process.
         /// </summary>
-        public static List<Process> GetProcesses(string name)
+        private static List<Process> GetProcesses(string name)
         {
             string plain = StripExe(name);
             int own = Process.GetCurrentProcess().Id;

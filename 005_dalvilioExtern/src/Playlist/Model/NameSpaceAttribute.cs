@@ -10,10 +10,7 @@ namespace dalvilio.Extern.Playlist.Model
     {
         public NameSpaceAttribute(string ns)
         {
-            Namespace = ns;
         }
-
-        public string Namespace { get; }
     }
 
     /// <summary>

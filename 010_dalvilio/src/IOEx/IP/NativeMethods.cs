@@ -38,18 +38,14 @@ namespace dalvilio.IOEx.IP
     {
         INTERNET_PER_CONN_FLAGS = 1,
         INTERNET_PER_CONN_PROXY_SERVER = 2,
-        INTERNET_PER_CONN_PROXY_BYPASS = 3,
-        INTERNET_PER_CONN_AUTOCONFIG_URL = 4,
-        INTERNET_PER_CONN_AUTODISCOVERY_FLAGS = 5
+        INTERNET_PER_CONN_PROXY_BYPASS = 3
     }
 
     [Flags]
     public enum PerConnFlags
     {
         PROXY_TYPE_DIRECT = 0x00000001,
-        PROXY_TYPE_PROXY = 0x00000002,
-        PROXY_TYPE_AUTO_PROXY_URL = 0x00000004,
-        PROXY_TYPE_AUTO_DETECT = 0x00000008
+        PROXY_TYPE_PROXY = 0x00000002
     }
 
     public enum InternetOption : uint

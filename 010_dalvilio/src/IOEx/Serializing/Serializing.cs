@@ -96,7 +96,7 @@ namespace dalvilio.IOEx.Serializing
             return JsonConvert.SerializeObject(pobj, Newtonsoft.Json.Formatting.Indented);
         }
 
-        public static object DeserializeJson(string sjson, Type ptype)
+        public static object DeSerializeJson(string sjson, Type ptype)
         {
             try
             {
@@ -107,11 +107,6 @@ namespace dalvilio.IOEx.Serializing
                 ClassLogger.Warn(ex, "Json ist kein {0}", ptype);
                 return null;
             }
-        }
-
-        public static object DeSerializeJson(string sjson, Type ptype)
-        {
-            return DeserializeJson(sjson, ptype);
         }
         #endregion
     }

@@ -36,7 +36,7 @@ namespace dalvilio.Settings.Configuration
             }
         }
 
-        public static string DefaultFolder
+        private static string DefaultFolder
         {
             get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "dalvilio"); }
         }
@@ -50,8 +50,7 @@ namespace dalvilio.Settings.Configuration
         [XmlIgnore]
         public string Folder { get; set; } = DefaultFolder;
 
-        [XmlIgnore]
-        public string FileName
+        private string FileName
         {
             get { return Path.Combine(Folder, Configname + ".xml"); }
         }
