@@ -43,7 +43,7 @@ namespace Awesomium.Core
         }
     }
 
-    public enum JSValueType { Null, Boolean, Integer, Double, String, Object, Array }
+    public enum JSValueType { Null, Integer, Double, Array }
 
     /// <summary>A script result; without a script engine it is always undefined (Null).</summary>
     public class JSValue : IDisposable

@@ -4,25 +4,10 @@ using System;
 
 namespace Awesomium.Core
 {
-    public class ResizeEventArgs : EventArgs
-    {
-        public ResizeEventArgs(int width, int height)
-        {
-            Width = width;
-            Height = height;
-        }
-
-        public int Width { get; }
-        public int Height { get; }
-    }
+    public class ResizeEventArgs : EventArgs { }
 
     public class LoginRequestEventArgs : EventArgs
     {
-        public LoginRequestEventArgs(bool isProxy)
-        {
-            IsProxy = isProxy;
-        }
-
         public bool IsProxy { get; }
         public bool Cancel { get; set; }
         public string Username { get; set; }
@@ -119,7 +104,7 @@ namespace Awesomium.Core
             if (_resizePending)
             {
                 _resizePending = false;
-                ResizeComplete?.Invoke(this, new ResizeEventArgs(_width, _height));
+                ResizeComplete?.Invoke(this, new ResizeEventArgs());
             }
             if (_loadPending)
             {

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using dalvilio.Extern.PlayerService;
 using dalvilio.IOEx.Serializing;
 using dalvilio.PlayerserviceConnector;
@@ -18,11 +16,7 @@ namespace dalvilio.Tests
 
         private static string FreeUrl()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return string.Format("http://127.0.0.1:{0}/DataService.asmx", port);
+            return string.Format("http://127.0.0.1:{0}/DataService.asmx", DataManagerTests.FreePort());
         }
 
         private Connector StartService(Guid mandant)

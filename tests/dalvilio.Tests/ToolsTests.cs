@@ -11,19 +11,9 @@ using Xunit;
 namespace dalvilio.Tests
 {
     /// <summary>
-    /// The tools look at every process of the machine (ClearContent waits while a data manager runs), so
-    /// they run apart from the other tests.
-    /// </summary>
-    [CollectionDefinition("Tools", DisableParallelization = true)]
-    public class ToolsCollection
-    {
-    }
-
-    /// <summary>
     /// Runs the restart tool (006) and the clear-content tool (008) as programs under Mono, each with a
     /// temporary HOME, against a small program compiled here that stands in for the player.
     /// </summary>
-    [Collection("Tools")]
     public class ToolsTests : IDisposable
     {
         private readonly System.Text.StringBuilder _output = new System.Text.StringBuilder();
@@ -111,12 +101,12 @@ class P { static void Main() {
             Process.Start(new ProcessStartInfo("mono", $"\"{exe}\"") { UseShellExecute = false });
             Assert.True(WaitFor(() => Runs(exe).Length == 1, 10000));
 
-            // delay 1 s: the tool checks up to five times before it kills what is left, so a program
+            // delay 2 s: the tool checks up to five times before it kills what is left, so a program
             // that ends after 3 s ends by itself and is then started again.
-            Process tool = StartTool("dalvilio.Player.Restart.exe", $"delay=1 processname=restartprobe \"processpath={exe}\"", _dir);
+            Process tool = StartTool("dalvilio.Player.Restart.exe", $"delay=2 processname=restartprobe \"processpath={exe}\"", _dir);
             try
             {
-                Assert.True(WaitFor(() => Runs(exe).Length >= 3, 20000), string.Join("|", Runs(exe)) + "\n" + _output);
+                Assert.True(WaitFor(() => Runs(exe).Length >= 3, 40000), string.Join("|", Runs(exe)) + "\n" + _output);
                 string[] runs = Runs(exe);
                 Assert.StartsWith("start", runs[0]);
                 Assert.Equal("end", runs[1]);

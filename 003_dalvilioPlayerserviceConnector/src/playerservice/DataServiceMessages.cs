@@ -309,22 +309,9 @@ namespace dalvilio.PlayerserviceConnector.playerservice
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class UpdateCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
     {
-        
-        private object[] results;
-        
         public UpdateCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : 
                 base(exception, cancelled, userState)
         {
-            this.results = results;
-        }
-        
-        public byte[] Result
-        {
-            get
-            {
-                base.RaiseExceptionIfNecessary();
-                return ((byte[])(this.results[0]));
-            }
         }
     }
     
@@ -332,22 +319,9 @@ namespace dalvilio.PlayerserviceConnector.playerservice
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class CheckUpdateCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
     {
-        
-        private object[] results;
-        
         public CheckUpdateCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : 
                 base(exception, cancelled, userState)
         {
-            this.results = results;
-        }
-        
-        public dalvilio.PlayerserviceConnector.playerservice.DataServiceCheckUpdateResponse Result
-        {
-            get
-            {
-                base.RaiseExceptionIfNecessary();
-                return ((dalvilio.PlayerserviceConnector.playerservice.DataServiceCheckUpdateResponse)(this.results[0]));
-            }
         }
     }
     
@@ -355,22 +329,9 @@ namespace dalvilio.PlayerserviceConnector.playerservice
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class GetUpdatesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
     {
-        
-        private object[] results;
-        
         public GetUpdatesCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : 
                 base(exception, cancelled, userState)
         {
-            this.results = results;
-        }
-        
-        public dalvilio.PlayerserviceConnector.playerservice.DataServiceGetUpdateResponse Result
-        {
-            get
-            {
-                base.RaiseExceptionIfNecessary();
-                return ((dalvilio.PlayerserviceConnector.playerservice.DataServiceGetUpdateResponse)(this.results[0]));
-            }
         }
     }
     
@@ -378,22 +339,9 @@ namespace dalvilio.PlayerserviceConnector.playerservice
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class SendEventsCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
     {
-        
-        private object[] results;
-        
         public SendEventsCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : 
                 base(exception, cancelled, userState)
         {
-            this.results = results;
-        }
-        
-        public dalvilio.PlayerserviceConnector.playerservice.ArrayOfGuid Result
-        {
-            get
-            {
-                base.RaiseExceptionIfNecessary();
-                return ((dalvilio.PlayerserviceConnector.playerservice.ArrayOfGuid)(this.results[0]));
-            }
         }
     }
     
@@ -401,22 +349,9 @@ namespace dalvilio.PlayerserviceConnector.playerservice
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class TestCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
     {
-        
-        private object[] results;
-        
         public TestCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : 
                 base(exception, cancelled, userState)
         {
-            this.results = results;
-        }
-        
-        public string Result
-        {
-            get
-            {
-                base.RaiseExceptionIfNecessary();
-                return ((string)(this.results[0]));
-            }
         }
     }
 }

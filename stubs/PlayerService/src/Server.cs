@@ -23,8 +23,7 @@ namespace PlayerService
 
         private readonly string _baseUrl;
         private readonly Dictionary<string, Tuple<DateTime, long, string>> _hashes = new Dictionary<string, Tuple<DateTime, long, string>>();
-        private readonly Dictionary<Guid, string> _events = new Dictionary<Guid, string>();
-        private readonly Dictionary<string, string> _players = new Dictionary<string, string>();
+        private readonly object _eventLog = new object();
         private HttpListener _listener;
 
         public string ServiceUrl { get; }
@@ -145,10 +144,6 @@ namespace PlayerService
                     case "SendEvents":
                         body = SendEvents(operation);
                         break;
-                    case "Test":
-                        body = new XElement(Tns + "TestResponse", new XElement(Tns + "TestResult",
-                            string.Format("PlayerService: {0} players, {1} events, {2:o}", _players.Count, _events.Count, DateTime.UtcNow)));
-                        break;
                     default:
                         throw new NotSupportedException("Operation " + operation.Name.LocalName + " is not offered by this stand-in");
                 }
@@ -168,13 +163,8 @@ namespace PlayerService
 
         private XElement PlayerStart(XElement operation)
         {
-            var kennung = (string)operation.Element(Tns + "kennung") ?? string.Empty;
-            var name = (string)operation.Element(Tns + "name") ?? string.Empty;
-            lock (_players)
-            {
-                _players[kennung] = name;
-            }
-            Console.WriteLine("PlayerStart kennung={0} forcekennung={1} name={2}", kennung, (string)operation.Element(Tns + "forcekennung"), name);
+            Console.WriteLine("PlayerStart kennung={0} forcekennung={1} name={2}", (string)operation.Element(Tns + "kennung"),
+                (string)operation.Element(Tns + "forcekennung"), (string)operation.Element(Tns + "name"));
             return new XElement(Tns + "PlayerStartResponse");
         }
 
@@ -187,9 +177,8 @@ namespace PlayerService
             {
                 var id = Guid.Parse((string)playerEvent.Element(Tns + "EventId"));
                 var line = string.Join(" ", playerEvent.Descendants().Where(x => !x.HasElements).Select(x => x.Name.LocalName + "=" + x.Value));
-                lock (_events)
+                lock (_eventLog)
                 {
-                    _events[id] = line;
                     File.AppendAllText(Path.Combine(UploadFolder, "events.log"), line + Environment.NewLine);
                 }
                 ids.Add(id);
@@ -336,8 +325,8 @@ namespace PlayerService
         }
 
         /// <summary>
-        /// Stores a POSTed upload under UploadFolder/&lt;url path&gt;/&lt;kennung&gt;/: each file part of a multipart form
-        /// under its own name, any other body as it came under the query's name (002 LogUpload, ScreenCapture).
+        /// Stores a POSTed body under UploadFolder/&lt;url path&gt;/&lt;kennung&gt;/ with the query's name (002 LogUpload,
+        /// ScreenCapture).
         /// </summary>
         private void StoreUpload(HttpListenerRequest request, HttpListenerResponse response)
         {
@@ -349,49 +338,11 @@ namespace PlayerService
             }
             var folder = Path.Combine(UploadFolder, Clean(request.Url.AbsolutePath.Trim('/').Replace('/', '_')), Clean(request.QueryString["kennung"] ?? string.Empty));
             Directory.CreateDirectory(folder);
-            var stamp = DateTime.Now.ToString("yyyyMMdd-HHmmss-fff");
-            var contentType = request.ContentType ?? string.Empty;
-            var saved = new List<string>();
-            var boundaryAt = contentType.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
-            if (contentType.StartsWith("multipart/", StringComparison.OrdinalIgnoreCase) && boundaryAt >= 0)
-            {
-                var delimiter = Encoding.ASCII.GetBytes("--" + contentType.Substring(boundaryAt + 9).Split(';')[0].Trim('"'));
-                var headerEnd = Encoding.ASCII.GetBytes("\r\n\r\n");
-                var start = IndexOf(body, delimiter, 0);
-                while (start >= 0)
-                {
-                    var next = IndexOf(body, delimiter, start + delimiter.Length);
-                    var headersAt = start + delimiter.Length;
-                    var dataAt = IndexOf(body, headerEnd, headersAt);
-                    if (next < 0 || dataAt < 0 || dataAt > next)
-                    {
-                        break;
-                    }
-                    var headers = Encoding.UTF8.GetString(body, headersAt, dataAt - headersAt);
-                    var nameAt = headers.IndexOf("filename=\"", StringComparison.OrdinalIgnoreCase);
-                    if (nameAt >= 0)
-                    {
-                        var name = headers.Substring(nameAt + 10).Split('"')[0];
-                        var target = Path.Combine(folder, stamp + "_" + Clean(Path.GetFileName(name.Replace('\\', '/'))));
-                        var length = next - (dataAt + 4) - 2;
-                        using (var file = File.Create(target))
-                        {
-                            file.Write(body, dataAt + 4, Math.Max(length, 0));
-                        }
-                        saved.Add(target);
-                    }
-                    start = next;
-                }
-            }
-            else
-            {
-                var name = request.QueryString["name"] ?? (contentType.StartsWith("image/") ? "upload." + contentType.Substring(6).Split(';')[0] : "upload.bin");
-                var target = Path.Combine(folder, stamp + "_" + Clean(Path.GetFileName(name.Replace('\\', '/'))));
-                File.WriteAllBytes(target, body);
-                saved.Add(target);
-            }
-            saved.ForEach(x => Console.WriteLine("Upload stored: {0}", x));
-            var answer = Encoding.UTF8.GetBytes("OK " + saved.Count);
+            var name = request.QueryString["name"] ?? "upload.bin";
+            var target = Path.Combine(folder, DateTime.Now.ToString("yyyyMMdd-HHmmss-fff") + "_" + Clean(Path.GetFileName(name.Replace('\\', '/'))));
+            File.WriteAllBytes(target, body);
+            Console.WriteLine("Upload stored: {0}", target);
+            var answer = Encoding.UTF8.GetBytes("OK");
             response.ContentLength64 = answer.Length;
             response.OutputStream.Write(answer, 0, answer.Length);
         }
@@ -399,23 +350,6 @@ namespace PlayerService
         private static string Clean(string name)
         {
             return new string(name.Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c).ToArray());
-        }
-
-        private static int IndexOf(byte[] haystack, byte[] needle, int from)
-        {
-            for (int i = from; i <= haystack.Length - needle.Length; i++)
-            {
-                int j = 0;
-                while (j < needle.Length && haystack[i + j] == needle[j])
-                {
-                    j++;
-                }
-                if (j == needle.Length)
-                {
-                    return i;
-                }
-            }
-            return -1;
         }
 
         #endregion
