@@ -1,7 +1,7 @@
 // Stand-in for the remote player service (the server that commands the players), written from its callers:
 // 003 Connector.cs and playerservice/DataServiceSoap*.cs (SOAP 1.1, SOAPAction "http://tempuri.org/<Op>", unwrapped
 // bodies named after the operation), 002 DataManager.cs (the UpdateResponse fields it reads) and the log/screenshot
-// uploads it asks for. It answers PlayerStart, Update and SendEvents on an HttpListener at the given URL.
+// uploads it asks for. It answers PlayerStart, Update, SendEvents and Test on an HttpListener at the given URL.
 // Update: the request and the UpdateResponse travel as the suite's own Serializing.SerializeSerObject(...).ToByte();
 // the response lists every file under the content folder (URL on this server, FilePath "#contentroot#\<subfolder>\"
 // in the Windows form the service sends, name, MD5 as lowercase hex like 010 Hashkey) and the playlists found in

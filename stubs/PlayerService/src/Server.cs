@@ -144,6 +144,9 @@ namespace PlayerService
                     case "SendEvents":
                         body = SendEvents(operation);
                         break;
+                    case "Test":
+                        body = new XElement(Tns + "TestResponse", new XElement(Tns + "TestResult", "PlayerService " + DateTime.UtcNow.ToString("o")));
+                        break;
                     default:
                         throw new NotSupportedException("Operation " + operation.Name.LocalName + " is not offered by this stand-in");
                 }
