@@ -14,7 +14,7 @@ namespace dalvilio.Tests
         private readonly string _root = Path.Combine(Path.GetTempPath(), "ConnectorTests_" + Guid.NewGuid().ToString("N"));
         private global::PlayerService.Server _server;
 
-        private static string FreeUrl()
+        internal static string FreeUrl()
         {
             return string.Format("http://127.0.0.1:{0}/DataService.asmx", DataManagerTests.FreePort());
         }

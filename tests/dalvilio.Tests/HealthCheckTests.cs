@@ -5,11 +5,6 @@ using Xunit;
 
 namespace dalvilio.Tests
 {
-    /// <summary>
-    /// Runs alone: its timers need pool threads, which tests blocking in parallel can hold longer than a ping.
-    /// </summary>
-    [CollectionDefinition(nameof(HealthCheckTests), DisableParallelization = true)]
-    [Collection(nameof(HealthCheckTests))]
     public class HealthCheckTests
     {
         [Fact]

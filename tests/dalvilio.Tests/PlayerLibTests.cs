@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using dalvilio.Extern.PlayerService;
 using dalvilio.PlayerLib;
 using dalvilio.PlayerLib.Controls.N24Nachrichten;
@@ -27,15 +25,6 @@ namespace dalvilio.Tests
         public void Dispose()
         {
             try { Directory.Delete(_root, true); } catch (IOException) { }
-        }
-
-        private static string FreeUrl()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return string.Format("http://127.0.0.1:{0}/DataService.asmx", port);
         }
 
         [Fact]
@@ -69,7 +58,7 @@ namespace dalvilio.Tests
         [Fact]
         public void SpotEvents_StayQueuedUntilTheServiceConfirmsThem()
         {
-            Connector.Instance.ServiceUrl = FreeUrl();
+            Connector.Instance.ServiceUrl = ConnectorTests.FreeUrl();
             var playerEvent = new PlayerEvent
             {
                 EventId = Guid.NewGuid(),

@@ -177,7 +177,7 @@ namespace dalvilio.Extern.Objects
 
         private void Arm()
         {
-            var range = ToDateTime() - DateTime.Now;
+            var range = GetRange();
             if (range <= TimeSpan.Zero || ToDateTime() == DateTime.MaxValue) return;
             // Timer-Intervalle sind auf int.MaxValue ms begrenzt; längere Spannen werden in Schritten gewartet.
             _timer.Interval = Math.Max(1, Math.Min(range.TotalMilliseconds, int.MaxValue));

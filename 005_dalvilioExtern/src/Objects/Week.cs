@@ -50,7 +50,7 @@ namespace dalvilio.Extern.Objects
         {
             var today = Today();
             if (today == null || !today.IsAfterNow) return TimeSpan.Zero;
-            return today.ToDateTime() - DateTime.Now;
+            return today.GetRange();
         }
 
         public void Dispose()

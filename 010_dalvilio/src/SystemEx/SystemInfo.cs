@@ -349,7 +349,7 @@ namespace dalvilio.SystemEx
                 CpuCount = Environment.ProcessorCount;
                 // Divides by 1000 twice, not 1024, so the value is decimal megabytes. For example,
                 // 80,000,000 bytes gives "80". Like CurrentRamLoad it is this process's memory.
-                CurrentRamLoadMb = (Convert.ToDouble(GetCurrentUsedRam()) / 1000 / 1000).ToString();
+                CurrentRamLoadMb = (Convert.ToDouble(CurrentRamLoad) / 1000 / 1000).ToString();
                 logger.Debug("Systeminformationen wurden ausgelesen");
             }
             catch (Exception e)

@@ -51,7 +51,7 @@ namespace dalvilio.IOEx.IP
             {
                 foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces().Where(n => n.OperationalStatus == OperationalStatus.Up))
                 {
-                    string mac = string.Join("-", nic.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2")));
+                    string mac = Mac(nic);
                     foreach (UnicastIPAddressInformation address in nic.GetIPProperties().UnicastAddresses)
                     {
                         result.Add(new SerializableIpAdress { Adress = address.Address.ToString(), MacAdress = mac });
@@ -80,8 +80,7 @@ namespace dalvilio.IOEx.IP
                         .Select(a => a.Address)
                         .FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork && (!withoutLoopback || !System.Net.IPAddress.IsLoopback(a)));
                     if (address == null) continue;
-                    string mac = string.Join("-", nic.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2")));
-                    return new SerializableIpAdress { Adress = address.ToString(), MacAdress = mac };
+                    return new SerializableIpAdress { Adress = address.ToString(), MacAdress = Mac(nic) };
                 }
             }
             catch (Exception ex)
@@ -89,6 +88,11 @@ namespace dalvilio.IOEx.IP
                 ClassLogger.Error(ex, "IPv4-Adresse konnte nicht gelesen werden");
             }
             return null;
+        }
+
+        private static string Mac(NetworkInterface nic)
+        {
+            return string.Join("-", nic.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2")));
         }
     }
 }
