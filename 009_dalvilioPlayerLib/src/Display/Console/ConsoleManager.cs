@@ -30,7 +30,7 @@ namespace dalvilio.PlayerLib.Display.Console
         public void Toggle()
         {
             //wenn ausgeblendet-->anzeigen
-            if (Settings.Sichtstatus == Status.FrontState.Hide || _consoleWindow == null)
+            if (Settings.Sichtstatus != Status.FrontState.Normal)
             {
                 Show();
                 Settings.Sichtstatus = Status.FrontState.Normal;
