@@ -106,7 +106,8 @@ class P { static void Main() {
             Process tool = StartTool("dalvilio.Player.Restart.exe", $"delay=2 processname=restartprobe \"processpath={exe}\"", _dir);
             try
             {
-                Assert.True(WaitFor(() => Runs(exe).Length >= 3, 40000), string.Join("|", Runs(exe)) + "\n" + _output);
+                bool restarted = WaitFor(() => Runs(exe).Length >= 3, 40000);
+                lock (_output) Assert.True(restarted, string.Join("|", Runs(exe)) + "\n" + _output);
                 string[] runs = Runs(exe);
                 Assert.StartsWith("start", runs[0]);
                 Assert.Equal("end", runs[1]);
