@@ -1,5 +1,6 @@
 using System;
 using System.Deployment.Application;
+using dalvilio.IOEx.Network.ClickOnce;
 using NLog;
 
 namespace dalvilio.PlayerLib
@@ -33,7 +34,9 @@ namespace dalvilio.PlayerLib
                     return InstallStatus.FailedReinstall;
                 }
 
-                if (exitAppOnSuccess) System.Windows.Forms.Application.Restart();
+                // The installed version starts now; without exitAppOnSuccess the caller ends this one.
+                if (exitAppOnSuccess) UpdateManager.Restart();
+                else System.Windows.Forms.Application.Restart();
                 return InstallStatus.Success;
             }
             catch (Exception ex)

@@ -263,9 +263,10 @@ namespace dalvilio.Tests
             SystemInfo.Instance.Refresh();
             Assert.Equal(Environment.MachineName, SystemInfo.Instance.HostName);
             Assert.False(string.IsNullOrEmpty(SystemInfo.Instance.OsName));
-            // The program's own memory in MB.
+            // The machine's used memory in MB, not this process's.
             double mb = double.Parse(SystemInfo.Instance.CurrentRamLoadMb);
-            Assert.InRange(mb, 1, Process.GetCurrentProcess().WorkingSet64 / 1000.0 / 1000.0 * 2);
+            double used = SystemInfo.GetCurrentUsedRamlng() / 1000.0 / 1000.0;
+            Assert.InRange(mb, used * 0.9, used * 1.1);
         }
     }
 }

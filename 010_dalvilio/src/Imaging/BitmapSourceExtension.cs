@@ -9,6 +9,7 @@ namespace dalvilio.Imaging
         {
             var encoder = new PngBitmapEncoder();
             encoder.Frames.Add(BitmapFrame.Create(source));
+            System.IO.Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
             using (var stream = new FileStream(fileName, FileMode.Create))
             {
                 encoder.Save(stream);

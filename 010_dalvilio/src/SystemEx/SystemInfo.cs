@@ -342,14 +342,18 @@ namespace dalvilio.SystemEx
                 // These two are always set to empty here, and Refresh never fills them in.
                 CurrentCpuLoad = String.Empty;
                 CurrentAvailableRam = String.Empty;
-                // The working set of this process in bytes.
+                // Environment.WorkingSet is the working set of this process in bytes, so
+                // CurrentRamLoad covers only this process. CurrentRamLoadMb, set further down,
+                // covers the whole machine, so the two values do not describe the same thing.
                 CurrentRamLoad = GetCurrentUsedRam();
                 WorkingDirectory = Environment.CurrentDirectory;
                 CommandLineArgs = Environment.CommandLine;
                 CpuCount = Environment.ProcessorCount;
                 // Divides by 1000 twice, not 1024, so the value is decimal megabytes. For example,
-                // 80,000,000 bytes gives "80". Like CurrentRamLoad it is this process's memory.
-                CurrentRamLoadMb = (Convert.ToDouble(CurrentRamLoad) / 1000 / 1000).ToString();
+                // 8,000,000,000 bytes in use gives "8000", not the 7629 a binary conversion would
+                // give. The value counts physical memory in use across the whole machine, not just
+                // this process.
+                CurrentRamLoadMb = (Convert.ToDouble(GetCurrentUsedRamlng()) / 1000 / 1000).ToString();
                 logger.Debug("Systeminformationen wurden ausgelesen");
             }
             catch (Exception e)

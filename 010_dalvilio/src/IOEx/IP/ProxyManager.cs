@@ -17,6 +17,7 @@ namespace dalvilio.IOEx.IP
 
         private ProxyManager()
         {
+            Load();
         }
 
         public static ProxyManager Instance

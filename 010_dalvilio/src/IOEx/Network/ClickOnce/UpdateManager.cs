@@ -124,7 +124,7 @@ namespace dalvilio.IOEx.Network.ClickOnce
         /// Startet die neue Version über ClickOnce und beendet diese Anwendung; das Schließen des
         /// Hauptfensters räumt dabei auf.
         /// </summary>
-        private static void Restart()
+        public static void Restart()
         {
             System.Windows.Forms.Application.Restart();
             var app = System.Windows.Application.Current;
