@@ -200,6 +200,9 @@ namespace dalvilio.webshot {
 
 			// Once the loop has ended, Work is cleared even if jobs are still finishing.
 			WebCoreManager.Work = false;
+			// The jobs already started send their replies; then the wait in Init ends.
+			while (_jobcount > 0) Thread.Sleep(500);
+			ThreadManager.OnUi(() => Dispatcher.CurrentDispatcher.InvokeShutdown());
 		}
 
 		/// <summary>
