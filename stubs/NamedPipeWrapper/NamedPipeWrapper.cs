@@ -71,6 +71,8 @@ namespace NamedPipeWrapper
             catch (Exception) when (_closed != 0) { }
             catch (IOException) { }
             catch (ObjectDisposedException) { }
+            // Mono aborts the reader when the program ends; that is no pipe error
+            catch (ThreadAbortException) { }
             catch (Exception ex)
             {
                 Error?.Invoke(ex);
@@ -180,13 +182,16 @@ namespace NamedPipeWrapper
                     ClientConnected?.Invoke(connection);
                     connection.Open();
                 }
+                // Mono aborts the listener when the program ends; that is no pipe error
+                catch (ThreadAbortException) { }
                 catch (Exception ex)
                 {
                     stream?.Dispose();
                     if (!_running) break;
                     Thread.Sleep(500);
                     Error?.Invoke(ex);
-                    break;
+                    // goes on listening unless the handler restarted the server with a new listener
+                    if (_listener != Thread.CurrentThread) break;
                 }
             }
         }

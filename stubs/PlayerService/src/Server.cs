@@ -277,7 +277,10 @@ namespace PlayerService
             {
                 return Serializing.DeSerializeJson(text, typeof(Playlist)) as Playlist;
             }
-            return Serializing.Deserialize(text, typeof(Playlist)) as Playlist ?? XDocument.Parse(text).Root.ToPlaylist();
+            var playlist = Serializing.Deserialize(text, typeof(Playlist)) as Playlist ?? XDocument.Parse(text).Root.ToPlaylist();
+            // Named after its file, so the data manager saves "Default.xml" as "Default.json".
+            if (playlist != null) playlist.DynamicName = Path.GetFileName(path);
+            return playlist;
         }
 
         /// <summary>
