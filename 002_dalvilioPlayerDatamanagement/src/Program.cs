@@ -3,7 +3,6 @@ using System.IO;
 using System.Threading;
 using System.Windows.Threading;
 using dalvilio.Extern.Communication;
-using dalvilio.IOEx.IP;
 using dalvilio.Settings.Configuration;
 using NLog;
 
@@ -29,7 +28,6 @@ namespace dalvilio.Player.Datamanagement
             try
             {
                 Config<PlayerConfig>.Settings.Load(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "dalvilio"));
-                ProxyManager.Instance.Load();
                 NlogUtil.SetNlog();
                 var dispatcher = Dispatcher.CurrentDispatcher;
                 Thread.CurrentThread.Name = "DSB2.Datamanager.Main";
