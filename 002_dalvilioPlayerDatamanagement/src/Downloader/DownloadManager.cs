@@ -15,7 +15,7 @@ namespace dalvilio.Player.Datamanagement.Downloader
 {
     /// <summary>
     /// Downloads a list of files one at a time with one WebClient. A stall watchdog cancels a
-    /// download after TimeOut, and a file that fails its check is re-queued.
+    /// download after TimeOut, and a file that fails its check is re-queued unless Stop was called.
     /// </summary>
     public class DownloadManager
     {
@@ -48,6 +48,7 @@ namespace dalvilio.Player.Datamanagement.Downloader
         }
 
         private volatile bool _isloading;
+        private volatile bool _isstopped;
 
         private bool _IsDownloadingfield;
 
@@ -186,7 +187,7 @@ namespace dalvilio.Player.Datamanagement.Downloader
             {
                 var completeFile = asyncCompletedEventArgs.UserState as File;
                 // A cancel from the watchdog or from Stop still falls through to the check below.
-                // The partial file then fails, and it is re-queued.
+                // The partial file then fails, and it is re-queued, unless Stop cancelled it.
                 if (asyncCompletedEventArgs.Cancelled)
                 {
                     ClassLogger.Warn(asyncCompletedEventArgs.Error);
@@ -209,7 +210,7 @@ namespace dalvilio.Player.Datamanagement.Downloader
                         completeFile.Delete();
                         // A file is fetched at most five times in total: the first try plus
                         // re-queues at counts 0 to 3.
-                        if (completeFile.DownloadCount < 4)
+                        if (completeFile.DownloadCount < 4 && !_isstopped)
                         {
                             completeFile.DownloadCount++;
 
@@ -239,9 +240,10 @@ namespace dalvilio.Player.Datamanagement.Downloader
 
         public void Stop()
         {
+            _isstopped = true;
             _client.CancelAsync();
             // Empties the queue through the normal path. The cancelled download's completion
-            // handler then finds the queue empty and raises DownloadComplete.
+            // handler does not re-queue its file, finds the queue empty and raises DownloadComplete.
             Download(new List<File>(), null, true);
             OnSettingsUpdated();
         }
@@ -313,12 +315,16 @@ namespace dalvilio.Player.Datamanagement.Downloader
 
                 _downloadStarted = DateTime.Now;
                 _lastProgressChanged = _downloadStarted;
+                _isstopped = false;
                 _client.DownloadFileAsync(new Uri(ActFile.Url), ActFile.TempPath, ActFile);
 
             }
             catch (Exception ex)
             {
                 ClassLogger.Error(ex);
+                // The file that could not be started is dropped, and the queue moves on.
+                _isloading = false;
+                DownloadNext();
             }
         }
 

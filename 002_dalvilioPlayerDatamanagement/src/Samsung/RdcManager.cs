@@ -194,7 +194,8 @@ namespace dalvilio.Player.Datamanagement.Samsung
                     var xmlDoc = new XmlDocument();
                     // No external entities or DTDs are resolved while loading.
                     xmlDoc.XmlResolver = null;
-                    var responseStream = req.GetResponse().GetResponseStream();
+                    using var response = req.GetResponse();
+                    using var responseStream = response.GetResponseStream();
 
                     if (responseStream != null)
                     {
