@@ -61,6 +61,7 @@ namespace dalvilio.PlayerserviceConnector
         #region Singleton
 
         private static volatile Connector _instance;
+        private static readonly object SyncRoot = new object();
 
         /// <summary>
         /// Gibt die Instanz des Connectors
@@ -72,9 +73,12 @@ namespace dalvilio.PlayerserviceConnector
             {
                 if (_instance == null)
                 {
-                    if (_instance == null)
+                    lock (SyncRoot)
                     {
-                        _instance = new Connector();
+                        if (_instance == null)
+                        {
+                            _instance = new Connector();
+                        }
                     }
                 }
 
