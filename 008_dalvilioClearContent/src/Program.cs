@@ -84,22 +84,20 @@ namespace dalvilio.ClearContent
         }
         private void DeletePaths()
         {
-            // A single try wraps the loop, so one failing path stops the remaining paths from
-            // being processed.
-            try
+            // Each path has its own try, so one failing path does not stop the remaining ones.
+            foreach (string path in pathsToDelete)
             {
-
-                foreach (string path in pathsToDelete)
+                try
                 {
                     Console.WriteLine("Deleting " + path);
                     dalvilio.IOEx.Files.Directory.Delete(path, true);
                     // Recreating the folder leaves it present but empty for the player.
                     dalvilio.IOEx.Files.Directory.CreateDirectory(path);
                 }
-            }
-            catch (Exception ex)
-            {
-                Console.WriteLine(ex.Message);
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex.Message);
+                }
             }
         }
     }
