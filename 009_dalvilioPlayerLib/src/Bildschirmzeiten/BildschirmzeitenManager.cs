@@ -105,10 +105,12 @@ namespace dalvilio.PlayerLib.Bildschirmzeiten {
 		public void Activate() {
 			try {
 				ClassLogger.Info("Activate Bildschirmzeiten");
-				// Shutdown depends on UseShutDown. The startup time below is sent regardless of
-				// it.
+				// Shutdown depends on UseShutDown; without a schedule or with it off, a timer
+				// started earlier is stopped. The startup time below is sent regardless of it.
 				if (Config<PlayerConfig>.Settings.TimeSettings.Shutdown != null && Config<PlayerConfig>.Settings.PlayerSettings.UseShutDown) {
 					SetShutDown();
+				} else if (_timer != null) {
+					_timer.Stop();
 				}
 				if (Config<PlayerConfig>.Settings.TimeSettings.Startup != null) {
 					ClassLogger.Info("Hochfahren einstellen");
@@ -135,7 +137,8 @@ namespace dalvilio.PlayerLib.Bildschirmzeiten {
 					request.Method = "GET";
 					var doc = new XmlDocument();
 					ClassLogger.Info("Responsestream auslesen");
-					var stream = request.GetResponse().GetResponseStream();
+					using var response = request.GetResponse();
+					using var stream = response.GetResponseStream();
 
 					if (stream != null) {
 						ClassLogger.Info("Response laden");

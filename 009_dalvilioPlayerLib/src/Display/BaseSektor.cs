@@ -50,13 +50,15 @@ namespace dalvilio.PlayerLib.Display {
             // handledEventsToo is true so taps on child content that marks the event handled still
             // reach the area.
             AddHandler(StylusDownEvent, _delsdown, true);
-            // MDown is registered for both press and release, so it runs on each.
+            // MDown is registered for both press and release; it acts on the press only.
             AddHandler(PreviewMouseUpEvent, _delmdown, true);
             AddHandler(PreviewMouseDownEvent, _delmdown, true);
         }
 
         private void MDown(object sender, MouseButtonEventArgs mouseButtonEventArgs) {
             ClassLogger.Debug($"{SekName}: MouseDown! {mouseButtonEventArgs.ChangedButton} {mouseButtonEventArgs.ButtonState}");
+            // The release of the same click would give DoubleTap a second tap at the same spot.
+            if (mouseButtonEventArgs.ButtonState != MouseButtonState.Pressed) return;
             // Areas with SektorTyp 8 take mouse input even when no content is shown.
             if (Act == null && Region.SektorTyp != 8) {
                 ClassLogger.Debug(SekName + ": Ignore input because act==null");
@@ -74,8 +76,8 @@ namespace dalvilio.PlayerLib.Display {
             // Any input restarts the playlist fallback timer, static content included.
             PlaylistManager.Instance.StartPlaylistFallbackTimer();
             // Positions relative to the root element, so DoubleTap compares taps in one coordinate
-            // space.
-            DoubleTap.Click(mouseButtonEventArgs.GetPosition(null));
+            // space. A touch tap already reached SDown; its promoted mouse press is not a second tap.
+            if (mouseButtonEventArgs.StylusDevice == null) DoubleTap.Click(mouseButtonEventArgs.GetPosition(null));
         }
 
         private void SDown(object sender, StylusDownEventArgs stylusDownEventArgs) {
@@ -385,6 +387,10 @@ namespace dalvilio.PlayerLib.Display {
         }
 
         public void Start() {
+            // Stop detaches the size handler, so Start attaches it again, once however often
+            // Start runs.
+            SizeChanged -= SektorSizeChanged;
+            SizeChanged += SektorSizeChanged;
             ThreadManager.ContinueOnUi(
                 ChangeContent(AutoPlay),
                 () => ContentResize(true)

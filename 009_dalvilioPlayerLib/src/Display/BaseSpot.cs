@@ -29,12 +29,11 @@ namespace dalvilio.PlayerLib.Display {
 
 		private static readonly Logger ClassLogger = LogManager.GetCurrentClassLogger();
 		public static readonly DependencyProperty IsTouchableProperty = DependencyProperty.Register("IsTouchable", typeof(bool), typeof(BaseSpot), new PropertyMetadata(false));
-		private bool _IsTouchablefield;
 
 		public bool IsTouchable {
-			get => _IsTouchablefield;
+			get => (bool) GetValue(IsTouchableProperty);
 
-			set => _IsTouchablefield = value;
+			set => SetValue(IsTouchableProperty, value);
 		}
 
 		/// <summary>
@@ -213,11 +212,13 @@ namespace dalvilio.PlayerLib.Display {
 
 		private void SetStopFrames(double pcontainer,
 								   double pelement,
-								   DoubleKeyFrameCollection col) {
+								   DoubleKeyFrameCollection col,
+								   bool pfromstart = true) {
 			// Makes steps - 1 page advances, each followed by a hold. Example: 1000 in 400 gives 2
-			// steps, so one advance of 400; the end frame covers the remaining 200.
+			// steps, so one advance of 400; the end frame covers the remaining 200. Run from the
+			// start, ScrollThereAndBack ends at half the element, so its steps count that half.
 			if (ConfigFile.ScrollingSettings.ScrollStop != ScrollStop.Scroll) return;
-			int steps = GetSteps(pcontainer, pelement);
+			int steps = GetSteps(pcontainer, pelement, pfromstart ? ConfigFile.ScrollingSettings.ScrollType : ScrollType.LoopScroll);
 			for (int t = 1; t < steps; t++) {
 				AddContainerFrame(pcontainer, col);
 				AddStopFrame(col);
@@ -380,7 +381,7 @@ namespace dalvilio.PlayerLib.Display {
 				SetStartFrame(pcontainer, pelement, collection, pfromstart);
 				if (ConfigFile.ScrollingSettings.ScrollStop == ScrollStop.Scroll) {
 					AddStopFrame(collection);
-					SetStopFrames(pcontainer, pelement, collection);
+					SetStopFrames(pcontainer, pelement, collection, pfromstart);
 				}
 
 				SetEndFrame(pcontainer, pelement, collection, pfromstart);
@@ -631,7 +632,6 @@ namespace dalvilio.PlayerLib.Display {
 	 #region ctor
 
 		protected BaseSpot() {
-			_IsTouchablefield = false;
 			_isScrolling = false;
 			// Forever with HoldEnd means the run repeats until stopped.
 			var sb = new Storyboard {

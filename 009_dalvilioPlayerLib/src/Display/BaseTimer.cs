@@ -122,14 +122,15 @@ namespace dalvilio.PlayerLib.Display {
 				NextTick = DateTime.Now + Duration;
 				_timer.Interval = Duration;
 				if (mustpreload) {
-					// The cap changes PreloadTime itself. When the delta is zero, MustPreload is
-					// raised synchronously here.
-					if (PreloadTime > Duration) {
-						PreloadTime = Duration;
+					// The cap applies to this run only; PreloadTime itself stays. When the delta is
+					// zero, MustPreload is raised synchronously here.
+					TimeSpan preloadtime = PreloadTime;
+					if (preloadtime > Duration) {
+						preloadtime = Duration;
 					}
 
 
-					TimeSpan preloaddelta = Duration - PreloadTime;
+					TimeSpan preloaddelta = Duration - preloadtime;
 					if (preloaddelta.TotalSeconds <= 0)
 						OnPreload();
 					else {

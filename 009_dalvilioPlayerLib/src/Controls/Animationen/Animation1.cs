@@ -26,10 +26,10 @@ namespace dalvilio.PlayerLib.Controls.Animationen
             var sname = "storyboard" + _storyboard.GetHashCode();
             _storyboard.Name = sname;
             FrameworkElement o = animate;
-            var targetname = "t" + o.GetHashCode();
-            // The target name depends only on the element, so a second instance for the same
-            // element before this one completes registers the same name again, which the name
-            // scope rejects with an exception.
+            var targetname = "t" + o.GetHashCode() + sname;
+            // The target name also carries the storyboard's key, so a second instance for the same
+            // element before this one completes registers its own name, and each Completed removes
+            // only its own.
             animate.RegisterName(targetname, o);
             animate.Resources.Add(sname, _storyboard);
 

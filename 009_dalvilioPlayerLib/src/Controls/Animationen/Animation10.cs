@@ -120,8 +120,8 @@ namespace dalvilio.PlayerLib.Controls.Animationen
             double organgle = t.Angle;
             TranslateTransform tt = (animate.RenderTransform as TransformGroup).GetTranslateTransform();
 
-            string targetname = "t" + t.GetHashCode().ToString();
-            string targetnametranslate = "t" + tt.GetHashCode().ToString();
+            string targetname = "t" + t.GetHashCode().ToString() + sname;
+            string targetnametranslate = "t" + tt.GetHashCode().ToString() + sname;
             animate.RegisterName(targetname, t);
             animate.RegisterName(targetnametranslate, tt);
             animate.Resources.Add(sname, sbRotate);

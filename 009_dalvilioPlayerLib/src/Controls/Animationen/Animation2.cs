@@ -25,7 +25,7 @@ namespace dalvilio.PlayerLib.Controls.Animationen
 
             // RenderTransform must be a TransformGroup; otherwise the cast yields null.
             ScaleTransform t = (animate.RenderTransform as TransformGroup).GetScaleTransform();
-            string targetname = "t" + t.GetHashCode().ToString();
+            string targetname = "t" + t.GetHashCode().ToString() + sname;
             animate.RegisterName(targetname, t);
 
             animate.Resources.Add(sname, _storyboard);

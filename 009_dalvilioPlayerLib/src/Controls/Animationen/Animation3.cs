@@ -19,7 +19,7 @@ namespace dalvilio.PlayerLib.Controls.Animationen
             _storyboard.Name = sname;
 
             FrameworkElement t = animate;
-            string targetname = "t" + t.GetHashCode().ToString();
+            string targetname = "t" + t.GetHashCode().ToString() + sname;
             animate.RegisterName(targetname, t);
 
             animate.Resources.Add(sname, _storyboard);

@@ -30,7 +30,7 @@ namespace dalvilio.PlayerLib.Controls.Animationen
 
             // RenderTransform must be a TransformGroup; otherwise the cast yields null.
             TranslateTransform t = (animate.RenderTransform as TransformGroup).GetTranslateTransform();
-            string targetname = "t" + t.GetHashCode().ToString();
+            string targetname = "t" + t.GetHashCode().ToString() + sname;
             (animate as FrameworkElement).RegisterName(targetname, t);
 
             (animate as FrameworkElement).Resources.Add(sname, _storyboard);

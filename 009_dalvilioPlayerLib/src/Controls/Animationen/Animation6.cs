@@ -125,8 +125,8 @@ namespace dalvilio.PlayerLib.Controls.Animationen
 
             // Names derive from hash codes so that several instances on one element avoid sharing
             // one fixed name; RegisterName and Resources.Add throw on a duplicate.
-            var targetname = "t" + myRotateTransform.GetHashCode();
-            var targetnametranslate = "t" + myTranslateTransform.GetHashCode();
+            var targetname = "t" + myRotateTransform.GetHashCode() + sname;
+            var targetnametranslate = "t" + myTranslateTransform.GetHashCode() + sname;
 
             animate.RegisterName(targetname, myRotateTransform);
             animate.RegisterName(targetnametranslate, myTranslateTransform);

@@ -36,7 +36,7 @@ namespace dalvilio.PlayerLib.Controls.Animationen
             var rot = trot.GetRotateTransform();
             var orgrotate = rot.Angle;
 
-            var targetname = "t" + rot.GetHashCode();
+            var targetname = "t" + rot.GetHashCode() + sname;
 
 
             animate.RegisterName(targetname, rot);

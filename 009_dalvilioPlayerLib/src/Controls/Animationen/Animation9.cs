@@ -31,7 +31,7 @@ namespace dalvilio.PlayerLib.Controls.Animationen
 
             var trans = trot.GetTranslateTransform();
 
-            var targetname = "t" + trans.GetHashCode();
+            var targetname = "t" + trans.GetHashCode() + sname;
 
             // Both are removed again in the Completed handler.
             animate.RegisterName(targetname, trans);
@@ -97,13 +97,13 @@ namespace dalvilio.PlayerLib.Controls.Animationen
             animL.KeyFrames.Add(key6);
         }
 
-        public Duration Duration { get; set; }
+        public Duration Duration { get => _storyboard.Duration; set => _storyboard.Duration = value; }
 
-        public RepeatBehavior RepeatBehavior { get; set; }
+        public RepeatBehavior RepeatBehavior { get => _storyboard.RepeatBehavior; set => _storyboard.RepeatBehavior = value; }
 
-        public double SpeedRatio { get; set; }
+        public double SpeedRatio { get => _storyboard.SpeedRatio; set => _storyboard.SpeedRatio = value; }
 
-        public bool AutoReverse { get; set; }
+        public bool AutoReverse { get => _storyboard.AutoReverse; set => _storyboard.AutoReverse = value; }
         public event EventHandler Completed;
 
         public void OnCompleted(EventArgs e)

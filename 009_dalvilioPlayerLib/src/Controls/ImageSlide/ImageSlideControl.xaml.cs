@@ -180,6 +180,12 @@ namespace dalvilio.PlayerLib.Controls.ImageSlide
         {
             try
             {
+                // After Stop, Tick is attached again so the pictures page once more.
+                if (_isStopped)
+                {
+                    _timer.Tick += TimerOnTick;
+                    _isStopped = false;
+                }
                 // With a single picture the timer never starts and that picture stays.
                 if (_imagesList != null && _imagesList.Count > 1)
                 {
@@ -204,8 +210,7 @@ namespace dalvilio.PlayerLib.Controls.ImageSlide
         {
             try
             {
-                // Stop runs once and also detaches Tick. After it, Start or Resume run the timer
-                // without paging.
+                // Stop runs once and also detaches Tick; Start or Resume attach it again.
                 if (_isStopped) return;
                 _timer.Stop();
                 _timer.Tick -= TimerOnTick;
@@ -227,6 +232,11 @@ namespace dalvilio.PlayerLib.Controls.ImageSlide
 
         public override void Resume()
         {
+            if (_isStopped)
+            {
+                _timer.Tick += TimerOnTick;
+                _isStopped = false;
+            }
             _timer.Start();
         }
 

@@ -478,6 +478,7 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
                         {
                             _mediacanvas.Visibility = Visibility.Visible;
                             _mp.Open(vidUri);
+                            _mp.Play();
                         }
                         // Draw code ende
 
