@@ -47,8 +47,9 @@ namespace dalvilio.PlayerLib.Controls
 		{
 			_updateImageTimer.Stop();
 
-			// This empties the list passed to the previous Load call.
-			_images.Clear();
+			// This empties the list passed to the previous Load call, unless the same list comes
+			// again.
+			if (_images != images) _images.Clear();
 			_images = null;
 
 			_images = images;

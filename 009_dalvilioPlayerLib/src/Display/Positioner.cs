@@ -169,13 +169,13 @@ namespace dalvilio.PlayerLib.Display
             _mouseman = new MouseManipulationGesture(_element, false, null);
             _mouseman.MouseOccured += (sender, args) => _trans = Direction.Default;
             // An existing group's transforms are reused, so the element keeps its current
-            // position, scale and angle.
+            // position, scale and angle; a kind the group lacks starts new.
             var group = _element.RenderTransform as TransformGroup;
             if (group != null)
             {
-                _rotate = group.Children.FirstOrDefault(transform => transform is RotateTransform) as RotateTransform;
-                _scale = group.Children.FirstOrDefault(transform => transform is ScaleTransform) as ScaleTransform;
-                _translate = group.Children.FirstOrDefault(transform => transform is TranslateTransform) as TranslateTransform;
+                _rotate = group.Children.FirstOrDefault(transform => transform is RotateTransform) as RotateTransform ?? new RotateTransform();
+                _scale = group.Children.FirstOrDefault(transform => transform is ScaleTransform) as ScaleTransform ?? new ScaleTransform();
+                _translate = group.Children.FirstOrDefault(transform => transform is TranslateTransform) as TranslateTransform ?? new TranslateTransform();
             }
             else
             {
@@ -709,8 +709,10 @@ namespace dalvilio.PlayerLib.Display
 
         public void Dispose()
         {
-            // Disabling first detaches the handlers while _element is still set.
+            // The handlers are detached while _element is still set. SetElement attaches them
+            // even while disabled, so disabling alone does not detach them.
             IsEnabled = false;
+            DetachEvents();
             _element = null;
             Settings = null;
             if (_mouseman != null)

@@ -932,6 +932,7 @@ namespace dalvilio.PlayerLib.Display
                 // A replaced preload was never started, so it is removed with sendadhoc false and
                 // never reports an ad-hoc end event.
                 Remove(Preload, false);
+                Preload = null;
                 if (pel != null)
                 {
                     Preload = pel;

@@ -177,7 +177,7 @@ namespace dalvilio.PlayerLib.Display
         }
         public virtual void ClearBackColor()
         {
-            screenroot.Background = new SolidColorBrush(Colors.Transparent);
+            this.Background = new SolidColorBrush(Colors.Transparent);
         }
 
         public override void Start()

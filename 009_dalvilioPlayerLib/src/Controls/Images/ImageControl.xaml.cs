@@ -107,6 +107,14 @@ namespace dalvilio.PlayerLib.Controls.Images
 
         public override void SetContent(Uri puri)
         {
+			// The decode width is the on-screen width. For example, a 960 wide area at scale 2.0
+			// loads the picture at 1920.
+			double naktwidth = (ContainerSize.Width * Scale.Width);
+			// The same file at a width within 0.1 of the last request returns without reloading,
+			// so repeated Resize calls with an unchanged area do nothing and a load still pending
+			// goes on.
+			if (_uri == puri && Math.Abs(_nwidth - naktwidth) < 0.1) return;
+
 			// A new request replaces any load still pending, and that load's token is cancelled.
 			if (_tok != null)
 			{
@@ -117,12 +125,6 @@ namespace dalvilio.PlayerLib.Controls.Images
 
 			_tok = new CancellationTokenSource();
 
-			// The decode width is the on-screen width. For example, a 960 wide area at scale 2.0
-			// loads the picture at 1920.
-			double naktwidth = (ContainerSize.Width * Scale.Width);
-			// The same file at a width within 0.1 of the last request returns without reloading,
-			// so repeated Resize calls with an unchanged area do nothing.
-			if (_uri == puri && Math.Abs(_nwidth - naktwidth) < 0.1) return;
 			_nwidth = naktwidth;
 			_uri = puri;
 

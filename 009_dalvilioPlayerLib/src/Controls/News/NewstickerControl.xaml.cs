@@ -280,10 +280,10 @@ namespace dalvilio.PlayerLib.Controls.News
             base.Dispose();
             try
             {
-                // The browser is closed and disposed only if it was initialized.
-                if (cefsharpBrowser.IsBrowserInitialized && cefsharpBrowser != null && !cefsharpBrowser.IsDisposed)
+                // The browser is closed only if it was initialized, but disposed in any case.
+                if (cefsharpBrowser != null && !cefsharpBrowser.IsDisposed)
                 {
-                    cefsharpBrowser.GetBrowser()?.CloseBrowser(true);
+                    if (cefsharpBrowser.IsBrowserInitialized) cefsharpBrowser.GetBrowser()?.CloseBrowser(true);
                     cefsharpBrowser.Dispose();
                 }
                 PlayerApi = null;

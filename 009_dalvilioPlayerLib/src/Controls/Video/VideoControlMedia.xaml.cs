@@ -305,6 +305,7 @@ namespace dalvilio.PlayerLib.Controls.Video
                 med.Stop();
                 med.Close();
                 med.Source = null;
+                _isStarted = false;
             }
             catch (Exception e)
             {
@@ -319,6 +320,7 @@ namespace dalvilio.PlayerLib.Controls.Video
                 if (med != null)
                 {
                     med.Pause();
+                    _isStarted = false;
                 }
 
             }

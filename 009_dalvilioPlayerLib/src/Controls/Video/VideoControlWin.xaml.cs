@@ -288,6 +288,7 @@ namespace dalvilio.PlayerLib.Controls.Video
                 // again.
                 med.Close();
                 med.Source = null;
+                _isStarted = false;
             }
             catch (Exception e)
             {
@@ -302,6 +303,7 @@ namespace dalvilio.PlayerLib.Controls.Video
                 if (med != null)
                 {
                     med.Pause();
+                    _isStarted = false;
                 }
 
             }

@@ -577,9 +577,9 @@ namespace dalvilio.PlayerLib.Controls.Web
             base.Dispose();
             try
             {
-                if (cefsharpBrowser.IsBrowserInitialized && cefsharpBrowser != null && !cefsharpBrowser.IsDisposed)
+                if (cefsharpBrowser != null && !cefsharpBrowser.IsDisposed)
                 {
-                    cefsharpBrowser.GetBrowser()?.CloseBrowser(true);
+                    if (cefsharpBrowser.IsBrowserInitialized) cefsharpBrowser.GetBrowser()?.CloseBrowser(true);
                     cefsharpBrowser.Dispose();
                 }
 

@@ -45,7 +45,7 @@ namespace dalvilio.PlayerLib.Display.TouchButtons {
             //Fullscreen Buttons
             bback.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BbackOnTouchDown), true);
             // Touch acts on stylus up and mouse acts on button down. Both paths call the same
-            // actions.
+            // actions; a mouse press promoted from touch is skipped, so a tap acts once.
             bfor.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BforOnTouchDown), true);
             bfull.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BfullOnTouchDown), true);
             boriginal.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BoriginalOnTouchDown), true);
@@ -59,31 +59,37 @@ namespace dalvilio.PlayerLib.Display.TouchButtons {
             // Marking it handled keeps later handlers from seeing the press unless they ask for
             // handled events too.
             mouseButtonEventArgs.Handled = true;
+            if (mouseButtonEventArgs.StylusDevice != null) return;
             Play();
         }
 
         private void bpausemdown(object sender, MouseButtonEventArgs mouseButtonEventArgs) {
             mouseButtonEventArgs.Handled = true;
+            if (mouseButtonEventArgs.StylusDevice != null) return;
             Pause();
         }
 
         private void boriginalmdown(object sender, MouseButtonEventArgs mouseButtonEventArgs) {
             mouseButtonEventArgs.Handled = true;
+            if (mouseButtonEventArgs.StylusDevice != null) return;
             Original();
         }
 
         private void bfullmdown(object sender, MouseButtonEventArgs mouseButtonEventArgs) {
             mouseButtonEventArgs.Handled = true;
+            if (mouseButtonEventArgs.StylusDevice != null) return;
             Full();
         }
 
         private void bformdown(object sender, MouseButtonEventArgs mouseButtonEventArgs) {
             mouseButtonEventArgs.Handled = true;
+            if (mouseButtonEventArgs.StylusDevice != null) return;
             Forward();
         }
 
         private void bbackmdown(object sender, MouseButtonEventArgs mouseButtonEventArgs) {
             mouseButtonEventArgs.Handled = true;
+            if (mouseButtonEventArgs.StylusDevice != null) return;
             Backward();
         }
 
@@ -259,19 +265,19 @@ namespace dalvilio.PlayerLib.Display.TouchButtons {
         }
 
         public void Dispose() {
-            bback.PreviewStylusDown -= BbackOnTouchDown;
-            bfor.PreviewStylusDown -= BforOnTouchDown;
-            bfull.PreviewStylusDown -= BfullOnTouchDown;
-            boriginal.PreviewStylusDown -= BoriginalOnTouchDown;
-            bpause.PreviewStylusDown -= BpauseOnTouchDown;
-            bplay.PreviewStylusDown -= BplayOnTouchDown;
+            bback.PreviewStylusUp -= BbackOnTouchDown;
+            bfor.PreviewStylusUp -= BforOnTouchDown;
+            bfull.PreviewStylusUp -= BfullOnTouchDown;
+            boriginal.PreviewStylusUp -= BoriginalOnTouchDown;
+            bpause.PreviewStylusUp -= BpauseOnTouchDown;
+            bplay.PreviewStylusUp -= BplayOnTouchDown;
 
-            bback.MouseLeftButtonDown -= bbackmdown;
-            bfor.MouseLeftButtonDown -= bformdown;
-            bfull.MouseLeftButtonDown -= bfullmdown;
-            boriginal.MouseLeftButtonDown -= boriginalmdown;
-            bpause.MouseLeftButtonDown -= bpausemdown;
-            bplay.MouseLeftButtonDown -= bplaymdown;
+            bback.PreviewMouseLeftButtonDown -= bbackmdown;
+            bfor.PreviewMouseLeftButtonDown -= bformdown;
+            bfull.PreviewMouseLeftButtonDown -= bfullmdown;
+            boriginal.PreviewMouseLeftButtonDown -= boriginalmdown;
+            bpause.PreviewMouseLeftButtonDown -= bpausemdown;
+            bplay.PreviewMouseLeftButtonDown -= bplaymdown;
 
             Content = null;
         }
