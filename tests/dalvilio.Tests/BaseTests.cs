@@ -85,6 +85,31 @@ namespace dalvilio.Tests
             }
         }
 
+        [Fact]
+        public void SmilPlaylist_WithoutTimeLimit_KeepsLayoutAndBlockWhenReloaded()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                // A duration of zero means no time limit.
+                Playlist pl = XElement.Parse(Smil.Replace("dur='30s'", "dur='0s'").Replace("dur='3600s'", "dur='0s'")).ToPlaylist();
+                Playlist again = pl.GetXelement().ToPlaylist();
+
+                HeadSwitchLayout layout = again.Head.Switch.Layouts.Single();
+                Assert.Equal(TimeSpan.MaxValue, layout.Duration);
+                Assert.Equal(2, layout.Regionen.Count);
+                BodyExcl excl = again.Body.Exclusives.Single();
+                Assert.Equal(TimeSpan.MaxValue, excl.Duration);
+                Assert.Equal(7, excl.Begin.Hours);
+                Assert.Equal(2, excl.Pars.Single().Sequenzen.Single().Content.Count);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         private static void AssertPlaylist(Playlist pl)
         {
             HeadSwitchLayout layout = pl.Head.Switch.Layouts.Single();
@@ -216,10 +241,12 @@ namespace dalvilio.Tests
             Assert.False(Hashkey.Check(Path.Combine(_dir, "fehlt.txt"), "900150983cd24fb0d6963f7d28e17f72"));
         }
 
-        [Fact]
-        public void SystemCommands_FindAndEndProgramRunByMono()
+        /// <summary>
+        /// Compiles a program that sleeps a minute and starts it with mono.
+        /// </summary>
+        private Process StartSleeper(out string name)
         {
-            string name = "dalvilioSleeper" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            name = "dalvilioSleeper" + Guid.NewGuid().ToString("N").Substring(0, 8);
             string exe = Path.Combine(_dir, name + ".exe");
             var result = new CSharpCodeProvider().CompileAssemblyFromSource(
                 new CompilerParameters { GenerateExecutable = true, OutputAssembly = exe },
@@ -227,7 +254,14 @@ namespace dalvilio.Tests
             Assert.False(result.Errors.HasErrors);
 
             Assert.False(SystemCommands.CheckProcessRunning(name));
-            using (Process process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false }))
+            return Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false });
+        }
+
+        [Fact]
+        public void SystemCommands_FindAndEndProgramRunByMono()
+        {
+            string name;
+            using (Process process = StartSleeper(out name))
             {
                 try
                 {
@@ -237,6 +271,28 @@ namespace dalvilio.Tests
                     SystemCommands.KillProcess(name);
                     Assert.True(process.WaitForExit(10000));
                     Assert.False(SystemCommands.CheckProcessRunning(name));
+                }
+                finally
+                {
+                    if (!process.HasExited) process.Kill();
+                }
+            }
+        }
+
+        [Fact]
+        public void CheckProgramm_StartMode_KillsRunningProgramOverMemoryLimit()
+        {
+            string name;
+            using (Process process = StartSleeper(out name))
+            {
+                try
+                {
+                    Assert.True(SpinWait.SpinUntil(() => SystemCommands.CheckProcessRunning(name), 10000));
+                    // A mono program takes more than one MB.
+                    var info = new CheckProgrammProgrammInfo { Name = name, HandleMode = EHandleMode.Start, MaxSizeinMB = 1 };
+                    Assert.True(info.CheckForHandling());
+                    Assert.True(info.Handle());
+                    Assert.True(process.WaitForExit(10000));
                 }
                 finally
                 {

@@ -173,7 +173,7 @@ namespace dalvilio.Extensions
                     i += 2;
                     ok = true;
                 }
-                else if (b[i] >= 0xE0 && b[i] <= 0xF0
+                else if (b[i] >= 0xE0 && b[i] <= 0xEF
                     && b[i + 1] >= 0x80 && b[i + 1] < 0xC0
                     && b[i + 2] >= 0x80 && b[i + 2] < 0xC0)
                 {

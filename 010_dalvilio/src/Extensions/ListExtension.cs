@@ -12,7 +12,7 @@ public static class ListExtension
     /// </summary>
     public static void Shuffle<T>(this IList<T> list)
     {
-        var provider = new RNGCryptoServiceProvider();
+        using var provider = new RNGCryptoServiceProvider();
         var n = list.Count;
         while (n > 1)
         {

@@ -543,8 +543,9 @@ namespace dalvilio.Extensions
             try
             {
                 // Begin is written zero-padded as HH:mm:ss, so it can be parsed back with
-                // ParseExact. The duration is written as whole seconds plus "s".
-                XElement exclElement = new XElement("excl", new XAttribute("begin", string.Format("{0:d2}:{1:d2}:{2:d2}", item.Begin.Hours, item.Begin.Minutes, item.Begin.Seconds)), new XAttribute("dur", item.Duration.TotalSeconds.ToString() + "s"));
+                // ParseExact. The duration is written as seconds plus "s"; no time limit
+                // (TimeSpan.MaxValue) is written as "0s", which ToBodyExcl reads back as such.
+                XElement exclElement = new XElement("excl", new XAttribute("begin", string.Format("{0:d2}:{1:d2}:{2:d2}", item.Begin.Hours, item.Begin.Minutes, item.Begin.Seconds)), new XAttribute("dur", (item.Duration == TimeSpan.MaxValue ? 0 : item.Duration.TotalSeconds).ToString() + "s"));
 
                 foreach (BodyExclPar par in item.Pars)
                 {
@@ -673,8 +674,9 @@ namespace dalvilio.Extensions
             {
                 XNamespace c = "http://www.w3.org/XML/1998/namespace";
                 // The layout name is written both as the Aktives-Bildschirmdesign attribute and as
-                // the xml:id of root-layout.
-                XElement layoutElement = new XElement("layout", new XAttribute("Aktives-Bildschirmdesign", item.Name), new XAttribute("dur", item.Duration.TotalSeconds.ToString() + "s"));
+                // the xml:id of root-layout. No time limit (TimeSpan.MaxValue) is written as "0s",
+                // which ToHeadSwitchLayout reads back as such.
+                XElement layoutElement = new XElement("layout", new XAttribute("Aktives-Bildschirmdesign", item.Name), new XAttribute("dur", (item.Duration == TimeSpan.MaxValue ? 0 : item.Duration.TotalSeconds).ToString() + "s"));
                 // Width and height use de-DE formatting, so ToHeadSwitchLayout can parse them
                 // back.
                 XElement rootLayout = new XElement("root-layout", new XAttribute(c + "id", item.Name), new XAttribute("width", item.Width.ToString(new CultureInfo("de-DE"))), new XAttribute("height", item.Height.ToString(new CultureInfo("de-DE"))), new XAttribute("backgroundXap", item.Background), new XAttribute("backcolor", item.Backcolor), new XAttribute("backgroundFile", item.BackgroundFile), new XAttribute("filesrc", item.Filesrc), new XAttribute("spottype", item.Spottype), new XAttribute("imagevorschau", item.ImageVorschau));

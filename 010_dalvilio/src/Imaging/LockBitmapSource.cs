@@ -78,19 +78,15 @@ namespace dalvilio.Imaging
 
         public bool IsTransparentOrWhite(int x, int y, int tolerance, int tolerancealpha)
         {
-            // Get the address of the first pixel.
-            int i = (y * Stride) + x * (Depth / 8);
             // Tolerance is a percentage of 255; for example 90 gives (int)(255 * 90 * 0.01) = 229,
             // so all three channels must exceed 229.
             int tol = (int)((255 * tolerance) * 0.01); // calc absolute value from percent
 
-            // Get color information
-            var B = Pixels[i];
-            var G = Pixels[i + 1];
-            // Reads offsets 0 to 2, which assumes at least 24 bpp.
-            if (Pixels[i + 2] > tol
-                    && G > tol
-                    && B > tol)
+            // Get color information; GetPixel reads as many bytes as the depth has.
+            Color clr = GetPixel(x, y);
+            if (clr.R > tol
+                    && clr.G > tol
+                    && clr.B > tol)
             {
                 return true;
             }
@@ -98,8 +94,8 @@ namespace dalvilio.Imaging
             // The alpha limit is the complement of the percentage; 80 gives (int)(255 * 20 * 0.01)
             // = 51, so alpha of 51 or less counts as transparent.
             var alpha = (int)((255 * (100 - tolerancealpha)) * 0.01);
-            // Reads a fourth byte, which assumes 32 bpp.
-            if (Pixels[i + 3] <= alpha)
+            // Only 32 bpp has an alpha byte; 8 and 24 bpp pixels are opaque (255).
+            if (clr.A <= alpha)
             {
                 return true;
             }

@@ -196,8 +196,8 @@ namespace dalvilio.SystemEx
         }
 
         /// <summary>
-        /// Acts only by HandleMode. A memory-limit trigger therefore does nothing in Start mode
-        /// while the process runs. Returns true when a kill or start was issued.
+        /// Acts by HandleMode. In Start mode a running process over the memory limit is killed;
+        /// the next check starts it again. Returns true when a kill or start was issued.
         /// </summary>
         public bool Handle()
         {
@@ -224,6 +224,11 @@ namespace dalvilio.SystemEx
                         if (!IsRunning())
                         {
                             Start();
+                            return true;
+                        }
+                        if (MaxSizeinMB > 0 && ActualRamSizeMb > MaxSizeinMB)
+                        {
+                            Kill();
                             return true;
                         }
                         return false;

@@ -7,8 +7,8 @@ namespace dalvilio.SystemEx
         [DllImport("user32.dll",EntryPoint="ShowCursor")]
         private static extern int ShowCursor(bool bShow);
         /// <summary>
-        /// ShowCursor keeps a system display counter. This field counts the hides issued here so
-        /// they can be undone together.
+        /// ShowCursor keeps a system display counter. This field counts the hides issued here, less
+        /// the shows, so they can be undone together.
         /// </summary>
         private static int _counter = 0;
 
@@ -21,6 +21,7 @@ namespace dalvilio.SystemEx
         public static void ShowMouse()
         {
             ShowCursor(true);
+            _counter--;
         }
 
         /// <summary>
@@ -33,7 +34,7 @@ namespace dalvilio.SystemEx
             {
                 for (int i = 0; i < _counter; i++)
                 {
-                    Mouse.ShowMouse();
+                    ShowCursor(true);
                 }
                 _counter = 0;
             }

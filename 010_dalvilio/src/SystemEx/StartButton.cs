@@ -61,7 +61,7 @@ namespace dalvilio.SystemEx
                 if (pstart_button == IntPtr.Zero)
                 {
                     logger.Info("Startmenu nicht gefunden. Versuch Vista Startmenu");
-                    pstart_button = FindWindow("Button", "");
+                    pstart_button = FindWindow("Button", null);
                 }
 
                 // When neither lookup finds a window, visibility stays unchanged and only a log

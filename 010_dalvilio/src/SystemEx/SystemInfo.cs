@@ -429,7 +429,10 @@ namespace dalvilio.SystemEx
         {
             try
             {
-                return GetWMI(query).Cast<ManagementObject>().Select(x => x).FirstOrDefault();
+                using (ManagementObjectCollection collection = GetWMI(query))
+                {
+                    return collection.Cast<ManagementObject>().Select(x => x).FirstOrDefault();
+                }
             }
             catch (Exception e)
             {

@@ -6,12 +6,12 @@ namespace dalvilio.IOEx.Files {
     public class XapFile {
         private static readonly Logger logger = LogManager.GetCurrentClassLogger();
         /// <summary>
-        /// "C:\apps\demo.xap" is checked as the folder "C:\apps\demo". A null path throws here, is
-        /// caught, and returns false.
+        /// "C:\apps\demo.xap" is checked as the folder "C:\apps\demo", a path without extension as
+        /// itself. A null path returns false.
         /// </summary>
         public static bool Exists(string xapsource) {
             try {
-                return Directory.Exists(xapsource.Replace(Path.GetExtension(xapsource), string.Empty));
+                return Directory.Exists(Path.ChangeExtension(xapsource, null));
             } catch (Exception ex) {
                 XapFile.logger.ErrorException("Fehler bei Exists", ex);
                 return false;

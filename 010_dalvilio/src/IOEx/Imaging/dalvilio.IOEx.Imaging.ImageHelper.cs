@@ -316,7 +316,7 @@ namespace dalvilio.IOEx.Imaging
         /// <summary>
         /// Goes through PNG so that alpha is kept. The intermediate Image is copied into a new
         /// Bitmap because Image.FromStream needs the stream to remain open, and the stream is
-        /// closed right after.
+        /// closed right after the copy.
         /// </summary>
         public static Image BitmapSourceToBitmap(BitmapSource srs)
         {
@@ -324,11 +324,14 @@ namespace dalvilio.IOEx.Imaging
             MemoryStream memoryStream = new MemoryStream();
             encoder.Frames.Add(BitmapFrame.Create(srs));
             encoder.Save(memoryStream);
+            // The stream must be rewound after Save, otherwise the decoder reads from the end.
+            memoryStream.Seek(0, SeekOrigin.Begin);
             System.Drawing.Image image = System.Drawing.Image.FromStream(memoryStream);
+            Bitmap bitmap = new Bitmap(image);
             memoryStream.Close();
             memoryStream.Dispose();
 
-            return new Bitmap(image);
+            return bitmap;
         }
 
         #endregion Statische Methoden
