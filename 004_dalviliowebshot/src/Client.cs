@@ -174,7 +174,8 @@ namespace dalvilio.webshot
                     CreateNoWindow = true,
                     WindowStyle = ProcessWindowStyle.Hidden
                 };
-                Process.Start(proc);
+                // Only the handle is released; the started process runs on.
+                Process.Start(proc)?.Dispose();
             }
             catch (Exception e)
             {

@@ -76,8 +76,13 @@ namespace dalvilio.webshot
                 _view.LoadCompleted += _oneshotload.Handle;
                 _view.LoginRequest += (sender, args) =>
                 {
-                    // Every login request, including proxy logins, is answered with the proxy
-                    // manager's credentials.
+                    // Only proxy login requests are answered with the proxy manager's
+                    // credentials; every other login is cancelled.
+                    if (!args.IsProxy)
+                    {
+                        args.Cancel = true;
+                        return;
+                    }
                     args.Cancel = false;
                     args.Username = ProxyManager.Instance.UserName;
                     args.Password = ProxyManager.Instance.Password;
@@ -146,17 +151,26 @@ namespace dalvilio.webshot
             TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
             try
             {
-                // Both the resize event and the UI call below set the result, so whichever comes
-                // second throws because the task is already done.
+                // The resize event completes the task once the resize has finished.
                 _oneshotresize.Add((sender, args) =>
                 {
-                    tcs.SetResult(true);
+                    tcs.TrySetResult(true);
                 });
                 
                 ThreadManager.OnUi(() =>
                 {
-                    // The task's value is the negation of what Resize returns.
-                    tcs.SetResult(!_view.Resize(width, height));
+                    // A resize that does not start raises no event, so the task ends here with
+                    // false; so it does when the view was closed meanwhile.
+                    try
+                    {
+                        if (!_view.Resize(width, height))
+                            tcs.TrySetResult(false);
+                    }
+                    catch (Exception e)
+                    {
+                        ClassLogger.WarnException(@"cant resize", e);
+                        tcs.TrySetResult(false);
+                    }
                 });
             }
             catch (Exception e)
@@ -183,25 +197,32 @@ namespace dalvilio.webshot
                     // first.
                     Resize(std.Width.ToInt(), std.Height.ToInt()).ContinueWith(task => ThreadManager.OnUi(() =>
                         {
-                            
-                            // Runs on the UI thread, since script calls on the view are made
-                            // there; times out after 2000 ms.
-                            JSValue tmp = _view.ExecuteJavascriptWithResult(PageSizeFunc, 2000);
-                            if (tmp != null)
+                            try
                             {
-                                if (tmp.Type == JSValueType.Array)
+                                // Runs on the UI thread, since script calls on the view are made
+                                // there; times out after 2000 ms.
+                                JSValue tmp = _view.ExecuteJavascriptWithResult(PageSizeFunc, 2000);
+                                if (tmp != null)
                                 {
-                                    JSValue[] arr = tmp.GetArray();
-                                    if (arr.Length == 2)
+                                    if (tmp.Type == JSValueType.Array)
                                     {
-                                        // Each value falls back separately, so a non-numeric
-                                        // height still keeps a measured width.
-                                        std.Width = GetDouble(arr[0], std.Width).Value;
-                                        std.Height = GetDouble(arr[1], std.Height).Value;
+                                        JSValue[] arr = tmp.GetArray();
+                                        if (arr.Length == 2)
+                                        {
+                                            // Each value falls back separately, so a non-numeric
+                                            // height still keeps a measured width.
+                                            std.Width = GetDouble(arr[0], std.Width).Value;
+                                            std.Height = GetDouble(arr[1], std.Height).Value;
+                                        }
                                     }
-                                }
 
-                                tmp.Dispose();
+                                    tmp.Dispose();
+                                }
+                            }
+                            catch (Exception e)
+                            {
+                                // E.g. the view was closed meanwhile: the task still completes.
+                                ClassLogger.Error(e);
                             }
 
                             tcs.SetResult(std);

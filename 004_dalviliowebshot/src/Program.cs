@@ -38,10 +38,15 @@ namespace dalvilio.webshot {
 		private static readonly ConcurrentQueue<WebShotMessage> Queue = new ConcurrentQueue<WebShotMessage>();
 
 		/// <summary>
-		/// Changed from both the HandleJobs thread and job continuations. Read it only as a count
-		/// of outstanding jobs.
+		/// Changed from both the HandleJobs thread and job continuations, under JobLock together
+		/// with WebCoreManager.Work. Read it only as a count of outstanding jobs.
 		/// </summary>
 		private static int _jobcount;
+
+		/// <summary>
+		/// Guards _jobcount and WebCoreManager.Work
+		/// </summary>
+		private static readonly object JobLock = new object();
 
 		/// <summary>
 		/// WPF requires a single-threaded apartment on the thread that owns the dispatcher, and
@@ -156,8 +161,11 @@ namespace dalvilio.webshot {
 						// Work stays true while _jobcount, the number of started but unfinished
 						// jobs, is above zero. For example, three jobs started and two finished
 						// leaves 1, and Work stays true.
-						WebCoreManager.Work = true;
-						_jobcount++;
+						lock (JobLock)
+						{
+							WebCoreManager.Work = true;
+							_jobcount++;
+						}
 						ProcessJob(request.RenderJob)
 							.ContinueWith((task) =>
 							{
@@ -183,13 +191,16 @@ namespace dalvilio.webshot {
 								// A collection is forced after each job, so the memory held by its
 								// page images is reclaimed before the next one.
 								GC.Collect();
-								_jobcount--;
-								// The count is clamped to zero so it can never stay negative. Work
-								// is only cleared when no job remains outstanding.
-								if (_jobcount <= 0)
+								lock (JobLock)
 								{
-									WebCoreManager.Work = false;
-									_jobcount = 0;
+									_jobcount--;
+									// The count is clamped to zero so it can never stay negative. Work
+									// is only cleared when no job remains outstanding.
+									if (_jobcount <= 0)
+									{
+										WebCoreManager.Work = false;
+										_jobcount = 0;
+									}
 								}
 							});
 					}
@@ -208,7 +219,7 @@ namespace dalvilio.webshot {
 		/// <summary>
 		/// Returns a task that completes with the rendered job. The render itself is started on the
 		/// UI thread through ThreadManager.OnUi. If an exception is thrown while scheduling, the
-		/// method logs it and returns null instead of a task.
+		/// method logs it and returns a faulted task.
 		/// </summary>
 		public static Task<Job> ProcessJob(Job job)
 		{
@@ -246,7 +257,8 @@ namespace dalvilio.webshot {
 			catch (Exception ex)
 			{
 				ClassLogger.Warn(ex);
-				return null;
+				tcs.SetException(ex);
+				return tcs.Task;
 			}
 		}
 

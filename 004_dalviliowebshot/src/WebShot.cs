@@ -59,6 +59,7 @@ namespace dalvilio.webshot
         /// <param name="src">The current uri.</param>
         private static void Run(ref Job job, Uri src)
         {
+            WebView awebView = null;
             try
             {
 
@@ -67,7 +68,7 @@ namespace dalvilio.webshot
                 Func<DateTime, TimeSpan, bool> windowsOutDateSenario = (time, span) => (DateTime.Now - time) > span;
                 // Tiles are capped at 8000 px per side; larger pages are split into a grid.
                 int maxPicHeight = 8000; //awsome imagewriter limit
-                WebView awebView = WebCoreManager.GetView((int)job.StartSize.Width.ToInt(), (int)job.StartSize.Height.ToInt());
+                awebView = WebCoreManager.GetView((int)job.StartSize.Width.ToInt(), (int)job.StartSize.Height.ToInt());
 
                 bool finishedloading = false;
                 bool finishedResizing = false;
@@ -246,15 +247,16 @@ namespace dalvilio.webshot
 
                     }
                 }
-                
-                // Releases the view only when the whole run succeeds; an exception above skips
-                // this.
-                ClearView(awebView);
 
             }
             catch (Exception e)
             {
                 ClassLogger.Error(e);
+            }
+            finally
+            {
+                // Releases the view whether the run succeeds or fails.
+                ClearView(awebView);
             }
 
         }
