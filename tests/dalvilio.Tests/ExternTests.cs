@@ -105,6 +105,19 @@ namespace dalvilio.Tests
         }
 
         [Fact]
+        public void RunningExclusiveResetsItsSequencesBeforeTheStartEvent()
+        {
+            var excl = Excl(DateTime.Now.AddMinutes(-1), TimeSpan.FromHours(1), Xap("a"), Xap("b"));
+            var seq = excl.Pars[0].Sequenzen[0];
+            seq.GetNextXap();
+            excl.ExclusiveStarted += sender => seq.GetNextXap();
+
+            excl.Start();
+            Assert.Equal(1, seq.GetActIndex()); // reset, then the handler's first step
+            excl.Stop();
+        }
+
+        [Fact]
         public void TimeRanges()
         {
             var now = DateTime.Now;

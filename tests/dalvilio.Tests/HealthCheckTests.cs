@@ -48,5 +48,33 @@ namespace dalvilio.Tests
                 service.StopService();
             }
         }
+
+        [Fact]
+        public void ClientWithoutServiceFailsAndLeavesNoOldClientBehind()
+        {
+            var name = "dt." + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var client = new HealthCheck(name, 0.2) { MaxFailCount = 1 };
+            var service = new HealthCheck(name, 0.5);
+            var failed = new ManualResetEventSlim();
+            var positive = new ManualResetEventSlim();
+            client.FailedAction = failed.Set;
+            client.PositiveHealthCheck += (sender, args) => positive.Set();
+            try
+            {
+                client.ConnectClient();
+                client.ConnectClient();
+                Assert.True(failed.Wait(3000), "failed although the service never answered");
+
+                // after DisconnectClient no client of this check may find the service
+                client.DisconnectClient();
+                service.StartService();
+                Assert.False(positive.Wait(2000));
+            }
+            finally
+            {
+                client.DisconnectClient();
+                service.StopService();
+            }
+        }
     }
 }

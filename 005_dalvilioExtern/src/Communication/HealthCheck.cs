@@ -70,7 +70,7 @@ namespace dalvilio.Extern.Communication
             {
                 try
                 {
-                    FailedCheckCount++;
+                    lock (_countLock) FailedCheckCount++;
                     if (FailedCheckCount > MaxFailCount)
                     {//wait 3 misses than raise failed
                         ClassLogger.Warn($"Healtcheck failed. Trys : {FailedCheckCount} Service: {ServiceName}");
@@ -106,6 +106,8 @@ namespace dalvilio.Extern.Communication
                     return;
                 }
 
+                // an earlier client that is not connected would go on reconnecting beside the new one
+                _client?.Stop();
                 _client = new NamedPipeClient<HealthPing>(ServiceName);
                 _client.Disconnected += (connection =>
                 {
@@ -125,6 +127,9 @@ namespace dalvilio.Extern.Communication
                 {
                     connection.PushMessage(new HealthPing());
                 });
+                // the misses count from here, also when the service never answers
+                _timer.Interval = TimeSpan.FromSeconds(PingTime).TotalMilliseconds;
+                _timer.Start();
                 _client.Start();
             }
             catch (Exception ex)
@@ -206,6 +211,7 @@ namespace dalvilio.Extern.Communication
 
         private volatile System.Timers.Timer _timer = new System.Timers.Timer();
         private volatile System.Timers.Timer _serverTimer = new System.Timers.Timer();
+        private readonly object _countLock = new object();
 
         private void ResetHealthTimer(double pingTime)
         {
@@ -213,7 +219,7 @@ namespace dalvilio.Extern.Communication
             {
                 ClassLogger.Debug("Positive Health from Service {0}", ServiceName);
                 _timer.Stop();
-                FailedCheckCount = 0;
+                lock (_countLock) FailedCheckCount = 0;
                 RaisePositiveHealthCheck(new EventArgs());
                 _timer.Interval = TimeSpan.FromSeconds(pingTime).TotalMilliseconds;
                 _timer.Start();

@@ -85,8 +85,8 @@ namespace dalvilio.Extern.PlayerService
         public override string ToString()
         {
             var sb = new StringBuilder();
-            // Throws if Status was never assigned, since the field starts null.
-            sb.AppendLine(_Statusfield.ToString());
+            // Status starts null until it is assigned; it then gives an empty line.
+            sb.AppendLine(_Statusfield?.ToString());
             sb.AppendLine($"ForceUpdate: {_ForceUpdatefield}");
             return sb.ToString();
         }

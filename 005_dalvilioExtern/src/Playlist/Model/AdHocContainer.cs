@@ -30,10 +30,9 @@ namespace dalvilio.Extern.Playlist.Model
         /// </summary>
         public AdHocContainer()
         {
-            // The timer is created once and reused across StartListen calls. It uses the default
-            // AutoReset of true, so it keeps firing until StopListen stops it after the first
-            // elapse.
-            _dp = new Timer();
+            // The timer is created once and reused across StartListen calls. It fires once per
+            // StartListen (AutoReset off), so a slow subscriber is not run twice.
+            _dp = new Timer { AutoReset = false };
             _dp.Elapsed += DpOnElapsed;
         }
 
@@ -43,7 +42,7 @@ namespace dalvilio.Extern.Playlist.Model
         [OnDeserialized]
         private void OnDeserialized(StreamingContext context)
         {
-            _dp = new Timer();
+            _dp = new Timer { AutoReset = false };
             _dp.Elapsed += DpOnElapsed;
         }
 
@@ -91,8 +90,8 @@ namespace dalvilio.Extern.Playlist.Model
         }
 
         /// <summary>
-        /// Order matters here. The event fires first, then the callback, and only then is the timer
-        /// stopped. An exception in the callback skips StopListen, so the timer fires again.
+        /// The event fires first, then the callback, and then the timer is stopped. The timer fires
+        /// once, so an exception in the callback does not make it fire again.
         /// </summary>
         private void DpOnElapsed(object sender, ElapsedEventArgs elapsedEventArgs)
         {

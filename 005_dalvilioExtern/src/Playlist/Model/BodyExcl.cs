@@ -276,6 +276,9 @@ namespace dalvilio.Extern.Playlist.Model
             End.Activate();
             Begin.TimeEvent += BeginOnTimeEvent;
             End.TimeEvent += EndOnTimeEvent;
+            // Sequences are reset before the start event is raised, so handlers that run
+            // synchronously start from the reset state, as on the timer path.
+            Pars.ForEach(par => par.Sequenzen.ForEach(seq => seq.Reset()));
             // If the exclusive is already running, the start event is raised at once instead of
             // waiting for Begin's timer.
             if (Begin.IsBeforeNow)
@@ -286,10 +289,6 @@ namespace dalvilio.Extern.Playlist.Model
             {
                 Begin.Activate();
             }
-
-            // Sequences are reset after the start event has been raised, so handlers that run
-            // synchronously still see the old sequence state.
-            Pars.ForEach(par => par.Sequenzen.ForEach(seq => seq.Reset()));
         }
 
         private void EndOnTimeEvent(object sender)

@@ -234,7 +234,7 @@ namespace dalvilio.Extern.Playlist.Model {
                 ClassLogger.Error(err);
             }
 
-            return false;
+            return true;
         }
 
         private void BodyExclusiveStarted(BodyExcl sender) {
