@@ -240,9 +240,8 @@ namespace dalvilio.Media
                 sb.AppendLine("<Settings>");
                 sb.AppendLine(string.Format("<Direction>{0}</Direction>", this.Settings.Direction));
                 sb.AppendLine(string.Format("<Duration>{0}</Duration>", this.Settings.Duration));
-                // Values go in without escaping, so a separator containing "<" or "&" produces
-                // invalid XML.
-                sb.AppendLine(string.Format("<Seperator>{0}</Seperator>", this.Settings.Seperator));
+                // The separator is escaped, so "<" or "&" in it still give valid XML.
+                sb.AppendLine(string.Format("<Seperator>{0}</Seperator>", System.Security.SecurityElement.Escape(this.Settings.Seperator)));
                 sb.AppendLine("</Settings>");
                 foreach (var message in this.Nachrichten)
                 {
@@ -251,8 +250,8 @@ namespace dalvilio.Media
                     sb.Append(message);
                 }
                 sb.AppendLine("</News>");
-                // Encoding.Default matches the legacy reader's expectations.
-                System.IO.File.WriteAllText(pstrpath, sb.ToString(), Encoding.Default);
+                // UTF-8, which the legacy reader assumes for a file without an encoding declaration.
+                System.IO.File.WriteAllText(pstrpath, sb.ToString(), Encoding.UTF8);
             }
             catch (Exception ex)
             {

@@ -210,6 +210,24 @@ namespace dalvilio.Tests
         }
 
         [Fact]
+        public void NewsSettings_LegacyFile_KeepsSeparatorAndMessages()
+        {
+            var path = Path.Combine(_dir, "news.xml");
+#pragma warning disable CS0612, CS0618
+            new Media.NewsSettings
+            {
+                Settings = new Media.NewsSettings.CSettings { Direction = 2, Duration = 7, Seperator = " <+> & " },
+                Nachrichten = { "<LiquidRichText>Grüße</LiquidRichText>" }
+            }.SaveSettingsOld(path);
+            var loaded = Media.NewsSettings.LoadSettingsOld(path);
+#pragma warning restore CS0612, CS0618
+
+            Assert.Equal(" <+> & ", loaded.Settings.Seperator);
+            Assert.Equal(7, loaded.Settings.Duration);
+            Assert.Contains("Grüße", loaded.Nachrichten.Single());
+        }
+
+        [Fact]
         public void File_DeCompress_UnpacksPasswordZip()
         {
             string zip = Path.Combine(_dir, "spot.xap");
