@@ -68,7 +68,7 @@ namespace dalvilio.webshot
                 Func<DateTime, TimeSpan, bool> windowsOutDateSenario = (time, span) => (DateTime.Now - time) > span;
                 // Tiles are capped at 8000 px per side; larger pages are split into a grid.
                 int maxPicHeight = 8000; //awsome imagewriter limit
-                awebView = WebCoreManager.GetView((int)job.StartSize.Width.ToInt(), (int)job.StartSize.Height.ToInt());
+                awebView = WebCoreManager.GetView(job.StartSize.Width.ToInt(), job.StartSize.Height.ToInt());
 
                 bool finishedloading = false;
                 bool finishedResizing = false;
