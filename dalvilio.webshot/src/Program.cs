@@ -273,8 +273,7 @@ namespace dalvilio.webshot {
 			{
 				try
 				{
-					var history = WebShot.RunAll(job);
-					tcs.SetResult(history);
+					tcs.SetResult(WebShot.RunAll(job));
 				}
 				catch (Exception ex)
 				{
