@@ -65,7 +65,7 @@ namespace dalvilio.webshot
 
                 // True once more than span has passed since time; drives the load, resize and
                 // render waits.
-                Func<DateTime, TimeSpan, bool> windowsOutDateSenario = (time, span) => (DateTime.Now - time) > span;
+                Func<DateTime, TimeSpan, bool> hasElapsed = (time, span) => (DateTime.Now - time) > span;
                 // Tiles are capped at 8000 px per side; larger pages are split into a grid.
                 int maxPicHeight = 8000; //awsome imagewriter limit
                 awebView = WebCoreManager.GetView(job.StartSize.Width.ToInt(), job.StartSize.Height.ToInt());
@@ -88,7 +88,7 @@ namespace dalvilio.webshot
                     WebCore.Update();
                    
 
-                    if (windowsOutDateSenario(zero, TimeSpan.FromSeconds(15)))
+                    if (hasElapsed(zero, TimeSpan.FromSeconds(15)))
                     {
                         finishedloading = true;
                     }
@@ -173,7 +173,7 @@ namespace dalvilio.webshot
                         WebCore.Update();
                        
 
-                        if (windowsOutDateSenario(zero, TimeSpan.FromSeconds(5)))
+                        if (hasElapsed(zero, TimeSpan.FromSeconds(5)))
                         {
                             finishedResizing = true;
                         }
@@ -192,7 +192,7 @@ namespace dalvilio.webshot
                         DateTime zeroRender = DateTime.Now;
                         // A fixed 500 ms of pumping gives the page time to repaint after scrolling
                         // before it is rendered.
-                        while (!windowsOutDateSenario(zeroRender, TimeSpan.FromMilliseconds(500)))
+                        while (!hasElapsed(zeroRender, TimeSpan.FromMilliseconds(500)))
                         {
                             WaiterNonBlocking.DoEvents();
                             WebCore.Update();                           
