@@ -183,7 +183,7 @@ namespace dalvilio.webshot
                 {
                     if (tmp.Type == JSValueType.Array)
                     {
-                        Size sver = std;
+                        Size pageSize = std;
                         JSValue[] arr = tmp.GetArray();
                         WebCore.Update();
                         // Any array not exactly two long leaves std untouched.
@@ -191,17 +191,17 @@ namespace dalvilio.webshot
                         {
                             if (arr[0].Type == JSValueType.Double || arr[0].Type == JSValueType.Integer)
                             {
-                                sver.Width = arr[0].ToDouble();
+                                pageSize.Width = arr[0].ToDouble();
                                 arr[0].Dispose();
                             }
                             if (arr[1].Type == JSValueType.Double || arr[1].Type == JSValueType.Integer)
                             {
-                                sver.Height = arr[1].ToDouble();
+                                pageSize.Height = arr[1].ToDouble();
                                 arr[1].Dispose();
                             }
                         }
                         tmp.Dispose();
-                        return sver;
+                        return pageSize;
                     }
                 }
                 return std;
