@@ -21,7 +21,7 @@ namespace dalvilio.Extern.PlayerService
             set {
                 // Compared by reference, so a different object with equal content still replaces
                 // the old one.
-                if ((object)value!=(object)_Statusfield) {
+                if (value!=_Statusfield) {
                     _Statusfield = value;
                 }
             }

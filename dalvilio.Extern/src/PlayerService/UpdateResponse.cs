@@ -129,7 +129,7 @@ namespace dalvilio.Extern.PlayerService
         public List<Playlist.Model.Playlist> Playlists {
             get => _Playlistsfield;
             set {
-                if ((object)value!=(object)_Playlistsfield) {
+                if (value!=_Playlistsfield) {
                     _Playlistsfield = value;
                 }
             }
@@ -138,7 +138,7 @@ namespace dalvilio.Extern.PlayerService
         public List<DataServiceGetUpdateFile> Files {
             get => _Filesfield;
             set {
-                if ((object)value!=(object)_Filesfield) {
+                if (value!=_Filesfield) {
                     _Filesfield = value;
                 }
             }
@@ -147,7 +147,7 @@ namespace dalvilio.Extern.PlayerService
         public Objects.Week StartupTimes {
             get => _StartupTimesfield;
             set {
-                if ((object)value!=(object)_StartupTimesfield) {
+                if (value!=_StartupTimesfield) {
                     _StartupTimesfield = value;
                 }
             }
@@ -156,7 +156,7 @@ namespace dalvilio.Extern.PlayerService
         public Objects.Week ShutDownTimes {
             get => _ShutDownTimesfield;
             set {
-                if ((object)value!=(object)_ShutDownTimesfield) {
+                if (value!=_ShutDownTimesfield) {
                     _ShutDownTimesfield = value;
                 }
             }

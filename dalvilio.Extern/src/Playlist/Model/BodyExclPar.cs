@@ -13,7 +13,7 @@ namespace dalvilio.Extern.Playlist.Model
         private static NLog.Logger logger = NLog.LogManager.GetCurrentClassLogger();
 
         [NonSerialized]
-        private readonly XNamespace _mObjNameSpace = (XNamespace)"http://www.w3.org/XML/1998/namespace";
+        private readonly XNamespace _mObjNameSpace = "http://www.w3.org/XML/1998/namespace";
         
         private string _mStrIdValue = string.Empty;
         

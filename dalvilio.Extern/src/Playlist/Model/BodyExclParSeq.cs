@@ -266,7 +266,7 @@ namespace dalvilio.Extern.Playlist.Model
             // ActualIndex is one-based, so used as a zero-based index it already points at the
             // item after current. Example: ActualIndex 3 yields index 3, the fourth item. On the
             // last item this equals Content.Count, which GetXap(int) wraps to 0.
-            return GetXap((int) current.ActualIndex);
+            return GetXap(current.ActualIndex);
         }
 
         /// <summary> Liefert die als nächstes vorgesehene Xap von hinten zurück. </summary>
@@ -276,7 +276,7 @@ namespace dalvilio.Extern.Playlist.Model
             // before current. Example: current at position 3 (ActualIndex 3) yields index 1, the
             // second item. If current is first, the result is -1, which GetXap(int) maps to the
             // last item.
-            var index = (int) (current.ActualIndex - 2);
+            var index = current.ActualIndex - 2;
             return GetXap(index);
         }
 
