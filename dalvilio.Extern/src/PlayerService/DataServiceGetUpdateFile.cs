@@ -20,14 +20,12 @@ namespace dalvilio.Extern.PlayerService
 		public override string ToString()
 		{
 			// Null properties are formatted as empty text rather than throwing.
-			return string.Format("Fileurl:{0} FilePath:{1} Filename:{2} FileHashkey:{3} UpdateTyp:{4}", new object[]
-			{
+			return string.Format("Fileurl:{0} FilePath:{1} Filename:{2} FileHashkey:{3} UpdateTyp:{4}",
 				FileUrl,
 				FilePath,
 				FileName,
 				FileHashKey,
-				UpdateTyp
-			});
+				UpdateTyp);
 		}
 	}
 }

@@ -343,7 +343,7 @@ namespace dalvilio.Extern.PlayerService
         /// </summary>
         public UpdateResponse CloneForSocDebug()
         {
-            var ur = new UpdateResponse()
+            return new UpdateResponse()
             {
                 BildschirmName = this.BildschirmName,
                 BildschirmVersionsnummer = this.BildschirmVersionsnummer,
@@ -372,7 +372,6 @@ namespace dalvilio.Extern.PlayerService
                 UseNewSocTimes = this.UseNewSocTimes,
                 WebEngine = this.WebEngine
             };
-            return ur;
         }
     }
 

@@ -168,8 +168,7 @@ namespace dalvilio.Extern.Playlist.Model
             if(xap.Count() > 0)
             {
                 logger.Debug("Xap wird zurückgegeben");
-                BodyExclParSeqXap _xap = xap.First();
-                return _xap;
+                return xap.First();
             }
 
             logger.Warn("Xap konnte nicht gefunden werden");
@@ -191,8 +190,7 @@ namespace dalvilio.Extern.Playlist.Model
             if(xap.Count() > 0)
             {
                 logger.Debug("Xap wird zurückgegeben");
-                BodyExclParSeqXap _xap = xap.First();
-                return _xap;
+                return xap.First();
             }
 
             logger.Warn("Xap konnte nicht gefunden werden");

@@ -250,11 +250,9 @@ namespace dalvilio.Extern.Playlist.Model {
         /// </summary>
         public IEnumerable<String> Navigationsecs() {
             try {
-                var list = Head.Switch.Layouts
+                return Head.Switch.Layouts
                     .Select(x => new { x, regs = x.Regionen.Where(t => t.SektorTyp == 8) })
                     .SelectMany(a => a.regs, (a, sek) => sek.Id);
-
-                return list;
             } catch (Exception err) {
                 ClassLogger.ErrorException("Fehler beim suchen der Navigationsdateien Dateien.", err);
             }
@@ -351,11 +349,9 @@ namespace dalvilio.Extern.Playlist.Model {
         /// </summary>
         public IEnumerable<BodyExclParSeqXap> GetSpots() {
             try {
-                var spotlist = Body.Exclusives.Select(x => new {x, pars = x.Pars})
+                return Body.Exclusives.Select(x => new {x, pars = x.Pars})
                     .SelectMany(a => a.pars, (a, y) => new {a, y}).SelectMany(a => a.y.Sequenzen, (a, z) => new {a, z})
                     .SelectMany(a => a.z.Content, (a, cont) => cont);
-
-                return spotlist;
             } catch (Exception e) {
                 ClassLogger.Error(e);
             }
