@@ -63,8 +63,8 @@ namespace dalvilio.Extern.Playlist.Model
         {
             logger.Debug("Prüfen ob Sequenz vorhanden ist: {0}", pStrId);
             // Ids are compared ordinally and case-sensitively.
-            var var = Sequenzen.Any(x => x.Id == pStrId);
-            if (var)
+            var exists = Sequenzen.Any(x => x.Id == pStrId);
+            if (exists)
             {
                 logger.Debug("Sequenz ist vorhanden");
                 return true;
@@ -82,8 +82,8 @@ namespace dalvilio.Extern.Playlist.Model
         {
             logger.Debug("Prüfen ob Sequenz vorhanden ist: {0}", pstrName);
             // Names are compared ordinally, like ids.
-            var var = Sequenzen.Any(x => x.Name == pstrName);
-            if (var)
+            var exists = Sequenzen.Any(x => x.Name == pstrName);
+            if (exists)
             {
                 logger.Debug("Sequenz ist vorhanden");
                 return true;
