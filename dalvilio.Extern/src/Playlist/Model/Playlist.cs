@@ -251,7 +251,7 @@ namespace dalvilio.Extern.Playlist.Model {
         public IEnumerable<String> Navigationsecs() {
             try {
                 return Head.Switch.Layouts
-                    .Select(x => new { x, regs = x.Regionen.Where(t => t.SektorTyp == 8) })
+                    .Select(x => new { x, regs = x.Regionen.Where(t => t.SektorTyp == (int)Enums.SektorTyp.Navigation) })
                     .SelectMany(a => a.regs, (a, sek) => sek.Id);
             } catch (Exception err) {
                 ClassLogger.ErrorException("Fehler beim suchen der Navigationsdateien Dateien.", err);
@@ -265,7 +265,7 @@ namespace dalvilio.Extern.Playlist.Model {
         public List<string> NavigationFiles() {
             try {
                 var list = Head.Switch.Layouts
-                    .Select(x => new { x, regs = x.Regionen.Where(t => t.SektorTyp == 8) })
+                    .Select(x => new { x, regs = x.Regionen.Where(t => t.SektorTyp == (int)Enums.SektorTyp.Navigation) })
                     .SelectMany(a => a.regs, (a, nav) => $"{nav.Id}.html");
                 return list.ToList();
             } catch (Exception err) {
