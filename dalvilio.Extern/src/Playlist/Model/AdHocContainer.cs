@@ -22,7 +22,7 @@ namespace dalvilio.Extern.Playlist.Model
         /// </summary>
         private static readonly Logger ClassLogger = LogManager.GetCurrentClassLogger();
         private static readonly Logger AdHocLogger = LogManager.GetLogger("AdhocLogger");
-        [NonSerialized] private Timer _dp;
+        [NonSerialized] private Timer _startTimer;
         private Action<AdHocContainer> Callback;
 
         /// <summary>
@@ -32,8 +32,8 @@ namespace dalvilio.Extern.Playlist.Model
         {
             // The timer is created once and reused across StartListen calls. It fires once per
             // StartListen (AutoReset off), so a slow subscriber is not run twice.
-            _dp = new Timer { AutoReset = false };
-            _dp.Elapsed += DpOnElapsed;
+            _startTimer = new Timer { AutoReset = false };
+            _startTimer.Elapsed += StartTimerOnElapsed;
         }
 
         /// <summary>
@@ -42,8 +42,8 @@ namespace dalvilio.Extern.Playlist.Model
         [OnDeserialized]
         private void OnDeserialized(StreamingContext context)
         {
-            _dp = new Timer { AutoReset = false };
-            _dp.Elapsed += DpOnElapsed;
+            _startTimer = new Timer { AutoReset = false };
+            _startTimer.Elapsed += StartTimerOnElapsed;
         }
 
         public Guid AdHocContainerId { get; set; }
@@ -93,7 +93,7 @@ namespace dalvilio.Extern.Playlist.Model
         /// The event fires first, then the callback, and then the timer is stopped. The timer fires
         /// once, so an exception in the callback does not make it fire again.
         /// </summary>
-        private void DpOnElapsed(object sender, ElapsedEventArgs elapsedEventArgs)
+        private void StartTimerOnElapsed(object sender, ElapsedEventArgs elapsedEventArgs)
         {
             try{
                 AdHocLogger.Info("Try Start Event");
@@ -114,10 +114,10 @@ namespace dalvilio.Extern.Playlist.Model
         public void StopListen()
         {
             AdHocLogger.Trace("Stop listen for Container {0}", AdHocContainerId);
-            if (_dp == null)
+            if (_startTimer == null)
                 return;
 
-            _dp.Stop();
+            _startTimer.Stop();
         }
         public void StartListen(Action<AdHocContainer> callback)
         {
@@ -131,11 +131,11 @@ namespace dalvilio.Extern.Playlist.Model
                     AdHocLogger.Trace("CanStarttime = {0}", CanStartTime.ToString());
                     // The interval comes from the range of CanStartTime. A range of zero or less
                     // makes Interval throw, which is caught below.
-                    _dp.Interval = CanStartTime.GetRange().TotalMilliseconds;
-                    AdHocLogger.Trace("Timer Intervall = {0}", _dp.Interval);
+                    _startTimer.Interval = CanStartTime.GetRange().TotalMilliseconds;
+                    AdHocLogger.Trace("Timer Intervall = {0}", _startTimer.Interval);
                     // Replaces any earlier callback. Passing null clears it.
                     Callback = callback;
-                    _dp.Start();
+                    _startTimer.Start();
                 }
             }
             catch (Exception e)
