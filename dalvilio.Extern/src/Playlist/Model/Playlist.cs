@@ -248,7 +248,7 @@ namespace dalvilio.Extern.Playlist.Model {
         /// <summary>
         /// Gebe die Navigationssektoren des Planes zurück
         /// </summary>
-        public IEnumerable<String> Navigationsecs() {
+        public IEnumerable<String> NavigationSektoren() {
             try {
                 return Head.Switch.Layouts
                     .Select(x => new { x, regs = x.Regionen.Where(t => t.SektorTyp == (int)Enums.SektorTyp.Navigation) })
