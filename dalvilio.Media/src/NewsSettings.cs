@@ -188,14 +188,14 @@ namespace dalvilio.Media
                         duration = setting.Element("Duration"),
                         seperator = setting.Element("Seperator")
                     }).FirstOrDefault();
-                var Messages = (from xmldoc in doc.Descendants("News").Elements("LiquidRichText")
+                var messages = (from xmldoc in doc.Descendants("News").Elements("LiquidRichText")
                     select xmldoc);
                 // Each LiquidRichText element is kept whole as XML text, in both News and
                 // Nachrichten.
-                List<SingleNews> _news = (from element in Messages
+                List<SingleNews> news = (from element in messages
                     select new SingleNews()
                         {NewsText = element.ToString()}).ToList();
-                List<string> _Nachrichten = (from element in Messages select element.ToString()).ToList();
+                List<string> nachrichten = (from element in messages select element.ToString()).ToList();
                 return new NewsSettings()
                 {
                     Settings = new CSettings()
@@ -204,8 +204,8 @@ namespace dalvilio.Media
                         Duration = settings.duration.Value.ToInt(),
                         Seperator = settings.seperator.Value
                     },
-                    Nachrichten = _Nachrichten,
-                    News = _news
+                    Nachrichten = nachrichten,
+                    News = news
                 };
             }
             catch (Exception ex)
