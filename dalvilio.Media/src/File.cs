@@ -238,10 +238,9 @@ namespace dalvilio.Media
         {
             if (System.IO.File.Exists(sXmlPath))
             {
-                StreamReader Reader;
-                Reader = new StreamReader(sXmlPath, Encoding.Default);
-                string xmlfile = Reader.ReadToEnd();
-                Reader.Close();
+                StreamReader reader = new StreamReader(sXmlPath, Encoding.Default);
+                string xmlfile = reader.ReadToEnd();
+                reader.Close();
                 return Media.File.FromString<T>(xmlfile);
             }
             else
