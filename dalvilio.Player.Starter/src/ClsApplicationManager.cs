@@ -24,21 +24,18 @@ using dalvilio.PlayerLib.Display;
 using dalvilio.PlayerLib.Display.Console;
 using dalvilio.PlayerLib.Plugins;
 using dalvilio.PlayerLib.Tageswechsel;
-using AppKennungManager = dalvilio.Settings.AppKennung.AppKennungManager;
+using dalvilio.Settings.AppKennung.AppKennungManager;
 using dalvilio.Settings.Configuration;
 using dalvilio.Settings.Themes;
 using dalvilio.SystemEx;
 using SystemCommands = dalvilio.SystemEx.SystemCommands;
 using Application = System.Windows.Forms.Application;
-using Clipboard = System.Windows.Clipboard;
 using File = System.IO.File;
 using FileStream = System.IO.FileStream;
 using FileMode = System.IO.FileMode;
 using Keys = System.Windows.Forms.Keys;
 using StreamWriter = System.IO.StreamWriter;
-using TimeSpan = System.TimeSpan;
 using Path = System.IO.Path;
-using Process = System.Diagnostics.Process;
 using KeyEventArgs = System.Windows.Forms.KeyEventArgs;
 using dalvilio.Player.Starter.Meldungen;
 
@@ -61,7 +58,7 @@ namespace dalvilio.Player.Starter
 
         #region private fields
         private volatile static ClsApplicationManager _instance;
-        private System.TimeSpan _updateintervall = TimeSpan.FromSeconds(60);
+        private TimeSpan _updateintervall = TimeSpan.FromSeconds(60);
         private string _appversion = string.Empty;
         /// <summary>
         /// True wenn applikation über ClickOnce installiert wurde
@@ -436,7 +433,7 @@ namespace dalvilio.Player.Starter
 
             //-----------------------------------------------------
             // definiere Kennung
-            AppKennungManager.KennungAppKennungManager.Init(AppName, Config<PlayerConfig>.Settings.SystemInfoSettings.AppKennung, Properties.Settings.Default.WithHardwareCheck, Properties.Settings.Default.FileBasedKennung);
+            KennungAppKennungManager.Init(AppName, Config<PlayerConfig>.Settings.SystemInfoSettings.AppKennung, Properties.Settings.Default.WithHardwareCheck, Properties.Settings.Default.FileBasedKennung);
 
             //-----------------------------------------------------
             // Init CefSharp
@@ -505,7 +502,7 @@ namespace dalvilio.Player.Starter
             Config<PlayerConfig>.Settings.SystemInfoSettings.AppName = AppName;
             // The identity from the manager overwrites the configured value before logging, the
             // data manager start and the update check, which all read it.
-            Config<PlayerConfig>.Settings.SystemInfoSettings.AppKennung = AppKennungManager.KennungAppKennungManager.Kennung;
+            Config<PlayerConfig>.Settings.SystemInfoSettings.AppKennung = KennungAppKennungManager.Kennung;
             //------------------------------------------------------
             // proxy
             if (ProxyManager.Instance.UseProxy)
@@ -619,8 +616,8 @@ namespace dalvilio.Player.Starter
 
                         // The identity is reset and toggled before the settings are saved, so the
                         // saved configuration already holds the reset values.
-                        AppKennungManager.KennungAppKennungManager.Reset();
-                        AppKennungManager.KennungAppKennungManager.ToggleKennung();
+                        KennungAppKennungManager.Reset();
+                        KennungAppKennungManager.ToggleKennung();
 
                         Config<PlayerConfig>.Settings.Save();
                         Directory.Delete(root, true);
@@ -673,7 +670,7 @@ namespace dalvilio.Player.Starter
                         };
 
                         ConsoleManager.Instance.Hide();
-                        AppKennungManager.KennungAppKennungManager.HideKennung();
+                        KennungAppKennungManager.HideKennung();
 
                         pwind.Closed += PwindOnClosed;
                         pwind.Topmost = true;
@@ -825,7 +822,7 @@ namespace dalvilio.Player.Starter
 
                     case Keys.F10:
                         ClassLogger.Warn("F10 - Show Kennung");
-                        AppKennungManager.KennungAppKennungManager.ToggleKennung();
+                        KennungAppKennungManager.ToggleKennung();
                         break;
 
                     case Keys.F11:
