@@ -112,7 +112,7 @@ namespace dalvilio.Player.Datamanagement.Samsung
         /// </summary>
         public string ParseSerialData(string xmldata)
         {
-            var myMac = string.Empty;
+            var serial = string.Empty;
             try
             {
                 if (xmldata.Length == 0)
@@ -131,14 +131,14 @@ namespace dalvilio.Player.Datamanagement.Samsung
                     var decData = xml.Where(x => x.Name == $"param{i}").Select(x => x.Value.ToInt()).ToList();
                     // A missing param throws on First(). The characters collected before the
                     // failure are still returned, because the catch falls through to the return.
-                    myMac += char.ConvertFromUtf32(decData.First());
+                    serial += char.ConvertFromUtf32(decData.First());
                 }
             }
             catch (Exception ex)
             {
                 ClassLogger.Warn(ex);
             }
-            return myMac;
+            return serial;
         }
 
         /// <summary>
@@ -147,7 +147,7 @@ namespace dalvilio.Player.Datamanagement.Samsung
         /// </summary>
         public string ParseModelData(string xmldata)
         {
-            var myMac = string.Empty;
+            var model = string.Empty;
             try
             {
                 if (xmldata.Length == 0)
@@ -161,14 +161,14 @@ namespace dalvilio.Player.Datamanagement.Samsung
                 for (var i = 1; i <= paramCount; i++)
                 {
                     var decData = xml.Where(x => x.Name == $"param{i}").Select(x => x.Value.ToInt()).ToList();
-                    myMac += char.ConvertFromUtf32(decData.First());
+                    model += char.ConvertFromUtf32(decData.First());
                 }
             }
             catch (Exception ex)
             {
                 ClassLogger.Warn(ex);
             }
-            return myMac;
+            return model;
         }
 
        
