@@ -271,9 +271,9 @@ namespace dalvilio.Player.Datamanagement.Downloader
 
                 lock (DownloadList)
                 {
-                    var tmp = DownloadList.First();
-                    DownloadList.Remove(tmp);
-                    ActFile = tmp;
+                    var nextFile = DownloadList.First();
+                    DownloadList.Remove(nextFile);
+                    ActFile = nextFile;
                 }
                 ClassLogger.Info("DownloadNext {0}", ActFile);
 
