@@ -1142,14 +1142,14 @@ namespace dalvilio.Player.Starter
             }
         }
 
-        private void ExtractResource(string filename, Bitmap resname)
+        private void ExtractResource(string filename, Bitmap image)
         {
             try
             {
                 // FileMode.Create replaces any existing file.
                 using (var destfile = new FileStream(filename, FileMode.Create))
                 {
-                    resname.Save(destfile, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    image.Save(destfile, System.Drawing.Imaging.ImageFormat.Jpeg);
                     destfile.Close();
                 }
             }
