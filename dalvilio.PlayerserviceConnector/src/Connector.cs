@@ -160,10 +160,10 @@ namespace dalvilio.PlayerserviceConnector
         {
             try
             {
-                var reqString = Serializing.SerializeSerObject(req).ToByte();
+                var requestBytes = Serializing.SerializeSerObject(req).ToByte();
                 try
                 {
-                    return Serializing.DeserializeSerObject(_client.Update(reqString).ToByteString(), typeof(UpdateResponse)) as UpdateResponse;
+                    return Serializing.DeserializeSerObject(_client.Update(requestBytes).ToByteString(), typeof(UpdateResponse)) as UpdateResponse;
                 }
                 catch (Exception e)
                 {
