@@ -6,14 +6,14 @@ using dalvilio.Extern.PlayerService;
 using dalvilio.Extensions;
 using dalvilio.IOEx.Serializing;
 using dalvilio.Settings.Configuration;
-using ProxyManager = dalvilio.IOEx.IP.ProxyManager;
+using dalvilio.IOEx.IP;
 using NLog;
 
 namespace dalvilio.PlayerserviceConnector
 {
     public class Connector
     {
-        private static readonly NLog.Logger ClassLogger = LogManager.GetCurrentClassLogger();
+        private static readonly Logger ClassLogger = LogManager.GetCurrentClassLogger();
 
         #region Felder
 
