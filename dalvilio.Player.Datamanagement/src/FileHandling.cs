@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using dalvilio.Extern.PlayerService;
 using dalvilio.IOEx.Files;
 using NLog;
-using File = dalvilio.IOEx.Files.File;
 
 namespace dalvilio.Player.Datamanagement
 {
