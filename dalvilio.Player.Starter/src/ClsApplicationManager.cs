@@ -24,7 +24,7 @@ using dalvilio.PlayerLib.Display;
 using dalvilio.PlayerLib.Display.Console;
 using dalvilio.PlayerLib.Plugins;
 using dalvilio.PlayerLib.Tageswechsel;
-using dalvilio.Settings.AppKennung.AppKennungManager;
+using dalvilio.Settings.AppKennung;
 using dalvilio.Settings.Configuration;
 using dalvilio.Settings.Themes;
 using dalvilio.SystemEx;
@@ -433,7 +433,7 @@ namespace dalvilio.Player.Starter
 
             //-----------------------------------------------------
             // definiere Kennung
-            KennungAppKennungManager.Init(AppName, Config<PlayerConfig>.Settings.SystemInfoSettings.AppKennung, Properties.Settings.Default.WithHardwareCheck, Properties.Settings.Default.FileBasedKennung);
+            AppKennungManager.Init(AppName, Config<PlayerConfig>.Settings.SystemInfoSettings.AppKennung, Properties.Settings.Default.WithHardwareCheck, Properties.Settings.Default.FileBasedKennung);
 
             //-----------------------------------------------------
             // Init CefSharp
@@ -502,7 +502,7 @@ namespace dalvilio.Player.Starter
             Config<PlayerConfig>.Settings.SystemInfoSettings.AppName = AppName;
             // The identity from the manager overwrites the configured value before logging, the
             // data manager start and the update check, which all read it.
-            Config<PlayerConfig>.Settings.SystemInfoSettings.AppKennung = KennungAppKennungManager.Kennung;
+            Config<PlayerConfig>.Settings.SystemInfoSettings.AppKennung = AppKennungManager.Kennung;
             //------------------------------------------------------
             // proxy
             if (ProxyManager.Instance.UseProxy)
@@ -616,8 +616,8 @@ namespace dalvilio.Player.Starter
 
                         // The identity is reset and toggled before the settings are saved, so the
                         // saved configuration already holds the reset values.
-                        KennungAppKennungManager.Reset();
-                        KennungAppKennungManager.ToggleKennung();
+                        AppKennungManager.Reset();
+                        AppKennungManager.ToggleKennung();
 
                         Config<PlayerConfig>.Settings.Save();
                         Directory.Delete(root, true);
@@ -670,7 +670,7 @@ namespace dalvilio.Player.Starter
                         };
 
                         ConsoleManager.Instance.Hide();
-                        KennungAppKennungManager.HideKennung();
+                        AppKennungManager.HideKennung();
 
                         pwind.Closed += PwindOnClosed;
                         pwind.Topmost = true;
@@ -822,7 +822,7 @@ namespace dalvilio.Player.Starter
 
                     case Keys.F10:
                         ClassLogger.Warn("F10 - Show Kennung");
-                        KennungAppKennungManager.ToggleKennung();
+                        AppKennungManager.ToggleKennung();
                         break;
 
                     case Keys.F11:

@@ -12,7 +12,7 @@ using dalvilio.IOEx.IP;
 using dalvilio.PlayerLib.Bildschirmzeiten;
 using dalvilio.PlayerLib.Display;
 using dalvilio.PlayerLib.Display.Console;
-using dalvilio.Settings.AppKennung.AppKennungManager;
+using dalvilio.Settings.AppKennung;
 using dalvilio.Settings.Configuration;
 using NamedPipeWrapper;
 using NLog;
@@ -150,12 +150,12 @@ namespace dalvilio.PlayerLib
                     // content work is handed to ThreadManager.
                     DisplayManager.Instance.SetTopMost(true);
 
-                    if (KennungAppKennungManager.IsKennungVisible) KennungAppKennungManager.ToggleKennung();
+                    if (AppKennungManager.IsKennungVisible) AppKennungManager.ToggleKennung();
 
                     ThreadManager.Execute(() =>
                     {
                         ClassLogger.Info("Update found - set registred");
-                        KennungAppKennungManager.SetRegistred();
+                        AppKennungManager.SetRegistred();
                         // Missing files or a failed update: the next poll is forced, so they are
                         // fetched again.
                         if (DisplayManager.Instance.ProcessUpateResponse(updateResponse))
@@ -218,13 +218,13 @@ namespace dalvilio.PlayerLib
                 ConsoleManager.Instance.Settings.WebEngine = Config<PlayerConfig>.Settings.PlayerSettings.SpotSettings.WebEngine;
 
                 // A forced Kennung from the configuration takes precedence over the one held by
-                // KennungAppKennungManager.
+                // AppKennungManager.
                 if (Config<PlayerConfig>.Settings.PlayerSettings.UseForceKennung)
                 {
                     ConsoleManager.Instance.Settings.Bildschirmkennung = Config<PlayerConfig>.Settings.PlayerSettings.ForceKennung;
                 } else
                 {
-                    ConsoleManager.Instance.Settings.Bildschirmkennung = KennungAppKennungManager.Kennung;
+                    ConsoleManager.Instance.Settings.Bildschirmkennung = AppKennungManager.Kennung;
                 } 
             
                 ConsoleManager.Instance.Settings.AktuelleDownloadrate = args.AktuelleDownloadrate;

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using dalvilio.Settings.AppKennung.AppKennungManager;
+using dalvilio.Settings.AppKennung;
 using dalvilio.Settings.Configuration;
 using Xunit;
 
@@ -34,26 +34,26 @@ namespace dalvilio.Tests
         public void Kennung_IsKeptAcrossStarts_ShownUntilRegistred_AndResetGivesANewOne()
         {
             // First start with an empty config: a new identity, shown because it is not registered.
-            KennungAppKennungManager.Init(_appName, Guid.Empty, false, true);
-            var first = KennungAppKennungManager.Kennung;
+            AppKennungManager.Init(_appName, Guid.Empty, false, true);
+            var first = AppKennungManager.Kennung;
             Assert.NotEqual(Guid.Empty, first);
-            Assert.True(KennungAppKennungManager.IsKennungVisible);
+            Assert.True(AppKennungManager.IsKennungVisible);
 
             // The service registers it: the next start keeps it (file based, config lost) and hides it.
-            KennungAppKennungManager.HideKennung();
-            KennungAppKennungManager.SetRegistred();
-            KennungAppKennungManager.Init(_appName, Guid.Empty, false, true);
-            Assert.Equal(first, KennungAppKennungManager.Kennung);
-            Assert.False(KennungAppKennungManager.IsKennungVisible);
+            AppKennungManager.HideKennung();
+            AppKennungManager.SetRegistred();
+            AppKennungManager.Init(_appName, Guid.Empty, false, true);
+            Assert.Equal(first, AppKennungManager.Kennung);
+            Assert.False(AppKennungManager.IsKennungVisible);
 
             // Ctrl+Alt+L: a new identity that the config and the next start hold, not registered.
-            KennungAppKennungManager.Reset();
-            var reset = KennungAppKennungManager.Kennung;
+            AppKennungManager.Reset();
+            var reset = AppKennungManager.Kennung;
             Assert.NotEqual(first, reset);
             Assert.Equal(reset, Config<PlayerConfig>.Settings.SystemInfoSettings.AppKennung);
-            KennungAppKennungManager.Init(_appName, reset, false, true);
-            Assert.Equal(reset, KennungAppKennungManager.Kennung);
-            Assert.True(KennungAppKennungManager.IsKennungVisible);
+            AppKennungManager.Init(_appName, reset, false, true);
+            Assert.Equal(reset, AppKennungManager.Kennung);
+            Assert.True(AppKennungManager.IsKennungVisible);
         }
     }
 }

@@ -5,14 +5,14 @@ using dalvilio.Settings.Configuration;
 using dalvilio.SystemEx;
 using NLog;
 
-namespace dalvilio.Settings.AppKennung.AppKennungManager
+namespace dalvilio.Settings.AppKennung
 {
     /// <summary>
     /// Die Kennung (Identität) des Players. Sie wird mit der Hardware-Kennung des Rechners und dem
     /// Registrierungsstand in LocalApplicationData\dalvilio\&lt;AppName&gt;.kennung gehalten und auf
     /// dem Bildschirm gezeigt, bis der Playerservice den Player registriert hat (SetRegistred).
     /// </summary>
-    public static class KennungAppKennungManager
+    public static class AppKennungManager
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         private static readonly object SyncRoot = new object();

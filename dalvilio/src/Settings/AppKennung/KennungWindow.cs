@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-namespace dalvilio.Settings.AppKennung.AppKennungManager
+namespace dalvilio.Settings.AppKennung
 {
     /// <summary>
     /// Zeigt die Kennung groß über dem Player, bis sie ausgeblendet wird. Nur auf dem UI-Thread.
