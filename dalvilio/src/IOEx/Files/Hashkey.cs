@@ -12,20 +12,20 @@ namespace dalvilio.IOEx.Files
         {
             try
             {
-                Hashkey.logger.Trace("Hashkey für Datei berechnenen: {0}", (object)pstrPath);
+                logger.Trace("Hashkey für Datei berechnenen: {0}", pstrPath);
                 // Returns an empty string, rather than throwing, when the file is absent or
                 // hashing fails.
                 if (File.Exists(pstrPath))
                 {
-                    Hashkey.logger.Trace("Datei ist vorhanden");
-                    return Hashkey.CalculateMD5(pstrPath);
+                    logger.Trace("Datei ist vorhanden");
+                    return CalculateMD5(pstrPath);
                 }
-                Hashkey.logger.Info("Datei konnte nicht gefunden werden {0}", (object)pstrPath);
+                logger.Info("Datei konnte nicht gefunden werden {0}", pstrPath);
                 return string.Empty;
             }
             catch (Exception ex)
             {
-                Hashkey.logger.ErrorException("Fehler beim errechnen von Hash für Datei.", ex);
+                logger.ErrorException("Fehler beim errechnen von Hash für Datei.", ex);
                 return string.Empty;
             }
         }
@@ -36,7 +36,7 @@ namespace dalvilio.IOEx.Files
         /// </summary>
         public static string CalculateMD5(string pstrPath)
         {
-            string empty = string.Empty;
+            string hash = string.Empty;
             try
             {
                 using (FileStream fileStream = File.OpenRead(pstrPath))
@@ -45,10 +45,10 @@ namespace dalvilio.IOEx.Files
                     {
                         // BitConverter gives "AB-01-..."; removing dashes and lowercasing produces
                         // the format that Check compares against.
-                        empty = BitConverter.ToString(cryptoServiceProvider.ComputeHash((Stream)fileStream)).Replace("-", "").ToLower();
+                        hash = BitConverter.ToString(cryptoServiceProvider.ComputeHash(fileStream)).Replace("-", "").ToLower();
                         cryptoServiceProvider.Clear();
                         cryptoServiceProvider.Dispose();
-                        Hashkey.logger.Trace("Hash berechnet und Stream geschlossen");
+                        logger.Trace("Hash berechnet und Stream geschlossen");
                     }
                     fileStream.Close();
                     fileStream.Dispose();
@@ -56,33 +56,33 @@ namespace dalvilio.IOEx.Files
             }
             catch (Exception ex)
             {
-                Hashkey.logger.ErrorException("Fehler beim errechnen von Hash für Datei.", ex);
+                logger.ErrorException("Fehler beim errechnen von Hash für Datei.", ex);
             }
-            Hashkey.logger.Trace("Hash wurde erstellt: {0}", (object)empty);
-            return empty;
+            logger.Trace("Hash wurde erstellt: {0}", hash);
+            return hash;
         }
 
         /// <summary>
         /// An empty or null expected hash passes without touching the file. Otherwise the
         /// comparison is ordinal and case-sensitive, so the expected value must be lowercase hex.
         /// </summary>
-        public static bool Check(string pstrPah, string pstrHash)
+        public static bool Check(string pstrPath, string pstrHash)
         {
             try
             {
-                Hashkey.logger.Trace("Vergleichen der Hashkeys von Datei {0}", (object)pstrPah);
-                Hashkey.logger.Trace("Übergebener Hash : {0}", (object)pstrHash);
+                logger.Trace("Vergleichen der Hashkeys von Datei {0}", pstrPath);
+                logger.Trace("Übergebener Hash : {0}", pstrHash);
                 if (string.IsNullOrEmpty(pstrHash))
                     return true;
-                string str = Hashkey.Calculate(pstrPah);
-                Hashkey.logger.Trace("errechneter Hash : {0}", (object)str);
+                string calculated = Calculate(pstrPath);
+                logger.Trace("errechneter Hash : {0}", calculated);
                 // A missing or unreadable file yields an empty string, which never equals a
                 // non-empty expected hash, so the check fails.
-                return str == pstrHash;
+                return calculated == pstrHash;
             }
             catch (Exception ex)
             {
-                Hashkey.logger.ErrorException("Fehler beim Vergleichen eines Hashes.", ex);
+                logger.ErrorException("Fehler beim Vergleichen eines Hashes.", ex);
                 return false;
             }
         }

@@ -13,7 +13,7 @@ namespace dalvilio.IOEx.Files {
             try {
                 return Directory.Exists(Path.ChangeExtension(xapsource, null));
             } catch (Exception ex) {
-                XapFile.logger.ErrorException("Fehler bei Exists", ex);
+                logger.ErrorException("Fehler bei Exists", ex);
                 return false;
             }
         }
