@@ -19,7 +19,7 @@ namespace dalvilio.Extensions
         /// This is the namespace bound to the xml prefix. Attributes built with it serialize as
         /// xml:id.
         /// </summary>
-        private static readonly XNamespace MObjNameSpace = "http://www.w3.org/XML/1998/namespace";
+        private static readonly XNamespace XmlNameSpace = "http://www.w3.org/XML/1998/namespace";
 
         /// <summary>
         /// Reads the first head and the first body found anywhere below the element. Any failure
@@ -157,14 +157,14 @@ namespace dalvilio.Extensions
 
                 // The id lives in the reserved xml namespace, so this reads the xml:id attribute
                 // rather than a plain id.
-                region.Id = item.GetItemValue(MObjNameSpace, "id");
+                region.Id = item.GetItemValue(XmlNameSpace, "id");
                 string src = item.GetItemValue("src");
                 string background = item.GetItemValue("background");
                 string strAllowScale = item.GetItemValue("allowscale");
                 string strAllowRotate = item.GetItemValue("allowrotate");
                 string strAllowTranslate = item.GetItemValue("allowtranslate");
 
-                region.ScaleMode = (int)item.GetItemValueInt("scalemode");
+                region.ScaleMode = item.GetItemValueInt("scalemode");
                 region.SpotType = item.GetItemValue("spottype");
                 region.Opacity = item.GetItemValueDouble("opacity", 1.0);
                 region.Visibility = item.GetItemValueDouble("visibility", 1.0);
@@ -381,7 +381,7 @@ namespace dalvilio.Extensions
             try
             {
                 BodyExclPar bodyExclPar = new BodyExclPar();
-                bodyExclPar.Id = item.GetItemValue(MObjNameSpace, "id");
+                bodyExclPar.Id = item.GetItemValue(XmlNameSpace, "id");
                 bodyExclPar.TransIn = item.GetItemValue("transin");
                 bodyExclPar.TransOut = item.GetItemValue("transout");
 
@@ -406,7 +406,7 @@ namespace dalvilio.Extensions
             {
                 BodyExclParSeq bodyExclParSeq = new BodyExclParSeq();
 
-                bodyExclParSeq.Id = item.GetItemValue(MObjNameSpace, "id");
+                bodyExclParSeq.Id = item.GetItemValue(XmlNameSpace, "id");
 
                 string region = item.GetItemValue("region");
                 // The region is assigned only when the lookup returns a value, so the model
@@ -565,7 +565,7 @@ namespace dalvilio.Extensions
             try
             {
                 // The id is written as xml:id, matching how ToBodyExclPar reads it.
-                XElement parElement = new XElement("par", new XAttribute(MObjNameSpace + "id", item.Id), new XAttribute("transin", item.TransIn), new XAttribute("transout", item.TransOut));
+                XElement parElement = new XElement("par", new XAttribute(XmlNameSpace + "id", item.Id), new XAttribute("transin", item.TransIn), new XAttribute("transout", item.TransOut));
 
                 foreach (BodyExclParSeq seq in item.Sequenzen)
                 {
@@ -586,7 +586,7 @@ namespace dalvilio.Extensions
             {
                 // Only the id and the spots are written. The sequence region is not saved, so on
                 // reload it comes from the first spot.
-                XElement seqElement = new XElement("seq", new XAttribute(MObjNameSpace + "id", item.Id));
+                XElement seqElement = new XElement("seq", new XAttribute(XmlNameSpace + "id", item.Id));
 
                 foreach (BodyExclParSeqXap xap in item.Content)
                 {
@@ -672,14 +672,13 @@ namespace dalvilio.Extensions
         {
             try
             {
-                XNamespace c = "http://www.w3.org/XML/1998/namespace";
                 // The layout name is written both as the Aktives-Bildschirmdesign attribute and as
                 // the xml:id of root-layout. No time limit (TimeSpan.MaxValue) is written as "0s",
                 // which ToHeadSwitchLayout reads back as such.
                 XElement layoutElement = new XElement("layout", new XAttribute("Aktives-Bildschirmdesign", item.Name), new XAttribute("dur", (item.Duration == TimeSpan.MaxValue ? 0 : item.Duration.TotalSeconds).ToString() + "s"));
                 // Width and height use de-DE formatting, so ToHeadSwitchLayout can parse them
                 // back.
-                XElement rootLayout = new XElement("root-layout", new XAttribute(c + "id", item.Name), new XAttribute("width", item.Width.ToString(new CultureInfo("de-DE"))), new XAttribute("height", item.Height.ToString(new CultureInfo("de-DE"))), new XAttribute("backgroundXap", item.Background), new XAttribute("backcolor", item.Backcolor), new XAttribute("backgroundFile", item.BackgroundFile), new XAttribute("filesrc", item.Filesrc), new XAttribute("spottype", item.Spottype), new XAttribute("imagevorschau", item.ImageVorschau));
+                XElement rootLayout = new XElement("root-layout", new XAttribute(XmlNameSpace + "id", item.Name), new XAttribute("width", item.Width.ToString(new CultureInfo("de-DE"))), new XAttribute("height", item.Height.ToString(new CultureInfo("de-DE"))), new XAttribute("backgroundXap", item.Background), new XAttribute("backcolor", item.Backcolor), new XAttribute("backgroundFile", item.BackgroundFile), new XAttribute("filesrc", item.Filesrc), new XAttribute("spottype", item.Spottype), new XAttribute("imagevorschau", item.ImageVorschau));
 
                 layoutElement.Add(rootLayout);
                 foreach (HeadSwitchLayoutRegion region in item.Regionen)
@@ -703,10 +702,9 @@ namespace dalvilio.Extensions
         {
             try
             {
-                XNamespace c = "http://www.w3.org/XML/1998/namespace";
                 // Each value is written as its own attribute. Doubles that the reader parses with
                 // de-DE are formatted with the same culture.
-                XElement regionElement = new XElement("region", new XAttribute(c + "id", item.Id), new XAttribute("width", item.Width.ToString(new CultureInfo("de-DE"))), new XAttribute("height", item.Height.ToString(new CultureInfo("de-DE"))), new XAttribute("column", item.Column), new XAttribute("row", item.Row), new XAttribute("columnspan", item.Columnspan), new XAttribute("rowspan", item.Rowspan), new XAttribute("z-index", item.ZIndex), new XAttribute("marginleft", item.Margin.left.ToString(new CultureInfo("de-DE"))), new XAttribute("marginright", item.Margin.right.ToString(new CultureInfo("de-DE"))), new XAttribute("margintop", item.Margin.top.ToString(new CultureInfo("de-DE"))), new XAttribute("marginbottom", item.Margin.bottom.ToString(new CultureInfo("de-DE"))), new XAttribute("sound", item.Sound.GetBoolValue()), new XAttribute("keyboard", item.Keyboard.GetBoolValue()), new XAttribute("background", item.Background), new XAttribute("rotation", item.Rotation.ToString(new CultureInfo("de-DE"))), new XAttribute("skewX", item.SkewX.ToString(new CultureInfo("de-DE"))), new XAttribute("skewY", item.SkewY.ToString(new CultureInfo("de-DE"))), new XAttribute("projectionX", item.ProjectionX.ToString(new CultureInfo("de-DE"))), new XAttribute("projectionY", item.ProjectionY.ToString(new CultureInfo("de-DE"))), new XAttribute("projectionZ", item.ProjectionZ.ToString(new CultureInfo("de-DE"))), new XAttribute("clipping", item.Clipping), new XAttribute("left", item.Left.ToString(new CultureInfo("de-DE"))), new XAttribute("top", item.Top.ToString(new CultureInfo("de-DE"))), new XAttribute("visibility", item.Visibility.ToString(new CultureInfo("de-DE"))), new XAttribute("reflectionside", item.Reflectionside), new XAttribute("reflectionvisibility", item.Reflectionvisibility.ToString(new CultureInfo("de-DE"))), new XAttribute("sektorlayout", item.SektorLayout), new XAttribute("sektortyp", item.SektorTyp), new XAttribute("allowscale", item.AllowScale), new XAttribute("allowrotate", item.AllowRotate), new XAttribute("allowtranslate", item.AllowTranslate), new XAttribute("minscalesize", item.MinScaleSize.ToString(new CultureInfo("de-DE"))), new XAttribute("maxscalesize", item.MaxScaleSize.ToString(new CultureInfo("de-DE"))), new XAttribute("src", item.Src), new XAttribute("spottype", item.SpotType), new XAttribute("filesrc", item.FileSource), new XAttribute("sektorname", item.SektorName), new XAttribute("hintergrundfarbe", item.HintergrundFarbe), new XAttribute("hintergrundimage", item.HintergrundImage), new XAttribute("animationsnummer", item.Animationsnummer), new XAttribute("animationsdauer", item.Animationsdauer), new XAttribute("animationsstart", item.Animationsstart), new XAttribute("opacity", item.Opacity.ToString(new CultureInfo("de-DE"))), new XAttribute("touchbuttons", item.Touchbuttons), new XAttribute("scalemode", item.ScaleMode), new XAttribute("nummerierung", item.Nummerierung), new XAttribute("usekinect", item.UseKinect), new XAttribute("flybacktimetouch", item.FlyBackTimeTouch), new XAttribute("flybacktimefullscreen", item.FlyBackTimeFullScreen), new XAttribute("checkbounds", item.CheckBounds), new XAttribute("checkboundspercent", item.CheckBoundsPercent.ToString(new CultureInfo("de-DE"))), new XAttribute("bringtofront", item.BringToFront), new XAttribute("transition", item.Transition), new XAttribute("autoplay", item.Autoplay), new XAttribute("autoplaytime", item.AutoplayTime), new XAttribute("translatedirection", item.TranslateDirection));
+                XElement regionElement = new XElement("region", new XAttribute(XmlNameSpace + "id", item.Id), new XAttribute("width", item.Width.ToString(new CultureInfo("de-DE"))), new XAttribute("height", item.Height.ToString(new CultureInfo("de-DE"))), new XAttribute("column", item.Column), new XAttribute("row", item.Row), new XAttribute("columnspan", item.Columnspan), new XAttribute("rowspan", item.Rowspan), new XAttribute("z-index", item.ZIndex), new XAttribute("marginleft", item.Margin.left.ToString(new CultureInfo("de-DE"))), new XAttribute("marginright", item.Margin.right.ToString(new CultureInfo("de-DE"))), new XAttribute("margintop", item.Margin.top.ToString(new CultureInfo("de-DE"))), new XAttribute("marginbottom", item.Margin.bottom.ToString(new CultureInfo("de-DE"))), new XAttribute("sound", item.Sound.GetBoolValue()), new XAttribute("keyboard", item.Keyboard.GetBoolValue()), new XAttribute("background", item.Background), new XAttribute("rotation", item.Rotation.ToString(new CultureInfo("de-DE"))), new XAttribute("skewX", item.SkewX.ToString(new CultureInfo("de-DE"))), new XAttribute("skewY", item.SkewY.ToString(new CultureInfo("de-DE"))), new XAttribute("projectionX", item.ProjectionX.ToString(new CultureInfo("de-DE"))), new XAttribute("projectionY", item.ProjectionY.ToString(new CultureInfo("de-DE"))), new XAttribute("projectionZ", item.ProjectionZ.ToString(new CultureInfo("de-DE"))), new XAttribute("clipping", item.Clipping), new XAttribute("left", item.Left.ToString(new CultureInfo("de-DE"))), new XAttribute("top", item.Top.ToString(new CultureInfo("de-DE"))), new XAttribute("visibility", item.Visibility.ToString(new CultureInfo("de-DE"))), new XAttribute("reflectionside", item.Reflectionside), new XAttribute("reflectionvisibility", item.Reflectionvisibility.ToString(new CultureInfo("de-DE"))), new XAttribute("sektorlayout", item.SektorLayout), new XAttribute("sektortyp", item.SektorTyp), new XAttribute("allowscale", item.AllowScale), new XAttribute("allowrotate", item.AllowRotate), new XAttribute("allowtranslate", item.AllowTranslate), new XAttribute("minscalesize", item.MinScaleSize.ToString(new CultureInfo("de-DE"))), new XAttribute("maxscalesize", item.MaxScaleSize.ToString(new CultureInfo("de-DE"))), new XAttribute("src", item.Src), new XAttribute("spottype", item.SpotType), new XAttribute("filesrc", item.FileSource), new XAttribute("sektorname", item.SektorName), new XAttribute("hintergrundfarbe", item.HintergrundFarbe), new XAttribute("hintergrundimage", item.HintergrundImage), new XAttribute("animationsnummer", item.Animationsnummer), new XAttribute("animationsdauer", item.Animationsdauer), new XAttribute("animationsstart", item.Animationsstart), new XAttribute("opacity", item.Opacity.ToString(new CultureInfo("de-DE"))), new XAttribute("touchbuttons", item.Touchbuttons), new XAttribute("scalemode", item.ScaleMode), new XAttribute("nummerierung", item.Nummerierung), new XAttribute("usekinect", item.UseKinect), new XAttribute("flybacktimetouch", item.FlyBackTimeTouch), new XAttribute("flybacktimefullscreen", item.FlyBackTimeFullScreen), new XAttribute("checkbounds", item.CheckBounds), new XAttribute("checkboundspercent", item.CheckBoundsPercent.ToString(new CultureInfo("de-DE"))), new XAttribute("bringtofront", item.BringToFront), new XAttribute("transition", item.Transition), new XAttribute("autoplay", item.Autoplay), new XAttribute("autoplaytime", item.AutoplayTime), new XAttribute("translatedirection", item.TranslateDirection));
                 
                 return regionElement;
             }
