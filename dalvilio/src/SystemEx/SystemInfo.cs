@@ -431,7 +431,7 @@ namespace dalvilio.SystemEx
             {
                 using (ManagementObjectCollection collection = GetWMI(query))
                 {
-                    return collection.Cast<ManagementObject>().Select(x => x).FirstOrDefault();
+                    return collection.Cast<ManagementObject>().FirstOrDefault();
                 }
             }
             catch (Exception e)

@@ -57,7 +57,7 @@ namespace dalvilio.IOEx.Network {
             // throws outside the try below, and the exception leaves PingNetwork too.
             var uri = new Uri(hostNameOrAddress);
 
-            var hostNameOrAddress2 = uri.Host;
+            var host = uri.Host;
 
             using (Ping p = new Ping()) {
                 var data = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
@@ -66,7 +66,7 @@ namespace dalvilio.IOEx.Network {
                 int timeout = 100;
                 try {
                     // Any exception from Send counts as an unanswered ping, never an error.
-                    var pingReply = p.Send(hostNameOrAddress2, timeout, bytes);
+                    var pingReply = p.Send(host, timeout, bytes);
                     if ((pingReply != null) && (pingReply.Status == IPStatus.Success)) {
                         reply = new PingReply { PingTime = TimeSpan.FromMilliseconds(pingReply.RoundtripTime), Success = true };
                     }
