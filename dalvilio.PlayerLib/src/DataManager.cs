@@ -155,7 +155,7 @@ namespace dalvilio.PlayerLib
                     ThreadManager.Execute(() =>
                     {
                         ClassLogger.Info("Update found - set registred");
-                        AppKennungManager.SetRegistred();
+                        AppKennungManager.SetRegistered();
                         // Missing files or a failed update: the next poll is forced, so they are
                         // fetched again.
                         if (DisplayManager.Instance.ProcessUpateResponse(updateResponse))

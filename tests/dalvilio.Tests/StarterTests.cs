@@ -41,7 +41,7 @@ namespace dalvilio.Tests
 
             // The service registers it: the next start keeps it (file based, config lost) and hides it.
             AppKennungManager.HideKennung();
-            AppKennungManager.SetRegistred();
+            AppKennungManager.SetRegistered();
             AppKennungManager.Init(_appName, Guid.Empty, false, true);
             Assert.Equal(first, AppKennungManager.Kennung);
             Assert.False(AppKennungManager.IsKennungVisible);

@@ -10,7 +10,7 @@ namespace dalvilio.Settings.AppKennung
     /// <summary>
     /// Die Kennung (Identität) des Players. Sie wird mit der Hardware-Kennung des Rechners und dem
     /// Registrierungsstand in LocalApplicationData\dalvilio\&lt;AppName&gt;.kennung gehalten und auf
-    /// dem Bildschirm gezeigt, bis der Playerservice den Player registriert hat (SetRegistred).
+    /// dem Bildschirm gezeigt, bis der Playerservice den Player registriert hat (SetRegistered).
     /// </summary>
     public static class AppKennungManager
     {
@@ -19,7 +19,7 @@ namespace dalvilio.Settings.AppKennung
 
         private static string _file;
         private static string _hardwareId = string.Empty;
-        private static bool _registred;
+        private static bool _registered;
 
         public static Guid Kennung { get; private set; }
 
@@ -56,15 +56,15 @@ namespace dalvilio.Settings.AppKennung
 
                 if (neu != stored)
                 {
-                    _registred = false;
+                    _registered = false;
                 }
 
                 Kennung = neu;
                 Save();
-                Logger.Info("Kennung {0} - registriert: {1}", Kennung, _registred);
+                Logger.Info("Kennung {0} - registriert: {1}", Kennung, _registered);
             }
 
-            if (!_registred)
+            if (!_registered)
             {
                 ShowKennung();
             }
@@ -79,19 +79,19 @@ namespace dalvilio.Settings.AppKennung
             lock (SyncRoot)
             {
                 Kennung = Guid.NewGuid();
-                _registred = false;
+                _registered = false;
                 Config<PlayerConfig>.Settings.SystemInfoSettings.AppKennung = Kennung;
                 Save();
                 Logger.Warn("Neue Kennung {0}", Kennung);
             }
         }
 
-        public static void SetRegistred()
+        public static void SetRegistered()
         {
             lock (SyncRoot)
             {
-                if (_registred) return;
-                _registred = true;
+                if (_registered) return;
+                _registered = true;
                 Save();
                 Logger.Info("Kennung {0} registriert", Kennung);
             }
@@ -125,13 +125,13 @@ namespace dalvilio.Settings.AppKennung
         private static Guid Load()
         {
             _hardwareId = string.Empty;
-            _registred = false;
+            _registered = false;
             try
             {
                 if (!File.Exists(_file)) return Guid.Empty;
                 var root = XDocument.Load(_file).Root;
                 _hardwareId = (string)root.Element("HardwareId") ?? string.Empty;
-                _registred = (bool?)root.Element("Registred") ?? false;
+                _registered = (bool?)root.Element("Registred") ?? false;
                 return Guid.Parse((string)root.Element("Kennung"));
             }
             catch (Exception ex)
@@ -149,7 +149,7 @@ namespace dalvilio.Settings.AppKennung
                 new XElement("Kennung",
                     new XElement("Kennung", Kennung),
                     new XElement("HardwareId", _hardwareId),
-                    new XElement("Registred", _registred)).Save(_file);
+                    new XElement("Registred", _registered)).Save(_file);
             }
             catch (Exception ex)
             {
