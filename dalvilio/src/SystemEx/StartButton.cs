@@ -42,7 +42,7 @@ namespace dalvilio.SystemEx
             logger.Info("Startmenu soll angezeigt werden");
             try
             {
-                SetVisibillity(true);
+                SetVisibility(true);
             }
             catch (Exception ex)
             {
@@ -50,7 +50,7 @@ namespace dalvilio.SystemEx
             }
         }
 
-        private static void SetVisibillity(bool bvisible)
+        private static void SetVisibility(bool bvisible)
         {
             try
             {
@@ -98,7 +98,7 @@ namespace dalvilio.SystemEx
         {
             try
             {
-                SetVisibillity(false);
+                SetVisibility(false);
             }
             catch (Exception ex)
             {
