@@ -31,7 +31,7 @@ namespace dalvilio.Tests
         }
 
         [Fact]
-        public void Kennung_IsKeptAcrossStarts_ShownUntilRegistred_AndResetGivesANewOne()
+        public void Kennung_IsKeptAcrossStarts_ShownUntilRegistered_AndResetGivesANewOne()
         {
             // First start with an empty config: a new identity, shown because it is not registered.
             AppKennungManager.Init(_appName, Guid.Empty, false, true);
