@@ -25,12 +25,11 @@ namespace dalvilio.PlayerLib.Controls.Animationen
 
             var sname = "storyboard" + _storyboard.GetHashCode();
             _storyboard.Name = sname;
-            FrameworkElement o = animate;
-            var targetname = "t" + o.GetHashCode() + sname;
+            var targetname = "t" + animate.GetHashCode() + sname;
             // The target name also carries the storyboard's key, so a second instance for the same
             // element before this one completes registers its own name, and each Completed removes
             // only its own.
-            animate.RegisterName(targetname, o);
+            animate.RegisterName(targetname, animate);
             animate.Resources.Add(sname, _storyboard);
 
             // Resource entry, name registration and opacity are cleaned up only when the
@@ -69,10 +68,7 @@ namespace dalvilio.PlayerLib.Controls.Animationen
         /// <param name="e"></param>
         public void OnCompleted(EventArgs e)
         {
-            // The local copy keeps a concurrent unsubscribe from clearing the delegate between
-            // check and call.
-            EventHandler handler = Completed;
-            handler?.Invoke(this, e);
+            Completed?.Invoke(this, e);
         }
 
         /// <summary>

@@ -32,8 +32,6 @@ namespace dalvilio.PlayerLib.Controls.Animationen
             double xPos = (double)animate.GetValue(Canvas.LeftProperty);
             double yPos = (double)animate.GetValue(Canvas.TopProperty);
 
-            double yPos2 = yPos;
-
             sbRotate = new Storyboard();
             sbCurveX = new Storyboard();
             sbCurveY = new Storyboard();
@@ -55,7 +53,7 @@ namespace dalvilio.PlayerLib.Controls.Animationen
             TimeSpan durationCurveY2 = TimeSpan.FromSeconds(2);
 
             //von Start nach Ziel
-            d += "M" + (0.0).ToString().Replace(",", ".") + "," + yPos2.ToString().Replace(",", ".") + " ";
+            d += "M" + (0.0).ToString().Replace(",", ".") + "," + yPos.ToString().Replace(",", ".") + " ";
 
             // Example: xPos = 400 and yPos = 100 give yBendOutMiddle = -100, so the path is M0,100
             // C100,150 300,150 400,100. Both control points sit at 1.5 × yPos, which makes the

@@ -18,9 +18,8 @@ namespace dalvilio.PlayerLib.Controls.Animationen
             string sname = "storyboard" + _storyboard.GetHashCode().ToString();
             _storyboard.Name = sname;
 
-            FrameworkElement t = animate;
-            string targetname = "t" + t.GetHashCode().ToString() + sname;
-            animate.RegisterName(targetname, t);
+            string targetname = "t" + animate.GetHashCode().ToString() + sname;
+            animate.RegisterName(targetname, animate);
 
             animate.Resources.Add(sname, _storyboard);
 

@@ -57,7 +57,6 @@ namespace dalvilio.PlayerLib.Controls.Animationen
             // ActualWidth is 0.
             double parentWidth = (animate.Parent as FrameworkElement).ActualWidth;
 
-            double yPos2 = yPos;
             ax.To = currentAngle;
             ax.From = 180;
 
@@ -66,11 +65,11 @@ namespace dalvilio.PlayerLib.Controls.Animationen
             string d = "";
 
             //von Start nach Ziel
-            d += "M" + parentWidth.ToString().Replace(",", ".") + "," + yPos2.ToString().Replace(",", ".") + " ";
+            d += "M" + parentWidth.ToString().Replace(",", ".") + "," + yPos.ToString().Replace(",", ".") + " ";
 
             // Example: parent 1000, xPos 200 and yPos 100 give yBendOutMiddle = 200 and the path
             // M1000,100 C800,150 400,150 200,100.
-            double yBendOut = (double)(parentWidth - xPos);
+            double yBendOut = parentWidth - xPos;
             double yBendOutMiddle = yBendOut / 2 / 2;
             //durchwandern
             d += "C" + (parentWidth - yBendOutMiddle).ToString().Replace(",", ".") + "," + ((yPos / 2) + yPos).ToString().Replace(",", ".") + " ";
