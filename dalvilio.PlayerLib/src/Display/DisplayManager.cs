@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics.SymbolStore;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -750,10 +749,9 @@ namespace dalvilio.PlayerLib.Display
 
                     // The layout is chosen by the switch for the current exclusive, then taken
                     // from the screen cache.
-                    HeadSwitchLayout action = PlaylistManager.Instance.PlaylistAct.Head.Switch.GetNextLayout(actexclusive);
+                    HeadSwitchLayout layout = PlaylistManager.Instance.PlaylistAct.Head.Switch.GetNextLayout(actexclusive);
 
-                    Screen screenview = GetScreenlayout(action.Name, PlaylistManager.Instance.PlaylistAct.DynamicName);
-                    return screenview;
+                    return GetScreenlayout(layout.Name, PlaylistManager.Instance.PlaylistAct.DynamicName);
                 }
                 ClassLogger.Warn("ActPlaylist ist null");
                 return null;
