@@ -255,7 +255,7 @@ namespace dalvilio.PlayerLib
             {
                 // The version is looked up on first use and cached. It is looked up again only
                 // while the cached value is empty or whitespace.
-                if (StringExtensions.IsNullOrEmptyOrWhiteSpace(_appversion))
+                if (_appversion.IsNullOrEmptyOrWhiteSpace())
                 {
                     _appversion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
                 }

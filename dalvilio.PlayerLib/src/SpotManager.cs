@@ -284,7 +284,7 @@ namespace dalvilio.PlayerLib
           case Video _:
             return GetVideoSpot(psSpotPath, objSpotConfig, seksize);
           case Html _:
-            return GetHtmlSpot(psSpotPath, objSpotConfig as Html, region, seksize);
+            return GetHtmlSpot(psSpotPath, objSpotConfig, region, seksize);
           case News _:
             return GetNewsSpot(psSpotPath, objSpotConfig as News, seksize);
           case Xps _:

@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using System.Windows.Markup;
 using System.Windows.Media.Imaging;
 using dalvilio.Extensions;
 using dalvilio.UI;
@@ -15,7 +13,7 @@ namespace dalvilio.PlayerLib.Display
     /// <summary>
     /// Interaktionslogik für Screen.xaml
     /// </summary>
-    public partial class Screen : IComponentConnector
+    public partial class Screen
     {
         private static readonly Logger ClassLogger = LogManager.GetCurrentClassLogger();
 
@@ -156,7 +154,7 @@ namespace dalvilio.PlayerLib.Display
                 // The image is decoded to the screen's current width, so SetOriginSize should run
                 // first. The address must be absolute, or the Uri constructor throws and the error
                 // is logged.
-                ThreadManager.ContinueOnUi(BitmapImageExtension.GetUnlockedTask(new Uri(im, UriKind.Absolute), DoubleExtension.ToInt(Width), 0, default(CancellationToken)), bi =>
+                ThreadManager.ContinueOnUi(new Uri(im, UriKind.Absolute).GetUnlockedTask(Width.ToInt()), bi =>
                 {
                     try
                     {
