@@ -683,12 +683,12 @@ namespace dalvilio.PlayerLib.Display
         /// </summary>
         public Task<BaseSpot> GetNextFrameworkElement(BodyExclParSeqXap xap, Size seksize = new Size())
         {
-            var cts = new TaskCompletionSource<BaseSpot>();
+            var tcs = new TaskCompletionSource<BaseSpot>();
             if (xap == null)
             {
-                cts.SetResult(null);
+                tcs.SetResult(null);
                 // A null xap completes at once with null.
-                return cts.Task;
+                return tcs.Task;
             }
 
             ClassLogger.Info("Xap source = {0}", xap.Source);
@@ -708,12 +708,12 @@ namespace dalvilio.PlayerLib.Display
                                                                                             // and forces an update, so the item is fetched again
                                                                                             // instead of failing on every rotation.
                                                                                             ResetXap(xap);
-                                                                                            cts.SetResult(null);
+                                                                                            tcs.SetResult(null);
                                                                                         }
                                                                                         else
                                                                                         {
                                                                                             xap.IsDefect = true;
-                                                                                            GetNextFrameworkElement(xap, seksize).ContinueWith(ret => cts.SetResult(ret.Result));
+                                                                                            GetNextFrameworkElement(xap, seksize).ContinueWith(ret => tcs.SetResult(ret.Result));
                                                                                         }
                                                                                     }
                                                                                     else
@@ -722,7 +722,7 @@ namespace dalvilio.PlayerLib.Display
                                                                                         // Only STRETCH content follows the container size;
                                                                                         // every other fill mode keeps its own sizing.
                                                                                         element.UseContainerSize = element.ConfigFile.Fill == eFill.STRETCH;
-                                                                                        cts.SetResult(element);
+                                                                                        tcs.SetResult(element);
                                                                                     }
                                                                                 }
                                                                                 catch (Exception ex)
@@ -731,7 +731,7 @@ namespace dalvilio.PlayerLib.Display
                                                                                 }
                                                                             });
                                });
-            return cts.Task;
+            return tcs.Task;
         }
 
 

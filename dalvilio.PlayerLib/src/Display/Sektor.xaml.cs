@@ -483,14 +483,14 @@ namespace dalvilio.PlayerLib.Display
 
         public override Task<bool> GetNextAdhoc()
         {
-            var cts = new TaskCompletionSource<bool>();
+            var tcs = new TaskCompletionSource<bool>();
             try
             {
                 ClassLogger.Info("search next adhoc content");
                 if (AdHocCont == null)
                 {
-                    cts.SetResult(false);
-                    return cts.Task;
+                    tcs.SetResult(false);
+                    return tcs.Task;
                 }
 
                 // The first block that still has unplayed content is chosen. Within it, the
@@ -524,33 +524,33 @@ namespace dalvilio.PlayerLib.Display
                         {
                             AdHocLogger.Info("Preload Adhoc");
                             DisplayManager.Instance.PreloadContentToSektor(this, content.Xap)
-                                .ContinueOnUi(b => cts.SetResult(b));
+                                .ContinueOnUi(b => tcs.SetResult(b));
                         }
                         else
                         {
                             AdHocLogger.Info("Change Adhoc");
                             DisplayManager.Instance.ChangeSpot(this, content.Xap);
-                            cts.SetResult(true);
+                            tcs.SetResult(true);
                         }
                     }
                     else
                     {
-                        cts.SetResult(false);
+                        tcs.SetResult(false);
                     }
                 }
                 else
                 {
-                    cts.SetResult(false);
+                    tcs.SetResult(false);
                 }
             }
             catch (Exception e)
             {
                 ClassLogger.Warn(e);
-                cts.SetResult(false);
+                tcs.SetResult(false);
             }
             // Every path completes the task, including the exception path, so continuations like
             // the one in PlayAdHoc always run.
-            return cts.Task;
+            return tcs.Task;
         }
 
         public override void SetAdhoc(AdHocContainer pcont)
@@ -1015,7 +1015,7 @@ namespace dalvilio.PlayerLib.Display
             });
         }
 
-        private void SubscripeSpotEvents(ISpot pspot)
+        private void SubscribeSpotEvents(ISpot pspot)
         {
             try
             {
@@ -1077,7 +1077,7 @@ namespace dalvilio.PlayerLib.Display
                         Duration = spot.CurrentXap.Duration;
                         spot.ParentElement = new WeakReference(vbmain);
                         spot.FlybackTime = TimeSpan.FromSeconds(Region.FlyBackTimeTouch);
-                        SubscripeSpotEvents(spot);
+                        SubscribeSpotEvents(spot);
                         // Content itself takes touch only when Position moves the content. In
                         // Sektor mode touch moves the sector.
                         if (Mode == ETouchMode.Content && Position.Settings.IsManipulatable)
@@ -1150,8 +1150,7 @@ namespace dalvilio.PlayerLib.Display
 
         public static bool IsWebControl(FrameworkElement element)
         {
-            var control = element as WebControlCefSharp;
-            return control != null;
+            return element is WebControlCefSharp;
         }
 
         /// <summary>
