@@ -9,6 +9,7 @@ namespace dalvilio.PlayerLib.Display {
     using System.Windows.Media;
     using System.Windows.Threading;
     using API.Spots;
+    using Extern.Enums;
     using Extern.Playlist.Model;
     using Multitouch;
     using TouchButtons;
@@ -59,8 +60,8 @@ namespace dalvilio.PlayerLib.Display {
             ClassLogger.Debug($"{SekName}: MouseDown! {mouseButtonEventArgs.ChangedButton} {mouseButtonEventArgs.ButtonState}");
             // The release of the same click would give DoubleTap a second tap at the same spot.
             if (mouseButtonEventArgs.ButtonState != MouseButtonState.Pressed) return;
-            // Areas with SektorTyp 8 take mouse input even when no content is shown.
-            if (Act == null && Region.SektorTyp != 8) {
+            // Navigation sectors take mouse input even when no content is shown.
+            if (Act == null && Region.SektorTyp != (int) SektorTyp.Navigation) {
                 ClassLogger.Debug(SekName + ": Ignore input because act==null");
                 return;
             }
@@ -398,7 +399,7 @@ namespace dalvilio.PlayerLib.Display {
         }
 
         /// <summary>
-        /// Empty only when all three hold; content, a background or SektorTyp 8 each make it
+        /// Empty only when all three hold; content, a background or a navigation sector each make it
         /// non-empty.
         /// </summary>
         public bool IsEmpty() {
@@ -406,7 +407,7 @@ namespace dalvilio.PlayerLib.Display {
             return new[] {
                 ContentCount == 0,
                 !HasBackground,
-                Region.SektorTyp != 8
+                Region.SektorTyp != (int) SektorTyp.Navigation
             }.All(check => check);
         }
 

@@ -202,7 +202,7 @@ namespace dalvilio.PlayerLib.Display
                 FullScreenPositioner.SetElement(tcont);
                 FullScreenPositioner.Settings.CheckBounds = true;
                 FullScreenPositioner.Settings.CheckboundsPercent = 1;
-                FullScreenPositioner.Settings.TranslateDirection = (Direction)7;
+                FullScreenPositioner.Settings.TranslateDirection = Direction.All;
                 FullScreenPositioner.Settings.MinScale = 50;
                 FullScreenPositioner.Settings.MaxScale = 200;
                 FullScreenPositioner.Settings.ScaleAllowed = true;
@@ -229,7 +229,7 @@ namespace dalvilio.PlayerLib.Display
 
         private void OnMustPreload(object sender)
         {
-            if (Region.SektorTyp == 8) return;
+            if (Region.SektorTyp == (int) SektorTyp.Navigation) return;
             DisplayManager.Instance.PreloadContentToSektor(this);
         }
 
@@ -597,7 +597,7 @@ namespace dalvilio.PlayerLib.Display
         private void SektorEnded(object sender)
         {
             ClassLogger.Trace("Sektor Ended");
-            if (Region.SektorTyp == 8) return;
+            if (Region.SektorTyp == (int) SektorTyp.Navigation) return;
             StopTimer();
             if (!AutoPlay)  return;
 
@@ -1190,7 +1190,7 @@ namespace dalvilio.PlayerLib.Display
 
         private void SpotContentEnded(object sender, BodyExclParSeqXap actxap)
         {
-            if (Region.SektorTyp == 8) return;
+            if (Region.SektorTyp == (int) SektorTyp.Navigation) return;
             TouchPanel.CurrentPlayState = ButtonPlayState.Pause;
             var snd = sender as ISpot;
             // A video leaves fullscreen when it ends. The timer-driven exit in
