@@ -255,7 +255,7 @@ namespace dalvilio.PlayerLib.Controls.Web
                 _host.SendMouseClickEvent(ev, MouseButtonType.Left, false, 1);
                 _host.SendMouseClickEvent(ev, MouseButtonType.Left, true, 1);
 
-                SetClickDooldown();
+                SetClickCooldown();
             }
             catch (Exception ex)
             {
@@ -263,7 +263,7 @@ namespace dalvilio.PlayerLib.Controls.Web
             }
         }
 
-        private void SetClickDooldown()
+        private void SetClickCooldown()
         {
             _clickCooldown = true;
             Timer timer = new Timer(500);
