@@ -634,11 +634,10 @@ namespace dalvilio.PlayerLib.Display {
 		protected BaseSpot() {
 			_isScrolling = false;
 			// Forever with HoldEnd means the run repeats until stopped.
-			var sb = new Storyboard {
+			_sb = new Storyboard {
 				RepeatBehavior = RepeatBehavior.Forever,
 				FillBehavior = FillBehavior.HoldEnd
 			};
-			_sb = sb;
 			_ConfigFilefield = null;
 			_IDfield = Guid.NewGuid();
 			_HasPagesfield = false;

@@ -337,15 +337,15 @@ namespace dalvilio.PlayerLib.Display
             var sek = element as Sektor;
             if (sek != null)
             {
-                ClassLogger.Debug($"{sek.Name} {"newZIndex"}:{newZIndex}");
+                ClassLogger.Debug($"{sek.Name} {nameof(newZIndex)}:{newZIndex}");
 
-                ClassLogger.Debug($"BringToBack Sektor: {sek.Name} {"newZIndex"}:{newZIndex}");
+                ClassLogger.Debug($"BringToBack Sektor: {sek.Name} {nameof(newZIndex)}:{newZIndex}");
             }
 
             var spot = element as BaseSpot;
             if (spot != null)
             {
-                ClassLogger.Debug($"BringToBack Spot: {spot.Name}, {"newZIndex"}:{newZIndex}");
+                ClassLogger.Debug($"BringToBack Spot: {spot.Name}, {nameof(newZIndex)}:{newZIndex}");
             }
         }
 
@@ -365,7 +365,7 @@ namespace dalvilio.PlayerLib.Display
             _element.SetValue(Canvas.ZIndexProperty, newZIndex);
 
             var sektor = _element as Sektor;
-            if(sektor != null) ClassLogger.Debug($"{sektor.Name} {"newZIndex"}:{newZIndex}");
+            if(sektor != null) ClassLogger.Debug($"{sektor.Name} {nameof(newZIndex)}:{newZIndex}");
         }
 
         private void TouchcontainerOnManipulationStarting(object sender, ManipulationStartingEventArgs e)
@@ -636,8 +636,7 @@ namespace dalvilio.PlayerLib.Display
                 if (Settings?.Container == null || _element == null) return result;
                 result.Translate = GetTranslateFromDirection(Settings.TranslateDirection, new Vector(transx, transy));
                 if (result.Translate.X.IsNullOrNanOrInfinity() && result.Translate.Y.IsNullOrNanOrInfinity()) return result;
-                var resultTranslate = CheckInBoundarys(result.Translate, new Rect(Settings.Container.RenderSize));
-                result.Translate = resultTranslate;
+                result.Translate = CheckInBoundarys(result.Translate, new Rect(Settings.Container.RenderSize));
             }
             catch (Exception e)
             {
