@@ -24,7 +24,7 @@ namespace dalvilio.PlayerLib.Display.Console
         {
             _settings = new ConsoleGuiSettings();
             //-->Log an Settings können angehängt werden.
-            NlogTargetConsole.Update += new NlogTargetConsole.UpdateHandler((s, args) => this.Settings.Log += args);
+            NlogTargetConsole.Update += (s, args) => this.Settings.Log += args;
         }
 
         public void Toggle()
