@@ -133,8 +133,7 @@ namespace dalvilio.PlayerLib.Controls.News
             // Items with the 1900-01-01 default in either bound have no limit on that side. Both
             // bounds are inclusive and are checked against local time only when the page is built,
             // so an item that expires later stays shown until the next rebuild.
-            var t = _newsSettings.News.Where(n => n.GueltigVon == defaultDate || n.GueltigVon <= DateTime.Now).Where(n => n.GueltigBis == defaultDate || n.GueltigBis >= DateTime.Now).Select(n => n.NewsText).ToList();
-            var newsTickerList = t.ToList();
+            var newsTickerList = _newsSettings.News.Where(n => n.GueltigVon == defaultDate || n.GueltigVon <= DateTime.Now).Where(n => n.GueltigBis == defaultDate || n.GueltigBis >= DateTime.Now).Select(n => n.NewsText).ToList();
             // The separator from the nested settings takes precedence, with the top-level value as
             // the fallback.
             var separator = _newsSettings.Settings?.Seperator ?? _newsSettings.Seperator;

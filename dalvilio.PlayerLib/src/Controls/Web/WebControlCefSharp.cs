@@ -774,7 +774,7 @@ namespace dalvilio.PlayerLib.Controls.Web
 
                 double amount = (3 - ConfigFile.ScrollingSettings.ScrollAmount) *
                                 ConfigFile.ScrollingSettings.TickSpeed.Milliseconds;
-                string st1 = string.Format(
+                string script = string.Format(
                     "dsbscrolling.Start({0}, {1}, {2}, {3}, {4})",
                     amount.ToString(new NumberFormatInfo { NumberDecimalSeparator = "." }),
                     click.ToInt(),
@@ -783,7 +783,7 @@ namespace dalvilio.PlayerLib.Controls.Web
                     FlybackTime.TotalMilliseconds);
 
                 if (frame.IsValid)
-                    cefsharpBrowser.ExecuteScriptAsync(st1);
+                    cefsharpBrowser.ExecuteScriptAsync(script);
             }
             catch (Exception e)
             {
