@@ -110,17 +110,17 @@ namespace dalvilio.Extensions
                 headSwitchLayout.Filesrc = rootElement.GetItemValue("filesrc");
                 headSwitchLayout.ImageVorschau = rootElement.GetItemValue("imagevorschau");
                 headSwitchLayout.BackgroundFile = rootElement.GetItemValue("backgroundFile");
-                double minuten = duration.ToDouble();
+                double seconds = duration.ToDouble();
 
                 // A duration of zero or less means the layout shows with no time limit, so it is
                 // stored as TimeSpan.MaxValue.
-                if (minuten <= 0)
+                if (seconds <= 0)
                 {
                     headSwitchLayout.Duration = TimeSpan.MaxValue; 
                 }
                 else
                 {
-                    headSwitchLayout.Duration = TimeSpan.FromSeconds(minuten);
+                    headSwitchLayout.Duration = TimeSpan.FromSeconds(seconds);
                 }
                 // Sizes use the de-DE culture, where the comma is the decimal separator, as in
                 // "1920,5". The writer formats with the same culture so that values survive a
@@ -635,10 +635,10 @@ namespace dalvilio.Extensions
         {
             try
             {
-                XElement smilElement = new XElement("head");
-                smilElement.Add(item.Switch.GetXelement());
+                XElement headElement = new XElement("head");
+                headElement.Add(item.Switch.GetXelement());
 
-                return smilElement;
+                return headElement;
             }
             catch (Exception ex)
             {
