@@ -13,7 +13,7 @@ namespace dalvilio.Extensions
             // can read it again.
             Byte[] buffer = new BinaryReader(inputStream).ReadBytes((int)inputStream.Length);
             inputStream.Position = 0;
-            return ByteArrayExtensions.GetEncoding(buffer, taster);
+            return buffer.GetEncoding(taster);
         }
     }
 }

@@ -21,7 +21,7 @@ namespace dalvilio.Extensions
         public static void Clear<T>(this ConcurrentQueue<T> queue)
         {
             // With no limit it runs until the queue is empty.
-            Clear<T>(queue, TimeSpan.MaxValue);
+            queue.Clear(TimeSpan.MaxValue);
         }
     }
 }

@@ -23,7 +23,7 @@ namespace dalvilio.IOEx.Files.XML
             {
                 // GetItem searches all descendants, not only direct children, so a nested element
                 // with this name also counts.
-                if (Helper.GetItem(pXelement, pStrElement) != null)
+                if (pXelement.GetItem(pStrElement) != null)
                 {
                     return true;
                 }
