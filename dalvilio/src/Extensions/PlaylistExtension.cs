@@ -222,8 +222,7 @@ namespace dalvilio.Extensions
                     // An empty value leaves the default direction unchanged.
                     if (textDirection != string.Empty)
                     {
-                        var result = (Direction)Enum.Parse(typeof(Direction), textDirection);
-                        region.TranslateDirection = result;
+                        region.TranslateDirection = (Direction)Enum.Parse(typeof(Direction), textDirection);
                     }
                 }
                 catch (ArgumentException)
