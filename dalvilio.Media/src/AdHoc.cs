@@ -103,7 +103,7 @@ namespace dalvilio.Media
                 get { return this._IDfield; }
                 set
                 {
-                    if ((value.Equals(this._IDfield) != true))
+                    if (!value.Equals(this._IDfield))
                     {
                         this._IDfield = value;
                     }
@@ -159,7 +159,7 @@ namespace dalvilio.Media
                 }
                 set
                 {
-                    if ((value.Equals(this._IDfield) != true))
+                    if (!value.Equals(this._IDfield))
                     {
                         this._IDfield = value;
                     }
@@ -174,7 +174,7 @@ namespace dalvilio.Media
                 }
                 set
                 {
-                    if ((value.Equals(this._ContTypefield) != true))
+                    if (!value.Equals(this._ContTypefield))
                     {
                         this._ContTypefield = value;
                     }

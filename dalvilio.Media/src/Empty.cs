@@ -18,7 +18,7 @@ namespace dalvilio.Media
             }
             set
             {
-                if ((value.Equals(this._BackgroundColorfield) != true))
+                if (!value.Equals(this._BackgroundColorfield))
                 {
                     this._BackgroundColorfield = value;
                 }

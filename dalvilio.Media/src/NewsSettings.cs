@@ -154,7 +154,7 @@ namespace dalvilio.Media
             }
             set
             {
-                if ((value.Equals(this._Tickertypefield) != true))
+                if (!value.Equals(this._Tickertypefield))
                 {
                     this._Tickertypefield = value;
                 }
