@@ -188,8 +188,7 @@ namespace dalvilio.Media
                         duration = setting.Element("Duration"),
                         seperator = setting.Element("Seperator")
                     }).FirstOrDefault();
-                var messages = (from xmldoc in doc.Descendants("News").Elements("LiquidRichText")
-                    select xmldoc);
+                var messages = doc.Descendants("News").Elements("LiquidRichText");
                 // Each LiquidRichText element is kept whole as XML text, in both News and
                 // Nachrichten.
                 List<SingleNews> news = (from element in messages
