@@ -264,10 +264,10 @@ namespace dalvilio.Extern.Playlist.Model {
         /// </summary>
         public List<string> NavigationFiles() {
             try {
-                var list = Head.Switch.Layouts
+                return Head.Switch.Layouts
                     .Select(x => new { x, regs = x.Regionen.Where(t => t.SektorTyp == (int)Enums.SektorTyp.Navigation) })
-                    .SelectMany(a => a.regs, (a, nav) => $"{nav.Id}.html");
-                return list.ToList();
+                    .SelectMany(a => a.regs, (a, nav) => $"{nav.Id}.html")
+                    .ToList();
             } catch (Exception err) {
                 ClassLogger.ErrorException("Fehler beim suchen der Navigationsdateien Dateien.", err);
             }
