@@ -195,7 +195,7 @@ namespace dalvilio.PlayerserviceConnector
                     return null;
                 }
                 var address = new Uri(ServiceUrl).AbsoluteUri;
-                var endpointAdress = new EndpointAddress(address);
+                var endpointAddress = new EndpointAddress(address);
                 BasicHttpBinding endpointBinding;
                 if (UseProxy)
                 {
@@ -256,7 +256,7 @@ namespace dalvilio.PlayerserviceConnector
                         }
                     };
                 }
-                _client = new playerservice.DataServiceSoapClient(endpointBinding, endpointAdress);
+                _client = new playerservice.DataServiceSoapClient(endpointBinding, endpointAddress);
                 return _client;
             }
             catch (Exception e)
