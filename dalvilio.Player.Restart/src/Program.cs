@@ -59,7 +59,7 @@ namespace dalvilio.Player.Restart {
                 // Only the exact value "delay" holds back the start; "instant" or any other value
                 // starts at once.
                 if (startmode == "delay") {
-                    ClassLogger.Warn<TimeSpan>("Delay : {0}", delay);
+                    ClassLogger.Warn("Delay : {0}", delay);
                     DateTime delaydate = DateTime.Now;
                     // Busy wait polled every 200 ms, so the actual pause can run up to about 200
                     // ms past the delay.
@@ -133,7 +133,7 @@ namespace dalvilio.Player.Restart {
             try {
                 ClassLogger.Info($"wait for process to start}}");
                 int count = 0;
-                while (SystemCommands.CheckProcessRunning(processname) == false) {
+                while (!SystemCommands.CheckProcessRunning(processname)) {
                     ClassLogger.Warn($"process not running. wait for delay");
                     ClassLogger.Warn($"starting");
                     // A start is issued on every pass. Each pass then waits a full delay before
