@@ -430,16 +430,16 @@ namespace dalvilio.Extern.Playlist.Model {
             // update and every update spot's FileSource occurs here. Only membership is compared,
             // so duplicates, counts and order are ignored; Take(2).Any() is true as soon as one
             // match exists.
-            var dc1 = myspotsl.All(x =>
+            var allMineInUpdate = myspotsl.All(x =>
                 uspots.Where(y => y.FileSource == x.FileSource).Take(2)
                     .Any());
-            var dc2 = uspots.All(x =>
+            var allUpdateInMine = uspots.All(x =>
                 myspotsl.Where(y => y.FileSource == x.FileSource).Take(2)
                     .Any());
 
             // Returns true when either direction has a FileSource without a match; two empty spot
             // lists count as unchanged.
-            return !(dc1 && dc2);
+            return !(allMineInUpdate && allUpdateInMine);
         }
 
         /// <summary>
