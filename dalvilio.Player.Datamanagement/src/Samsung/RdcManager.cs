@@ -123,7 +123,7 @@ namespace dalvilio.Player.Datamanagement.Samsung
                 // Only direct SID children of the root are read, but every descendant of each SID
                 // is flattened into one list, so the param names are looked up across all SIDs.
                 var xml = XElement.Parse(xmldata).Elements("SID")
-                          .SelectMany(sid => sid.Descendants(), (sid, p) => p).ToList();
+                          .SelectMany(sid => sid.Descendants()).ToList();
                 // First() throws when param_count is missing, and the catch then returns empty.
                 var paramCount = xml.Where(param => param.Name == "param_count").Select(param => param.Value.ToInt()).First();
                 for (var i = 1; i <= paramCount; i++)
@@ -156,7 +156,7 @@ namespace dalvilio.Player.Datamanagement.Samsung
                 }
 
                 var xml = XElement.Parse(xmldata).Elements("SID")
-                          .SelectMany(sid => sid.Descendants(), (sid, p) => p).ToList();
+                          .SelectMany(sid => sid.Descendants()).ToList();
                 var paramCount = xml.Where(param => param.Name == "param_count").Select(param => param.Value.ToInt()).First();
                 for (var i = 1; i <= paramCount; i++)
                 {
