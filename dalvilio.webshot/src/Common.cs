@@ -178,13 +178,13 @@ namespace dalvilio.webshot
                 }
                 // Times out after 2000 ms; the script returns the largest of the body and root
                 // scroll, offset and client sizes as [width, height].
-                JSValue tmp = webview.ExecuteJavascriptWithResult(PageSizeFunc, 2000);
-                if (tmp != null)
+                JSValue sizeResult = webview.ExecuteJavascriptWithResult(PageSizeFunc, 2000);
+                if (sizeResult != null)
                 {
-                    if (tmp.Type == JSValueType.Array)
+                    if (sizeResult.Type == JSValueType.Array)
                     {
                         Size pageSize = std;
-                        JSValue[] arr = tmp.GetArray();
+                        JSValue[] arr = sizeResult.GetArray();
                         WebCore.Update();
                         // Any array not exactly two long leaves std untouched.
                         if (arr.Length == 2)
@@ -200,7 +200,7 @@ namespace dalvilio.webshot
                                 arr[1].Dispose();
                             }
                         }
-                        tmp.Dispose();
+                        sizeResult.Dispose();
                         return pageSize;
                     }
                 }

@@ -201,12 +201,12 @@ namespace dalvilio.webshot
                             {
                                 // Runs on the UI thread, since script calls on the view are made
                                 // there; times out after 2000 ms.
-                                JSValue tmp = _view.ExecuteJavascriptWithResult(PageSizeFunc, 2000);
-                                if (tmp != null)
+                                JSValue sizeResult = _view.ExecuteJavascriptWithResult(PageSizeFunc, 2000);
+                                if (sizeResult != null)
                                 {
-                                    if (tmp.Type == JSValueType.Array)
+                                    if (sizeResult.Type == JSValueType.Array)
                                     {
-                                        JSValue[] arr = tmp.GetArray();
+                                        JSValue[] arr = sizeResult.GetArray();
                                         if (arr.Length == 2)
                                         {
                                             // Each value falls back separately, so a non-numeric
@@ -216,7 +216,7 @@ namespace dalvilio.webshot
                                         }
                                     }
 
-                                    tmp.Dispose();
+                                    sizeResult.Dispose();
                                 }
                             }
                             catch (Exception e)
