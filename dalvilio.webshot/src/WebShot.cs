@@ -67,7 +67,7 @@ namespace dalvilio.webshot
                 // render waits.
                 Func<DateTime, TimeSpan, bool> hasElapsed = (time, span) => (DateTime.Now - time) > span;
                 // Tiles are capped at 8000 px per side; larger pages are split into a grid.
-                int maxPicHeight = 8000; //awsome imagewriter limit
+                int maxTileSize = 8000; //awsome imagewriter limit
                 awebView = WebCoreManager.GetView(job.StartSize.Width.ToInt(), job.StartSize.Height.ToInt());
 
                 bool finishedloading = false;
@@ -142,10 +142,10 @@ namespace dalvilio.webshot
                 }
                 // Example: a width of 20000 gives Ceiling(2.5) = 3 columns of about 6667 px each,
                 // all under the limit.
-                double numWidthTests = Math.Ceiling(webSize.Width / maxPicHeight); //imageviewer limit width
-                double numHeightTests = Math.Ceiling(webSize.Height / maxPicHeight); //imageviewer limit height
+                double numWidthTests = Math.Ceiling(webSize.Width / maxTileSize); //imageviewer limit width
+                double numHeightTests = Math.Ceiling(webSize.Height / maxTileSize); //imageviewer limit height
                 // Each dimension is split evenly, so every tile is the same size and no larger
-                // than maxPicHeight.
+                // than maxTileSize.
                 Size gridSize = new Size(webSize.Width / numWidthTests,
                     webSize.Height / numHeightTests);
 
