@@ -169,13 +169,13 @@ namespace dalvilio.webshot
             {
                 // Older server processes are killed first so only one instance owns the pipe name.
                 SystemCommands.KillMyOldProcesses(@"dalvilio.webshot", -1, true);
-                ProcessStartInfo proc = new ProcessStartInfo(@"dalvilio.webshot.exe")
+                ProcessStartInfo startInfo = new ProcessStartInfo(@"dalvilio.webshot.exe")
                 {
                     CreateNoWindow = true,
                     WindowStyle = ProcessWindowStyle.Hidden
                 };
                 // Only the handle is released; the started process runs on.
-                Process.Start(proc)?.Dispose();
+                Process.Start(startInfo)?.Dispose();
             }
             catch (Exception e)
             {
