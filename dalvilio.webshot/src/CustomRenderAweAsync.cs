@@ -1,20 +1,15 @@
 using System;
-using System.Drawing.Imaging;
 using System.Globalization;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
-using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using dalvilio.Extensions;
 using Awesomium.Core;
-using dalvilio.IOEx.Files;
 using dalvilio.IOEx.IP;
 using dalvilio.Objects;
 using dalvilio.Settings.Configuration;
 using NLog;
-using Color = System.Windows.Media.Color;
 
 namespace dalvilio.webshot
 {
