@@ -14,7 +14,6 @@ using dalvilio.Settings.Configuration;
 using dalvilio.webshot.IPC;
 using NamedPipeWrapper;
 using NLog;
-using Point = System.Windows.Point;
 using Size = System.Windows.Size;
 
 namespace dalvilio.webshot {
