@@ -205,7 +205,6 @@ namespace dalvilio.Player.Starter
                 Config<UpdateConfig>.Settings.Load(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "dalvilio"));
                 if (Config<UpdateConfig>.Settings.UpdateSettings.AutoUpdate)
                 {
-                    Time checktime;
                     // Without a fixed check time, a random time between 00:00:00 and 01:58:58 is
                     // picked; Random.Next has an exclusive upper bound, so the hour is 0 or 1 and
                     // the minute and second run 0..58. This spreads the update checks of many
@@ -223,7 +222,7 @@ namespace dalvilio.Player.Starter
                         Config<UpdateConfig>.Settings.UpdateSettings.Checktime = timeanfangs;
                     }
 
-                    checktime = Config<UpdateConfig>.Settings.UpdateSettings.Checktime;
+                    Time checktime = Config<UpdateConfig>.Settings.UpdateSettings.Checktime;
                     // Only the time-of-day parts are used; for example a check time of 1:23:45
                     // becomes a TimeSpan of 01:23:45.
                     UpdateManager.Instance.UpdateTime = new TimeSpan(checktime.Hours, checktime.Minutes, checktime.Seconds);
