@@ -112,11 +112,11 @@ namespace dalvilio.PlayerLib.Display
         private void ContentOnTouchDown(object sender, TouchEventArgs touchEventArgs)
         {
             var t = DateTime.Now;
-            // Mouse and touch handlers share _lastt, so a touch that WPF also promotes to a
+            // Mouse and touch handlers share _lastTouch, so a touch that WPF also promotes to a
             // mouse-down is reported once. Any further touch within 2 seconds of the last accepted
             // one is dropped.
-            if (t - _lastt <= TimeSpan.FromSeconds(2)) return;
-            _lastt = t;
+            if (t - _lastTouch <= TimeSpan.FromSeconds(2)) return;
+            _lastTouch = t;
             PlaylistManager.Instance.StartPlaylistFallbackTimer();
             MainApi.Instance.TouchOccuredAsync();
         }
@@ -124,8 +124,8 @@ namespace dalvilio.PlayerLib.Display
         private void TouchOccured(object sender, MouseButtonEventArgs mouseButtonEventArgs)
         {
             var t = DateTime.Now;
-            if (t - _lastt <= TimeSpan.FromSeconds(2)) return;
-            _lastt = t;
+            if (t - _lastTouch <= TimeSpan.FromSeconds(2)) return;
+            _lastTouch = t;
             PlaylistManager.Instance.StartPlaylistFallbackTimer();
             MainApi.Instance.TouchOccuredAsync();
         }
@@ -152,7 +152,7 @@ namespace dalvilio.PlayerLib.Display
 
         public event ActScreenChangedHandler ActScreenChanged;
 
-        private DateTime _lastt = DateTime.MinValue;
+        private DateTime _lastTouch = DateTime.MinValue;
 
         private void OnActScreenChanged(BaseScreen args)
         {
@@ -913,7 +913,7 @@ namespace dalvilio.PlayerLib.Display
         public void SetTextSektor(Body pObjbody, BaseSektor objSektorView)
         {
             // If the body has no text for the region, an empty centered block is still shown.
-            var pObjTextBox = new RichTextBlock
+            var textBlock = new RichTextBlock
             {
                 VerticalAlignment = VerticalAlignment.Center,
                 HorizontalAlignment = HorizontalAlignment.Center,
@@ -921,11 +921,11 @@ namespace dalvilio.PlayerLib.Display
             BodySmilText text = pObjbody.GetText(objSektorView.Region.Id);
             if (text != null)
             {
-                pObjTextBox.SetRichTextContent(text.Textval);
-                pObjTextBox.Width = objSektorView.Region.Width;
-                pObjTextBox.Height = objSektorView.Region.Height;
+                textBlock.SetRichTextContent(text.Textval);
+                textBlock.Width = objSektorView.Region.Width;
+                textBlock.Height = objSektorView.Region.Height;
             }
-            objSektorView.PreloadContent(pObjTextBox);
+            objSektorView.PreloadContent(textBlock);
             // true swaps the preloaded text in immediately.
             objSektorView.ChangeContent(true);
         }
@@ -1250,10 +1250,10 @@ namespace dalvilio.PlayerLib.Display
         {
             return ActScreen.Sektoren.FirstOrDefault(sek => sek.SekName == sektorName);
         }
-        public BaseSektor GetSektorById(string sektorName)
+        public BaseSektor GetSektorById(string sektorId)
         {
             // Converts the text with ToGuid before comparing ids.
-            return ActScreen.Sektoren.FirstOrDefault(sek => sek.Id == sektorName.ToGuid());
+            return ActScreen.Sektoren.FirstOrDefault(sek => sek.Id == sektorId.ToGuid());
         }
 
         public void ToggleSetInfo()
@@ -1336,14 +1336,14 @@ namespace dalvilio.PlayerLib.Display
             // Forced calls skip the throttle and leave LastAction unchanged, so they do not delay
             // the next unforced action.
             if (force) return true;
-            DateTime done = DateTime.Now;
+            DateTime now = DateTime.Now;
 
             // The throttle admits an action only if more than 500 ms have passed since the last
             // accepted one. Rejected calls do not move LastAction. Example: calls at 0, 300 and
             // 600 ms; the first and third pass (600 - 0 > 500) and the second is dropped.
-            if (done - LastAction > TimeSpan.FromMilliseconds(500))
+            if (now - LastAction > TimeSpan.FromMilliseconds(500))
             {
-                LastAction = done;
+                LastAction = now;
                 return true;
             }
             
