@@ -834,15 +834,15 @@ namespace dalvilio.PlayerLib.Display
                 string newpathfile = Path.Combine(newpath, file);
                 // An existing target file is never overwritten, so the first copy into the screen
                 // folder stays in place.
-                if (dalvilio.IOEx.Files.File.Exists(newpathfile))
+                if (File.Exists(newpathfile))
                     return;
                 if (!Directory.Exists(newpath))
                 {
                     Directory.CreateDirectory(newpath);
                 }
 
-                if (dalvilio.IOEx.Files.File.Exists(path))
-                    dalvilio.IOEx.Files.File.Copy(path, newpathfile, true);
+                if (File.Exists(path))
+                    File.Copy(path, newpathfile, true);
                 else
                 {
                     ClassLogger.Warn("background file could not be arranged");
