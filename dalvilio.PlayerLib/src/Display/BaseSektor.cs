@@ -232,7 +232,7 @@ namespace dalvilio.PlayerLib.Display {
 
         public abstract void PreloadContent(FrameworkElement pel);
 
-        public abstract Task ChangeContent(bool b);
+        public abstract Task ChangeContent(bool pstart);
 
         public abstract void SetStdPosition();
 
@@ -248,7 +248,7 @@ namespace dalvilio.PlayerLib.Display {
 
         #region Public methods
 
-        public void ContentResize(bool b) {
+        public void ContentResize(bool forced) {
             try {
                 Size crect = new Size(Width, Height);
 
@@ -268,10 +268,10 @@ namespace dalvilio.PlayerLib.Display {
                     position = FullScreenPositioner;
                 }
                 if (Act is ISpot)
-                    ((ISpot)Act).Resize(new Size(position.Scale, position.Scale), crect, b);
+                    ((ISpot)Act).Resize(new Size(position.Scale, position.Scale), crect, forced);
                 // Preload is resized too, so the next content already fits when it replaces Act.
                 if (Preload is ISpot)
-                    ((ISpot)Preload).Resize(new Size(position.Scale, position.Scale), crect, b);
+                    ((ISpot)Preload).Resize(new Size(position.Scale, position.Scale), crect, forced);
             } catch (Exception e) {
                 ClassLogger.Error(e);
             }
