@@ -42,12 +42,12 @@ namespace dalvilio.PlayerLib.Display {
 		/// </summary>
 		private void AnimateRight() {
 			try {
-				DoubleAnimationUsingKeyFrames animG = GetAnimation(ContainerSize.Width,
-																   OriginalSize.Width,
-																   false);
-				Storyboard.SetTarget(animG, this);
-				Storyboard.SetTargetProperty(animG, new PropertyPath(ScrollValXProperty));
-				_sb.Children.Add(animG);
+				DoubleAnimationUsingKeyFrames animation = GetAnimation(ContainerSize.Width,
+																	   OriginalSize.Width,
+																	   false);
+				Storyboard.SetTarget(animation, this);
+				Storyboard.SetTargetProperty(animation, new PropertyPath(ScrollValXProperty));
+				_sb.Children.Add(animation);
 			} catch (Exception ex) {
 				ClassLogger.Error(ex);
 			}
@@ -59,16 +59,16 @@ namespace dalvilio.PlayerLib.Display {
 		/// </summary>
 		private void AnimateLeft() {
 			try {
-				DoubleAnimationUsingKeyFrames animG = GetAnimation(ContainerSize.Width,
-																   OriginalSize.Width,
-																   true);
-				foreach (LinearDoubleKeyFrame keyFrame in animG.KeyFrames) {
+				DoubleAnimationUsingKeyFrames animation = GetAnimation(ContainerSize.Width,
+																	   OriginalSize.Width,
+																	   true);
+				foreach (LinearDoubleKeyFrame keyFrame in animation.KeyFrames) {
 					keyFrame.Value *= -1;
 				}
 
-				Storyboard.SetTarget(animG, this);
-				Storyboard.SetTargetProperty(animG, new PropertyPath(ScrollValXProperty));
-				_sb.Children.Add(animG);
+				Storyboard.SetTarget(animation, this);
+				Storyboard.SetTargetProperty(animation, new PropertyPath(ScrollValXProperty));
+				_sb.Children.Add(animation);
 			} catch (Exception ex) {
 				ClassLogger.Error(ex);
 			}
@@ -79,16 +79,16 @@ namespace dalvilio.PlayerLib.Display {
 		/// </summary>
 		private void AnimateDown() {
 			try {
-				DoubleAnimationUsingKeyFrames animG = GetAnimation(ContainerSize.Height,
-																   OriginalSize.Height,
-																   true);
-				foreach (LinearDoubleKeyFrame keyFrame in animG.KeyFrames) {
+				DoubleAnimationUsingKeyFrames animation = GetAnimation(ContainerSize.Height,
+																	   OriginalSize.Height,
+																	   true);
+				foreach (LinearDoubleKeyFrame keyFrame in animation.KeyFrames) {
 					keyFrame.Value *= -1;
 				}
 
-				Storyboard.SetTarget(animG, this);
-				Storyboard.SetTargetProperty(animG, new PropertyPath(ScrollValYProperty));
-				_sb.Children.Add(animG);
+				Storyboard.SetTarget(animation, this);
+				Storyboard.SetTargetProperty(animation, new PropertyPath(ScrollValYProperty));
+				_sb.Children.Add(animation);
 			} catch (Exception ex) {
 				ClassLogger.Error(ex);
 			}
@@ -99,12 +99,12 @@ namespace dalvilio.PlayerLib.Display {
 		/// </summary>
 		private void AnimateUp() {
 			try {
-				DoubleAnimationUsingKeyFrames animG = GetAnimation(ContainerSize.Height,
-																   OriginalSize.Height,
-																   false);
-				Storyboard.SetTarget(animG, this);
-				Storyboard.SetTargetProperty(animG, new PropertyPath(ScrollValYProperty));
-				_sb.Children.Add(animG);
+				DoubleAnimationUsingKeyFrames animation = GetAnimation(ContainerSize.Height,
+																	   OriginalSize.Height,
+																	   false);
+				Storyboard.SetTarget(animation, this);
+				Storyboard.SetTargetProperty(animation, new PropertyPath(ScrollValYProperty));
+				_sb.Children.Add(animation);
 			} catch (Exception ex) {
 				ClassLogger.Error(ex);
 			}
@@ -386,11 +386,10 @@ namespace dalvilio.PlayerLib.Display {
 
 				SetEndFrame(pcontainer, pelement, collection, pfromstart);
 
-				var animX = new DoubleAnimationUsingKeyFrames {
+				return new DoubleAnimationUsingKeyFrames {
 					KeyFrames = collection,
 					FillBehavior = FillBehavior.HoldEnd
 				};
-				return animX;
 			} catch (Exception ex) {
 				ClassLogger.Error(ex);
 				return null;
