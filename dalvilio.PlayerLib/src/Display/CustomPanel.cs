@@ -394,8 +394,8 @@ namespace dalvilio.PlayerLib.Display
 
             //// center zum Panel addieren
             Point arrange = new Point();
-            Point parentsize = parentSizeOfChild.Center();
-            Point childssize = arrangeSize.Center();
+            Point childCenter = parentSizeOfChild.Center();
+            Point panelCenter = arrangeSize.Center();
 
             //// Muss noch gerechnet werden fals es kleiner ist als das Panel
             switch (HorizontalContentAlignment)
@@ -407,7 +407,7 @@ namespace dalvilio.PlayerLib.Display
 
                 case HorizontalAlignment.Center:
                     //// center zum Panel rausrechn.
-                    arrange.X = childssize.X - parentsize.X;
+                    arrange.X = panelCenter.X - childCenter.X;
                     break;
 
                 case HorizontalAlignment.Right:
@@ -431,7 +431,7 @@ namespace dalvilio.PlayerLib.Display
                     break;
 
                 case VerticalAlignment.Center:
-                    arrange.Y = childssize.Y - parentsize.Y;
+                    arrange.Y = panelCenter.Y - childCenter.Y;
                     break;
 
                 case VerticalAlignment.Bottom:
