@@ -137,7 +137,7 @@ namespace dalvilio.PlayerLib.Display
         private TranslateTransform _translate = new TranslateTransform();
         private ScaleTransform _scale = new ScaleTransform();
         private RotateTransform _rotate = new RotateTransform();
-        private volatile Direction _trans = Direction.Default;
+        private volatile Direction _lockedAxis = Direction.Default;
 
         private bool _attached = false;
         public Positioner()
@@ -167,7 +167,7 @@ namespace dalvilio.PlayerLib.Display
             _element = element;
             _mouseman?.Dispose();
             _mouseman = new MouseManipulationGesture(_element, false, null);
-            _mouseman.MouseOccured += (sender, args) => _trans = Direction.Default;
+            _mouseman.MouseOccured += (sender, args) => _lockedAxis = Direction.Default;
             // An existing group's transforms are reused, so the element keeps its current
             // position, scale and angle; a kind the group lacks starts new.
             var group = _element.RenderTransform as TransformGroup;
@@ -266,8 +266,8 @@ namespace dalvilio.PlayerLib.Display
             if (!IsEnabled || !Settings.HandleTouch) return;
             // Each wheel notch of 120 gives 1 - 0.1 = 0.9 (shrink) when turned forward, and 1.1
             // (grow) when turned back.
-            var trans = 1 - 0.000833333 * mouseWheelEventArgs.Delta;
-            SetScale(trans);
+            var factor = 1 - 0.000833333 * mouseWheelEventArgs.Delta;
+            SetScale(factor);
             ManipulationFinished?.Invoke(this, new EventArgs());
         }
 
@@ -388,7 +388,7 @@ namespace dalvilio.PlayerLib.Display
                 }
 
                 // Each gesture starts without an axis lock.
-                _trans = Direction.Default;
+                _lockedAxis = Direction.Default;
             }
             catch (Exception exception)
             {
@@ -497,12 +497,12 @@ namespace dalvilio.PlayerLib.Display
             {
                 var center = GetElementCenter(_element);
 
-                var trans = GetScale(scale);
+                var factor = GetScale(scale);
                 _scale.CenterX = center.X;
                 _scale.CenterY = center.Y;
 
-                _scale.ScaleX *= trans;
-                _scale.ScaleY *= trans;
+                _scale.ScaleX *= factor;
+                _scale.ScaleY *= factor;
             }
         }
 
@@ -578,26 +578,26 @@ namespace dalvilio.PlayerLib.Display
                         translate.Y = 0d;
                         break;
                     case Direction.Both:
-                        // The first delta of a gesture locks an axis and keeps it in _trans until
+                        // The first delta of a gesture locks an axis and keeps it in _lockedAxis until
                         // ManipulationStarting or a mouse action resets it to Default. When |X| >
                         // |Y|, Vertical is stored and Y is zeroed; a tie, including a zero delta,
                         // stores Horizontal and keeps Y.
-                        if (_trans == Direction.Default)
+                        if (_lockedAxis == Direction.Default)
                         {
                             if (Math.Abs(translate.X) > Math.Abs(translate.Y))
                             {
-                                _trans = Direction.Vertical;
+                                _lockedAxis = Direction.Vertical;
                                 translate.Y = 0d;
                             }
                             else
                             {
-                                _trans = Direction.Horizontal;
+                                _lockedAxis = Direction.Horizontal;
                                 translate.X = 0d;
                             }
                         }
                         else
                         {
-                            if (_trans == Direction.Vertical)
+                            if (_lockedAxis == Direction.Vertical)
                                 translate.Y = 0d;
                             else
                                 translate.X = 0d;
