@@ -43,16 +43,16 @@ namespace dalvilio.PlayerLib.Display.TouchButtons {
             bplay.AddHandler(PreviewMouseLeftButtonDownEvent, new MouseButtonEventHandler(bplaymdown), true);
 
             //Fullscreen Buttons
-            bback.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BbackOnTouchDown), true);
+            bback.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BbackOnStylusUp), true);
             // Touch acts on stylus up and mouse acts on button down. Both paths call the same
             // actions; a mouse press promoted from touch is skipped, so a tap acts once.
-            bfor.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BforOnTouchDown), true);
-            bfull.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BfullOnTouchDown), true);
-            boriginal.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BoriginalOnTouchDown), true);
+            bfor.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BforOnStylusUp), true);
+            bfull.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BfullOnStylusUp), true);
+            boriginal.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BoriginalOnStylusUp), true);
 
             //Steuerungsbuttons
-            bpause.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BpauseOnTouchDown), true);
-            bplay.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BplayOnTouchDown), true);
+            bpause.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BpauseOnStylusUp), true);
+            bplay.AddHandler(PreviewStylusUpEvent, new StylusEventHandler(BplayOnStylusUp), true);
         }
 
         private void bplaymdown(object sender, MouseButtonEventArgs mouseButtonEventArgs) {
@@ -93,32 +93,32 @@ namespace dalvilio.PlayerLib.Display.TouchButtons {
             Backward();
         }
 
-        private void BplayOnTouchDown(object sender, StylusEventArgs stylusEventArgs) {
+        private void BplayOnStylusUp(object sender, StylusEventArgs stylusEventArgs) {
             stylusEventArgs.Handled = true;
             Play();
         }
 
-        private void BpauseOnTouchDown(object sender, StylusEventArgs stylusEventArgs) {
+        private void BpauseOnStylusUp(object sender, StylusEventArgs stylusEventArgs) {
             stylusEventArgs.Handled = true;
             Pause();
         }
 
-        private void BoriginalOnTouchDown(object sender, StylusEventArgs stylusEventArgs) {
+        private void BoriginalOnStylusUp(object sender, StylusEventArgs stylusEventArgs) {
             stylusEventArgs.Handled = true;
             Original();
         }
 
-        private void BfullOnTouchDown(object sender, StylusEventArgs stylusEventArgs) {
+        private void BfullOnStylusUp(object sender, StylusEventArgs stylusEventArgs) {
             stylusEventArgs.Handled = true;
             Full();
         }
 
-        private void BforOnTouchDown(object sender, StylusEventArgs stylusEventArgs) {
+        private void BforOnStylusUp(object sender, StylusEventArgs stylusEventArgs) {
             stylusEventArgs.Handled = true;
             Forward();
         }
 
-        private void BbackOnTouchDown(object sender, StylusEventArgs stylusEventArgs) {
+        private void BbackOnStylusUp(object sender, StylusEventArgs stylusEventArgs) {
             stylusEventArgs.Handled = true;
             Backward();
         }
@@ -265,12 +265,12 @@ namespace dalvilio.PlayerLib.Display.TouchButtons {
         }
 
         public void Dispose() {
-            bback.PreviewStylusUp -= BbackOnTouchDown;
-            bfor.PreviewStylusUp -= BforOnTouchDown;
-            bfull.PreviewStylusUp -= BfullOnTouchDown;
-            boriginal.PreviewStylusUp -= BoriginalOnTouchDown;
-            bpause.PreviewStylusUp -= BpauseOnTouchDown;
-            bplay.PreviewStylusUp -= BplayOnTouchDown;
+            bback.PreviewStylusUp -= BbackOnStylusUp;
+            bfor.PreviewStylusUp -= BforOnStylusUp;
+            bfull.PreviewStylusUp -= BfullOnStylusUp;
+            boriginal.PreviewStylusUp -= BoriginalOnStylusUp;
+            bpause.PreviewStylusUp -= BpauseOnStylusUp;
+            bplay.PreviewStylusUp -= BplayOnStylusUp;
 
             bback.PreviewMouseLeftButtonDown -= bbackmdown;
             bfor.PreviewMouseLeftButtonDown -= bformdown;
