@@ -126,8 +126,8 @@ namespace dalvilio.PlayerLib {
         public void SetPlaylist(string pPlaylist, bool forced=false) {
 			try {
 				ClassLogger.Info("Set playlist with name {0}", pPlaylist);
-				var m = Playlists.FirstOrDefault(a => a.EinteilungName == pPlaylist);
-				SetPlaylist(m, forced);
+				var playlist = Playlists.FirstOrDefault(a => a.EinteilungName == pPlaylist);
+				SetPlaylist(playlist, forced);
 			}
 			catch (Exception e) {
 				ClassLogger.Error(e);
@@ -141,8 +141,7 @@ namespace dalvilio.PlayerLib {
 				lock (llock) {
                     // Playlists are matched by DynamicName, so a second one with the same name is
                     // dropped without a log entry.
-                    bool b = Playlists.Any(a => a.DynamicName == pPlaylist.DynamicName);
-                    if (b) return;
+                    if (Playlists.Any(a => a.DynamicName == pPlaylist.DynamicName)) return;
                 }
 
 				ClassLogger.Info("Add playlist with dynamicname {0}", pPlaylist.DynamicName);
@@ -272,8 +271,8 @@ namespace dalvilio.PlayerLib {
                 // type comes from the file name. The checks run in order, so a name containing
                 // both "Idle" and "AdHoc" ends up as AdHoc. Anything unmatched stays Schaltung.
                 if (pl == null) {
-                    XElement xdoc = XDocument.Parse(text).Root;
-                    pl = xdoc.ToPlaylist();
+                    XElement root = XDocument.Parse(text).Root;
+                    pl = root.ToPlaylist();
                     pl.Type = Playlist.PlaylistType.Schaltung;
                     if (pfile.Contains("Idle")) pl.Type = Playlist.PlaylistType.Idle;
                     if (pfile.Contains("Default")) pl.Type = Playlist.PlaylistType.Default;
