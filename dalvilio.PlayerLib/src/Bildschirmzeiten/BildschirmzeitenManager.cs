@@ -23,10 +23,10 @@ namespace dalvilio.PlayerLib.Bildschirmzeiten {
 					// With ShutDownOnlyAfterMinutes set, only a tick between today's shutdown time
 					// and ShutDownMinutes later shuts down. Example: shutdown 22:00 and 15
 					// minutes, so a tick at 22:10 shuts down and one at 22:20 does not.
-					var now = Config<PlayerConfig>.Settings.TimeSettings.Shutdown.Today();
-					var after = now.AddMinutes(Config<PlayerConfig>.Settings.PlayerSettings.ShutDownMinutes);
+					var shutdown = Config<PlayerConfig>.Settings.TimeSettings.Shutdown.Today();
+					var latest = shutdown.AddMinutes(Config<PlayerConfig>.Settings.PlayerSettings.ShutDownMinutes);
 					//nur die ersten x Minuten nach der Startzeit runterfahren
-					if (!Config<PlayerConfig>.Settings.PlayerSettings.ShutDownOnlyAfterMinutes || (now.IsBeforeNow && after.IsAfterNow)) {
+					if (!Config<PlayerConfig>.Settings.PlayerSettings.ShutDownOnlyAfterMinutes || (shutdown.IsBeforeNow && latest.IsAfterNow)) {
 						ShutDowntimeHandler(null);
 					}
 				} catch (Exception e) {
