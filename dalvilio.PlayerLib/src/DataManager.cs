@@ -158,7 +158,7 @@ namespace dalvilio.PlayerLib
                         AppKennungManager.SetRegistered();
                         // Missing files or a failed update: the next poll is forced, so they are
                         // fetched again.
-                        if (DisplayManager.Instance.ProcessUpateResponse(updateResponse))
+                        if (DisplayManager.Instance.ProcessUpdateResponse(updateResponse))
                             ForceNextUpdate();
                         DisplayManager.Instance.OnClearContent();
                     });

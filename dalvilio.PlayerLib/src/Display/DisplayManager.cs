@@ -245,7 +245,7 @@ namespace dalvilio.PlayerLib.Display
         /// </summary>
         /// <param name="response"></param>
         /// <returns>true, wenn es nochmal versucht werden Soll</returns>
-        public bool ProcessUpateResponse(UpdateResponse response)
+        public bool ProcessUpdateResponse(UpdateResponse response)
         {
             try
             {
