@@ -35,7 +35,7 @@ namespace dalvilio.PlayerLib.Display
         private readonly DependencyPropertyListener _listenery;
         private readonly ScaleTransform _buttonscale = new ScaleTransform(1, 1);
         private readonly TransformGroup _tg;
-        private bool _changeimediate = false;
+        private bool _changeImmediate = false;
         private bool _HandleTouchfield = true;
 
         private readonly DropShadowEffect _shadow = new DropShadowEffect
@@ -941,9 +941,9 @@ namespace dalvilio.PlayerLib.Display
                     Preload.Visibility = Visibility.Hidden;
                     LayoutRoot.Children.Add(Preload);
                     ClassLogger.Info("Preloaded element");
-                    if (_changeimediate)
+                    if (_changeImmediate)
                     {
-                        _changeimediate = false;
+                        _changeImmediate = false;
                         Start();
                     }
                 }
@@ -1060,7 +1060,7 @@ namespace dalvilio.PlayerLib.Display
                     // as an element arrives, so the change is not lost.
                     if (Preload == null)
                     {
-                        _changeimediate = true;
+                        _changeImmediate = true;
                         return;
                     }
                     // Preload is taken out of LayoutRoot before it becomes tcont.Content, because
