@@ -7,7 +7,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
@@ -134,7 +133,7 @@ namespace dalvilio.PlayerLib.Display
             try
             {
                 if (Background is ImageBrush || string.IsNullOrWhiteSpace(file) || !File.Exists(file)) return;
-                new Uri(file, UriKind.Absolute).GetUnlockedTask(Width.ToInt(), 0, CancellationToken.None)
+                new Uri(file, UriKind.Absolute).GetUnlockedTask(Width.ToInt())
                     .ContinueOnUi(source =>
                     {
                         try
