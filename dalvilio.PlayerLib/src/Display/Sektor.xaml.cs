@@ -788,7 +788,7 @@ namespace dalvilio.PlayerLib.Display
         {
             // The colour is applied at once. An image, if configured, replaces it asynchronously,
             // and only if no image brush is set yet.
-            Background = new SolidColorBrush(UiHelper.HexColor(Region.HintergrundFarbe));
+            Background = new SolidColorBrush(Region.HintergrundFarbe.HexColor());
             if (!string.IsNullOrEmpty(Region.HintergrundImage) && !(Background is ImageBrush))
                 SetBackImage(Path.Combine(BackgroundPath, Region.HintergrundImage));
             HasBackground = !string.IsNullOrEmpty(Region.HintergrundFarbe) ||
