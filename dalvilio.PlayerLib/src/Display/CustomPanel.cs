@@ -312,9 +312,9 @@ namespace dalvilio.PlayerLib.Display
             // Without a usable finite constraint the panel sizes to its child, falling back to 0,0
             // if the child size is not finite. Otherwise it claims the whole offered space so the
             // child can be aligned inside it.
-            if (DoubleUtil.IsZeroOrNanOrInfinity(new[] { constraint.Width, constraint.Height }))
+            if (DoubleUtil.IsZeroOrNanOrInfinity(constraint.Width, constraint.Height))
             {
-                if (DoubleUtil.IsNanOrInfinity(new[] { parentSizeOfChild.Width, parentSizeOfChild.Height }))
+                if (DoubleUtil.IsNanOrInfinity(parentSizeOfChild.Width, parentSizeOfChild.Height))
                 {
                     return new Size(0, 0);
                 }
@@ -376,7 +376,7 @@ namespace dalvilio.PlayerLib.Display
 
             // A zero or non-finite child size cannot yield a scale factor, so the previous
             // transform and AlignmentPoint stay as they are.
-            if( DoubleUtil.IsZeroOrNanOrInfinity( new[] { InternalChild.DesiredSize.Width, InternalChild.DesiredSize.Height } ) )
+            if( DoubleUtil.IsZeroOrNanOrInfinity( InternalChild.DesiredSize.Width, InternalChild.DesiredSize.Height ) )
             {
                 //// ungültiges kind alles so lassen
                 return arrangeSize;
