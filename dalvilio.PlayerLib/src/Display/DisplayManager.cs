@@ -1246,7 +1246,7 @@ namespace dalvilio.PlayerLib.Display
             // These lookups assume ActScreen is set; callers catch the resulting exception.
             return ActScreen.Sektoren.FirstOrDefault(sek => sek.Name == name);
         }
-        public BaseSektor GetSektorBy(string sektorName)
+        public BaseSektor GetSektorByName(string sektorName)
         {
             return ActScreen.Sektoren.FirstOrDefault(sek => sek.SekName == sektorName);
         }
@@ -1420,7 +1420,7 @@ namespace dalvilio.PlayerLib.Display
             try
             {
                 if (!CheckAction(true)) return;
-                var sek = GetSektorBy(sektor);
+                var sek = GetSektorByName(sektor);
                 var xap = GetXapFromSource(spot);
                 ChangeSpot(sek, xap);
 
@@ -1436,7 +1436,7 @@ namespace dalvilio.PlayerLib.Display
             try
             {
                 if (!CheckAction(true)) return;
-                var sek = GetSektorBy(sektor);
+                var sek = GetSektorByName(sektor);
                 var xap = GetXap(ActScreen.Id, sek.Id.ToString(), spot);
                 ChangeSpot(sek, xap);
 
@@ -1488,7 +1488,7 @@ namespace dalvilio.PlayerLib.Display
             try
             {
                 if (!CheckAction()) return;
-                var sek = GetSektorBy(sektorName);
+                var sek = GetSektorByName(sektorName);
                 if (sek == null) return;
 
 
@@ -1550,7 +1550,7 @@ namespace dalvilio.PlayerLib.Display
             try
             {
                 if (!CheckAction()) return;
-                var sek = GetSektorBy(sektor);
+                var sek = GetSektorByName(sektor);
                 if (sek == null) return;
 
                 var spot = sek.Act as ISpot;
@@ -1595,7 +1595,7 @@ namespace dalvilio.PlayerLib.Display
             try
             {
                 if (!CheckAction()) return;
-                BaseSektor sek = GetSektorBy(sektor);
+                BaseSektor sek = GetSektorByName(sektor);
                 if (sek == null) return;
                 sek.Visibility = Visibility.Visible;
 
@@ -1628,7 +1628,7 @@ namespace dalvilio.PlayerLib.Display
             try
             {
                 if (!CheckAction()) return;
-                BaseSektor sek = GetSektorBy(sektor);
+                BaseSektor sek = GetSektorByName(sektor);
                 if (sek == null) return;
 
                 sek.Visibility = Visibility.Hidden;
@@ -1668,7 +1668,7 @@ namespace dalvilio.PlayerLib.Display
             try
             {
                 if (!CheckAction()) return;
-                var sek = GetSektorBy(sektor);
+                var sek = GetSektorByName(sektor);
                 if (sek == null) return;
                 var preloadspot = sek.Preload as ISpot;
 
@@ -1844,7 +1844,7 @@ namespace dalvilio.PlayerLib.Display
         {
             try
             {
-                BaseSektor sec = GetSektorBy(sektor);
+                BaseSektor sec = GetSektorByName(sektor);
                 if (sec != null)
                 {
                     // An empty name removes the override, so GetSeq falls back to the region's
@@ -1872,7 +1872,7 @@ namespace dalvilio.PlayerLib.Display
         {
             try
             {
-                BaseSektor sec = GetSektorBy(sektor);
+                BaseSektor sec = GetSektorByName(sektor);
                 if (sec != null)
                 {
                    if(ManualSeqs.ContainsKey(sec.Id.ToString()))
