@@ -66,7 +66,7 @@ namespace dalvilio.PlayerLib.Controls.Animationen
             d += xPos.ToString().Replace(",", ".") + "," + yPos.ToString().Replace(",", ".");
 
             StringToPathGeometryConverter converter = new StringToPathGeometryConverter();
-            Geometry path = (Geometry)converter.Convert(d);
+            Geometry path = converter.Convert(d);
 
             // The sideways wobble begins only after the 2 s path and rotation have finished.
             TimeSpan startRotate = TimeSpan.FromSeconds(2);

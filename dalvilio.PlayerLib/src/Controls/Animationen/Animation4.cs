@@ -78,7 +78,7 @@ namespace dalvilio.PlayerLib.Controls.Animationen
              
 
             StringToPathGeometryConverter converter = new StringToPathGeometryConverter();
-            Geometry path = (Geometry)converter.Convert(d);
+            Geometry path = converter.Convert(d);
 
 
 
@@ -176,9 +176,9 @@ namespace dalvilio.PlayerLib.Controls.Animationen
                 double rotate = 0;
                 if (animate.RenderTransform is TransformGroup)
                 {
-                    TransformGroup triangle = animate.RenderTransform as TransformGroup;
+                    TransformGroup group = animate.RenderTransform as TransformGroup;
 
-                    foreach (Transform tp in triangle.Children)
+                    foreach (Transform tp in group.Children)
                     {
                         // Later children overwrite earlier ones, so the last RotateTransform wins.
                         if (tp is RotateTransform)

@@ -21,8 +21,6 @@ namespace dalvilio.PlayerLib.Controls.Animationen
 
             animate.RenderTransformOrigin = new Point(0.5, 0.5);
 
-            _storyboard = new Storyboard();
-
             var sname = "storyboard" + _storyboard.GetHashCode();
 
             _storyboard.Name = sname;

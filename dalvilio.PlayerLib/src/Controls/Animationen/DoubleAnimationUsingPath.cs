@@ -39,7 +39,7 @@ namespace dalvilio.PlayerLib.Controls.Animationen
                 BeginTime = BeginTime,
                 Duration = Duration,
                 PathGeometry = PathGeometry?.GetFlattenedPathGeometry(Tolerance, ToleranceType.Absolute),
-                Source = (System.Windows.Media.Animation.PathAnimationSource) (int) Source
+                Source = (System.Windows.Media.Animation.PathAnimationSource) Source
             };
             Storyboard.SetTarget(animation, Target);
             Storyboard.SetTargetProperty(animation, TargetProperty);
