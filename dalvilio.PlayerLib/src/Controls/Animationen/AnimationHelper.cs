@@ -8,9 +8,9 @@ namespace dalvilio.PlayerLib.Controls.Animationen
         /// Maps 1 to 10 to the matching animation class; any other number returns null, so callers
         /// must check. The FrameworkElement parameter also satisfies the cast in Animation7.
         /// </summary>
-        public static IAnimation GetAnimation(FrameworkElement AnimateObject, int i)
+        public static IAnimation GetAnimation(FrameworkElement AnimateObject, int number)
         {
-            switch (i)
+            switch (number)
             {
                 case 1:
                     return new Animation1(AnimateObject);
