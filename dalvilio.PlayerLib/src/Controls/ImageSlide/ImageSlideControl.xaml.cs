@@ -97,12 +97,12 @@ namespace dalvilio.PlayerLib.Controls.ImageSlide
 			{
 				_actsource = puri;
 				var imageTask = puri.GetUnlockedTask(nw.ToInt());
-				ThreadManager.ContinueOnUi(imageTask, task =>
+				imageTask.ContinueOnUi(bitmap =>
 				{
 					try
 					{
 						img.BeginInit();
-						img.Source = task;
+						img.Source = bitmap;
 						img.EndInit();
 						if (_needSize)
 						{

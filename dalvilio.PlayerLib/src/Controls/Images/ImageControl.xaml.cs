@@ -70,12 +70,12 @@ namespace dalvilio.PlayerLib.Controls.Images
             SetContent(ImageSource);
         }
 
-        private void SetImage(System.Windows.Media.Imaging.BitmapSource _img)
+        private void SetImage(System.Windows.Media.Imaging.BitmapSource bitmap)
         {
             try
             {
                 img.BeginInit();
-				img.Source = _img;
+				img.Source = bitmap;
                 img.EndInit();
 
                 // Resize only during first image use.
@@ -129,7 +129,7 @@ namespace dalvilio.PlayerLib.Controls.Images
 			_uri = puri;
 
 			var task = puri.GetUnlockedTask(_nwidth.ToInt(), token: _tok.Token);
-			ThreadManager.ContinueOnUi(task, SetImage);
+			task.ContinueOnUi(SetImage);
 
         }
 

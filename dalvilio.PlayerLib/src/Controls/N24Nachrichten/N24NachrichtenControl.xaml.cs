@@ -159,11 +159,11 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
         {
             try
             {
-                ThreadManager.ContinueOnUi(ResourceManager.GetResourceUriFullPath(res).GetUnlockedTask(), task =>
+                ResourceManager.GetResourceUriFullPath(res).GetUnlockedTask().ContinueOnUi(source =>
                 {
                     try
                     {
-                        setaction(task);
+                        setaction(source);
                     }
                     catch (Exception e)
                     {
@@ -534,9 +534,9 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
                 // check covers a load that completes after Dispose has cleared mediaImage.
                 // ImageFile must be absolute, otherwise the Uri constructor throws. The catch then
                 // logs it, and txtCategory keeps the previous item's text.
-                ThreadManager.ContinueOnUi(new Uri(news.ImageFile, UriKind.Absolute).GetUnlockedTask(), task =>
+                new Uri(news.ImageFile, UriKind.Absolute).GetUnlockedTask().ContinueOnUi(source =>
                 {
-                    if (mediaImage != null) mediaImage.Source = task;
+                    if (mediaImage != null) mediaImage.Source = source;
                 });
 
                 txtCategory.Text = news.Category;

@@ -218,12 +218,10 @@ namespace dalvilio.PlayerLib.Controls.Video
                 try
                 {
                     new Uri(spreview, UriKind.Absolute).GetUnlockedTask()
-                        .ContinueOnUi(task =>
+                        .ContinueOnUi(img =>
                         {
                             try
                             {
-                                var img = task;
-
                                 if (img != null)
                                 {
                                     Width = img.Width;

@@ -205,12 +205,10 @@ namespace dalvilio.PlayerLib.Controls.Video
             if (!String.IsNullOrEmpty(spreview) && File.Exists(spreview))
             {
                 new Uri(spreview, UriKind.Absolute).GetUnlockedTask()
-                    .ContinueOnUi(task =>
+                    .ContinueOnUi(img =>
                     {
                         try
                         {
-                            var img = task;
-
                             if (img != null)
                             {
                                 Width = img.Width;
