@@ -315,7 +315,7 @@ namespace dalvilio.PlayerLib.Controls.News
             {
                 // Scrollbars are hidden in the main frame only, after it has loaded, so the
                 // scrolling text shows no scrollbar.
-                e.Browser.MainFrame.ExecuteJavaScriptAsync("document.body.style.overflow = 'hidden'", "about:blank", 1);
+                e.Browser.MainFrame.ExecuteJavaScriptAsync("document.body.style.overflow = 'hidden'");
             }
         }
 
