@@ -158,15 +158,15 @@ namespace dalvilio.PlayerLib.Controls.Video
                     med.Pause();
                 else
                     med.Play();
-                var dp = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(500) };
-                dp.Tick += (o, args) =>
+                var previewTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(500) };
+                previewTimer.Tick += (o, args) =>
                 {
                     SetBackGround(string.Empty);
-                    dp.Stop();
-                    dp = null;
+                    previewTimer.Stop();
+                    previewTimer = null;
 
                 };
-                dp.Start();
+                previewTimer.Start();
                 ClassLogger.Info("media opened fertig");
             }
             catch (Exception e)
