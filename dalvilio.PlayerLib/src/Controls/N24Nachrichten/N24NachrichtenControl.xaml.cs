@@ -913,7 +913,7 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
             }
         }
 
-        private void SetSizesByWidthGreaterThenHeight(Size e)
+        private void SetSizesByWidthGreaterThenHeight(Size elementSize)
         {
             try
             {
@@ -922,16 +922,16 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
                 txtCategory.TextAlignment = TextAlignment.Right;
 
                 // aus den Designmaßen
-                var tmpHeight = e.Height/2.25;
-                var withByHeight = tmpHeight*1.79;
-                var withByWidth = e.Width/1.75;
+                var tmpHeight = elementSize.Height/2.25;
+                var widthByHeight = tmpHeight*1.79;
+                var widthByWidth = elementSize.Width/1.75;
 
                 cvsContent.Height = Height;
                 cvsContent.Width = Width;
 
-                cvsMedia.Width = (withByHeight < withByWidth) ? withByHeight : withByWidth;
+                cvsMedia.Width = (widthByHeight < widthByWidth) ? widthByHeight : widthByWidth;
                 cvsMedia.Height = cvsMedia.Width/1.79;
-                cvsMedia.Margin = new Thickness(e.Width/36.226, e.Height/22.5, 0, 0);
+                cvsMedia.Margin = new Thickness(elementSize.Width/36.226, elementSize.Height/22.5, 0, 0);
 
                 // Draw && MediaElement
                 if (_rend == "media")
@@ -964,22 +964,22 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
                 // dimensions. At 1920x1080 the width is min(69.0 x 5.244 = 361.8, 1920/5.319 =
                 // 361.0) = 361.0 and the height is 68.8. The left margin of 1920 - 361.0 puts it
                 // against the right edge.
-                var tmpLogoHeight = e.Height/15.652;
+                var tmpLogoHeight = elementSize.Height/15.652;
                 var logoWidthByHeight = tmpLogoHeight*5.244;
-                var logoWidthByWidth = e.Width/5.319;
+                var logoWidthByWidth = elementSize.Width/5.319;
 
                 imgLogo.Width = (logoWidthByHeight < logoWidthByWidth) ? logoWidthByHeight : logoWidthByWidth;
                 imgLogo.Height = imgLogo.Width/5.244;
 
-                imgLogo.Margin = new Thickness(e.Width - imgLogo.Width, e.Height/22.5, 0, 0);
+                imgLogo.Margin = new Thickness(elementSize.Width - imgLogo.Width, elementSize.Height/22.5, 0, 0);
 
                 ClassLogger.Debug("Ermittle und setze Größe und Rand für die Weltkarte");
 
                 // The map keeps a width:height of 2.188. At 1920x1080 it is min(316.0 x 2.188 =
                 // 691.4, 1920/2.779 = 690.9) = 690.9 wide and 315.8 high.
-                var tmpMapHeight = e.Height/3.418;
+                var tmpMapHeight = elementSize.Height/3.418;
                 var mapWidthByHeight = tmpMapHeight*2.188;
-                var mapWidthByWidth = e.Width/2.779;
+                var mapWidthByWidth = elementSize.Width/2.779;
 
                 imgMap.Width = (mapWidthByHeight < mapWidthByWidth) ? mapWidthByHeight : mapWidthByWidth;
                 imgMap.Height = imgMap.Width/2.188;
@@ -988,7 +988,7 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
                 // 859.2 - 53.0 - 690.9)/2 + 53.0 + 859.2 = 1070.7. It sits 480/3.755 + 48 = 175.8
                 // from the top.
                 imgMap.Margin = new Thickness(
-                    (e.Width - cvsMedia.Width - cvsMedia.Margin.Left - imgMap.Width)/2 +
+                    (elementSize.Width - cvsMedia.Width - cvsMedia.Margin.Left - imgMap.Width)/2 +
                     cvsMedia.Margin.Left + cvsMedia.Width,
                     ((cvsMedia.Height/3.755) + cvsMedia.Margin.Top), 0, 0);
 
@@ -998,14 +998,14 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
                 // depend on the media area.
                 cvsHeadline.Height = cvsMedia.Height/5.333; // HeadLine Höhe kommt aus der Design PDF
                 cvsHeadline.Margin = new Thickness(
-                    e.Width/36.23, e.Height/1.84, 0, 0);
-                cvsHeadline.Width = e.Width - cvsHeadline.Margin.Left;
+                    elementSize.Width/36.23, elementSize.Height/1.84, 0, 0);
+                cvsHeadline.Width = elementSize.Width - cvsHeadline.Margin.Left;
 
                 brdBrush.Height = cvsHeadline.Height;
 
                 txtHeadline.FontSize = cvsMedia.Height/7.5;
                 txtHeadline.Margin = new Thickness(5, 0, 0, 0);
-                txtHeadline.Width = e.Width - txtHeadline.Margin.Left;
+                txtHeadline.Width = elementSize.Width - txtHeadline.Margin.Left;
 
                 ClassLogger.Debug("Ermittle und setze Größe und Rand für die Kategorie");
 
@@ -1024,7 +1024,7 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
                     cvsMedia.Margin.Left + cvsMedia.Width, 
                cvsMedia.Margin.Top + cvsMedia.Height - txtDate.FontSize + 2  , 
                     0, 0);
-                txtDate.Width = e.Width - (cvsMedia.Margin.Left + cvsMedia.Width);
+                txtDate.Width = elementSize.Width - (cvsMedia.Margin.Left + cvsMedia.Width);
                 txtDate.TextAlignment = TextAlignment.Center;
 
                 ClassLogger.Debug("Ermittle und setze Größe und Rand für die Quelle");
@@ -1040,7 +1040,7 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
                 txtNews.FontSize = txtHeadline.FontSize/1.143;
                 txtNews.Margin = new Thickness(cvsHeadline.Margin.Left,
                     cvsHeadline.Margin.Top + cvsHeadline.Height + txtNews.FontSize/2.5, 0, 0);
-                txtNews.Width = e.Width - (txtNews.Margin.Left*2);
+                txtNews.Width = elementSize.Width - (txtNews.Margin.Left*2);
             }
             catch (Exception exception)
             {
@@ -1075,14 +1075,14 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
             ClassLogger.Debug("Ende FadeElementsIn");
         }
 
-        private void FadeIn(FrameworkElement controlNameToFade, TimeSpan durationForFading, double maxOpacity)
+        private void FadeIn(FrameworkElement elementToFade, TimeSpan durationForFading, double maxOpacity)
         {
             ClassLogger.Debug("Start FadeIn");
             try
             {
                 // The animation always starts at 0 and holds maxOpacity once it ends. txtSource
                 // only reaches half opacity. Category, logo and map are never animated.
-                controlNameToFade.BeginAnimation(OpacityProperty, new DoubleAnimation(0, maxOpacity, durationForFading));
+                elementToFade.BeginAnimation(OpacityProperty, new DoubleAnimation(0, maxOpacity, durationForFading));
             }
             catch (Exception e)
             {
@@ -1120,13 +1120,13 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
             ClassLogger.Debug("Ende FadeElementsOut");
         }
 
-        private void FadeOut(FrameworkElement controlNameToFade, TimeSpan durationForFading)
+        private void FadeOut(FrameworkElement elementToFade, TimeSpan durationForFading)
         {
             try
             {
                 // The animation ends at 0 and holds it until the next FadeIn replaces the
                 // animation on the same property.
-                controlNameToFade.BeginAnimation(OpacityProperty, new DoubleAnimation(0.5, 0, durationForFading));
+                elementToFade.BeginAnimation(OpacityProperty, new DoubleAnimation(0.5, 0, durationForFading));
             }
             catch (Exception e)
             {
