@@ -705,10 +705,10 @@ namespace dalvilio.PlayerLib.Controls.Web
                 if (!cefsharpBrowser.JavascriptObjectRepository.IsBound("dsb2player"))
                     cefsharpBrowser.JavascriptObjectRepository.Register("dsb2player", new JsEventHandler(this), true, null);
 
-                string cctrlcss = string.Format(JSStrings.InjectCss(), PlayerConfig.Settings.PlayerSettings.SpotSettings.WebCSS);
+                string cssScript = string.Format(JSStrings.InjectCss(), PlayerConfig.Settings.PlayerSettings.SpotSettings.WebCSS);
 
                 frame.ExecuteJavaScriptAsync(JSStrings.ScaleSite());
-                frame.ExecuteJavaScriptAsync(cctrlcss);
+                frame.ExecuteJavaScriptAsync(cssScript);
 
                 if (ConfigFile.TransparentBackground)
                     frame.ExecuteJavaScriptAsync(JSStrings.TransparentPage());
@@ -765,10 +765,10 @@ namespace dalvilio.PlayerLib.Controls.Web
                 frame.ExecuteJavaScriptAsync(JSStrings.Scroller());
 
                 bool click = true;
-                long st = 0;
+                long stopTime = 0;
 
                 if (ConfigFile.ScrollingSettings.ScrollStop == ScrollStop.Yes)
-                    st = ConfigFile.ScrollingSettings.StopTime.TotalMilliseconds;
+                    stopTime = ConfigFile.ScrollingSettings.StopTime.TotalMilliseconds;
                 if (ConfigFile.ScrollingSettings.ScrollType == ScrollType.Endless)
                     click = false;
 
@@ -778,7 +778,7 @@ namespace dalvilio.PlayerLib.Controls.Web
                     "dsbscrolling.Start({0}, {1}, {2}, {3}, {4})",
                     amount.ToString(new NumberFormatInfo { NumberDecimalSeparator = "." }),
                     click.ToInt(),
-                    st,
+                    stopTime,
                     PlayerConfig.Settings.PlayerSettings.SpotSettings.WebScrollingEnd,
                     FlybackTime.TotalMilliseconds);
 
