@@ -26,7 +26,7 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
                 // Any load or parse error is logged and gives an empty list, so callers cannot
                 // tell a missing file from a feed without entries.
                 XElement mydoc = XElement.Load(puri.ToString());
-                IEnumerable<XElement> newslist = from notice in mydoc.Elements() select notice;
+                IEnumerable<XElement> newslist = mydoc.Elements();
 
                 _logger.Info("Durchlaufe alle Newseinträge und erstelle die NewsObjekte");
                 // One NewsObject per direct child of the root, in document order, whatever the
