@@ -11,9 +11,6 @@ namespace dalvilio.PlayerLib.Controls.N24Nachrichten
     /// </summary>
     internal class NewsObject
     {
-        /// <summary>
-        /// Kept short; the interesting rules are in the constructor and the helpers below.
-        /// </summary>
         private readonly Logger _logger = LogManager.GetCurrentClassLogger();
 
         #region Konstruktoren
