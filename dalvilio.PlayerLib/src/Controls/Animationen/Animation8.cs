@@ -31,9 +31,9 @@ namespace dalvilio.PlayerLib.Controls.Animationen
             _storyboard.Name = sname;
 
             // RenderTransform is expected to be a TransformGroup holding a rotation.
-            var trot = animate.RenderTransform as TransformGroup;
+            var group = animate.RenderTransform as TransformGroup;
 
-            var rot = trot.GetRotateTransform();
+            var rot = group.GetRotateTransform();
             var orgrotate = rot.Angle;
 
             var targetname = "t" + rot.GetHashCode() + sname;

@@ -25,9 +25,9 @@ namespace dalvilio.PlayerLib.Controls.Animationen
 
             _storyboard.Name = sname;
 
-            var trot = animate.RenderTransform as TransformGroup;
+            var group = animate.RenderTransform as TransformGroup;
 
-            var trans = trot.GetTranslateTransform();
+            var trans = group.GetTranslateTransform();
 
             var targetname = "t" + trans.GetHashCode() + sname;
 
